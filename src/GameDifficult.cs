@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Holds only the difficulty value.
+/// </summary>
+public class GameDifficult
+{
+    public Difficult difficult;
+}

@@ -1,0 +1,95 @@
+/*
+ * Keeps the banner or error panel above every other canvas and freezes game time while it is
+ * shown. Show and Hide choose the visible child panel and toggle this object; enabling it stores
+ * Time.timeScale and sets it to zero, and disabling restores it. A realtime coroutine re-runs the
+ * sorting check every 0.1 s, because scaled waits would stall at zero, and moves this canvas one
+ * above the highest other order, so 5 becomes 6.
+ */
+using UnityEngine;
+using System.Collections;
+
+namespace PelteTra.Unity.Api {
+
+	public class QuariToCanvas : MonoBehaviour {
+		private static QuariToCanvas _instance;
+		public QuariToCanvasBanner panelBanner;
+		public QuariToCanvasException panelException; 
+
+		/// <summary>
+		/// Found once by name under the QuariTo root and then cached; the setter allows direct
+		/// assignment.
+		/// </summary>
+		public static QuariToCanvas instance { 
+			get {
+				if (_instance == null) {
+					GameObject m_QuariToTracker = GameObject.Find ("QuariTo");
+					GameObject _obj = Extention.FindObject (m_QuariToTracker, "QuariToCanvas");
+					_instance = _obj.GetComponent<QuariToCanvas> ();
+				}
+				return _instance; 
+			} 
+			set {
+				_instance = value;
+			}
+		}
+
+		public void Show(BannerObject banner) {
+			SetCanvasSortongOrder ();
+			panelBanner.Show (banner);
+			panelException.Hide ();
+			gameObject.SetActive (true);
+		}
+
+		public void Show(QuariToExceptionType type) {
+			SetCanvasSortongOrder ();
+			panelBanner.Hide ();
+			panelException.Show (type);
+			gameObject.SetActive (true);
+		}
+
+		public void Hide() {
+			gameObject.SetActive (false);
+			panelBanner.Hide ();
+			panelException.Hide ();
+		}
+
+		private void OnEnable() { 
+			StartCoroutine (RealTimeUpdate ());
+
+			// This runs only on activation, so a second Show while the canvas is open never
+			// overwrites the saved scale with zero.
+			timeScale = Time.timeScale;
+			Time.timeScale = 0;
+		}
+		private void OnDisable() {
+			StopAllCoroutines ();
+
+			Time.timeScale = timeScale;
+		}
+
+		float timeScale;
+		IEnumerator RealTimeUpdate() {
+			while(true) {
+				SetCanvasSortongOrder ();
+				yield return new WaitForSecondsRealtime (0.1f);
+			}
+		}
+
+		void SetCanvasSortongOrder() {
+			Canvas myCanvas = gameObject.GetComponent<Canvas>();
+			Canvas[] otherCanvases = (Canvas[])FindObjectsOfType(typeof(Canvas));
+
+			bool needset = false;
+			int sortingOrder = myCanvas.sortingOrder;
+			foreach (Canvas test in otherCanvases) {
+				if (!test.Equals(myCanvas) && test.sortingOrder > sortingOrder)  {
+					needset = true;
+					sortingOrder = test.sortingOrder;
+				}
+			}
+			if (needset) {
+				myCanvas.sortingOrder = sortingOrder+1;
+			}
+		}
+	}
+}
