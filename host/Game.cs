@@ -1,0 +1,33 @@
+// The start program: Unity's part. It builds the game scene's top objects with the game's real
+// components, registers the prefabs that the game pulls by name, and starts the frame loop.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Game
+    {
+        /// <summary>
+        /// A fresh start, as when the app opens: objects and pending calls are cleared, persistent data
+        /// is read from dataDir (a new temporary folder when null), and the scene is built.
+        /// </summary>
+        public static void Start(string dataDir = null)
+        {
+            EngineHost.Reset();
+            Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
+            PlayerPrefs.Reload();
+            EngineHost.RegisterScene("Game", Scene.Build);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
+            EngineHost.Frame();
+        }
+
+        /// <summary>What the engine does when the app closes.</summary>
+        public static void Quit()
+        {
+            foreach (var mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+                mb.SendMessage("OnApplicationQuit");
+            PlayerPrefs.Save();
+        }
+    }
+}
