@@ -40,7 +40,15 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
-        public Color[] GetPixels(int miplevel) => GetPixels();
+        /// <summary>The pixels of a smaller copy: each side halved miplevel times.</summary>
+        public Color[] GetPixels(int miplevel)
+        {
+            int w = Math.Max(1, width >> miplevel), h = Math.Max(1, height >> miplevel);
+            var result = new Color[w * h];
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++) result[y * w + x] = pixels[(y << miplevel) * width + (x << miplevel)];
+            return result;
+        }
         public void SetPixels(Color[] colors)
         {
             if (colors.Length != pixels.Length) throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of data available");
