@@ -15,6 +15,7 @@ namespace Host
         public static void Start(string dataDir = null)
         {
             EngineHost.Reset();
+            Statics.Restore();
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.Reload();
             EngineHost.RegisterScene("Game", Scene.Build);
