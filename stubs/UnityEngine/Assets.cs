@@ -81,6 +81,22 @@ namespace UnityEngine
             return ms.ToArray();
         }
 
+        /// <summary>JPEG bytes at the given quality (1 to 100), rows from the top.</summary>
+        public byte[] EncodeToJPG(int quality = 75)
+        {
+            var rgba = new byte[width * height * 4];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = pixels[(height - 1 - y) * width + x];
+                    int i = (y * width + x) * 4;
+                    rgba[i] = c.r; rgba[i + 1] = c.g; rgba[i + 2] = c.b; rgba[i + 3] = c.a;
+                }
+            using var ms = new MemoryStream();
+            new ImageWriter().WriteJpg(rgba, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
+            return ms.ToArray();
+        }
+
         public bool LoadImage(byte[] data)
         {
             ImageResult img;

@@ -190,6 +190,13 @@ namespace UnityEngine
         public static void UnloadUnusedAssets() { }
     }
 
+    /// <summary>Objects from JSON by their public fields, as Unity's serializer fills them.</summary>
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
+    }
+
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }

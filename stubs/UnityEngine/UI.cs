@@ -235,7 +235,11 @@ namespace UnityEngine.UI
         public Vector2 spacing;
         public int constraintCount = 2;
     }
+}
 
+namespace UnityEngine
+{
+    /// <summary>Unity keeps Canvas in UnityEngine, not in UnityEngine.UI.</summary>
     public class Canvas : Behaviour
     {
         public int sortingOrder;
