@@ -105,6 +105,12 @@ namespace UnityEngine
         public static float ambientIntensity { get; set; } = 1;
     }
 
+    /// <summary>The on-screen keyboard: there is none, so it never shows.</summary>
+    public static class TouchScreenKeyboard
+    {
+        public static bool visible => false;
+    }
+
     public static class Input
     {
         internal static bool[] down = new bool[3];
