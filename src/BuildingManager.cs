@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelnoFen.Socket;
 using UnityEngine;
 using Survival.Building;
 

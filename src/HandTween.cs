@@ -1,5 +1,4 @@
 using UnityEngine;
-using BelnoFen.WorldGenerator;
 using UnityEngine.UI;
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Survival.Inventory;
 
 /// <summary>
 /// The chest plays its open animation at once and hands its contents to the loot UI after one

@@ -49,7 +49,7 @@ public class MyAppodeal : IInterstitialAdListener, IRewardedVideoAdListener
 
 		// On the Amazon market these networks are disabled, and that has to happen before
 		// initialize is called.
-		if (BuildSettings.Market == EnumMarketType.Amazon)
+		if (BuildSettings.Market == TargetMarket.AMAZON)
 		{
 			Appodeal.disableNetwork("chartboost");
 			Appodeal.disableNetwork("mailru");

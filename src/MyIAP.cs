@@ -183,7 +183,7 @@ public class MyIAP : IStoreListener
         if (BuildSettings.isDebug)
             return true;
 
-        if ((validator != null && BuildSettings.Market == TargetMarket.Google) || BuildSettings.Market == TargetMarket.IOS)
+        if ((validator != null && BuildSettings.Market == TargetMarket.GOOGLE) || BuildSettings.Market == TargetMarket.IOS)
         {
             try
             {

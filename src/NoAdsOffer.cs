@@ -2,12 +2,9 @@ using UnityEngine;
 using Survival;
 using Survival.Interface.Menu;
 using Survival.Interface;
-using Helper;
 using Survival.Interface.Game.Offer;
 using Survival.Interface.Game.Building;
-using Survival.Objects.Stones;
 using Survival.Interface.Game;
-using Survival.Objects.Trees;
 
 /// <summary>
 /// Every TIMER seconds, while ads are on and an interstitial is loaded, shows a TIMER_SHOW-second

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Survival;
 using UnityEngine.UI;
-using Survival.Interface.Game.Events;
 
 /// <summary>
 /// Share panel: pauses the game while open and shares the days survived, with or without an image.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Survival.Interface;
 using Survival;
-using Survival.Objects.Trees;
-using Survival.Objects.Stones;
 
 /// <summary>
 /// Scene singleton; all the static sound helpers throw if there is no PlayerSound or a field is

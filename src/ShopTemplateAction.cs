@@ -18,6 +18,13 @@ public abstract class ShopTemplateAction
 	[XmlAttribute("name")]
 	public string name;
 
-	[XmlAttribute("weight")]
+	// XmlSerializer takes no nullable attribute, so weight goes through the float below and is
+	// written only when Weight has a value.
+	[XmlIgnore]
 	public float? Weight;
+
+	[XmlAttribute("weight")]
+	public float weight { get { return Weight ?? 0f; } set { Weight = value; } }
+
+	public bool weightSpecified { get { return Weight.HasValue; } }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BelnoFen.WorldGenerator;
 
 namespace SurvivalClient.EditorHelper
 {

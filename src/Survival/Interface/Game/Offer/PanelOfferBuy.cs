@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using DG.Tweening;
-using IsNet;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -67,7 +67,7 @@ namespace Survival.Interface.Game.Offer
         public float Duration;
     }
 
-    [XmlType("times")]
+    [XmlType("timed_times")]
     public sealed class TimedOfferTimeParams : OfferTimeParams
     {
         [XmlAttribute("start_time")]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Survival.SmartPager;
 using System.Collections.Generic;
 
 namespace Survival.Interface.Game.Player {

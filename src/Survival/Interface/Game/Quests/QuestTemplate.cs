@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Survival;
 using Survival.Interface.Game.Quests;
-using Survival.Interface.Game.Events;
 
 namespace Survival.Interface.Game.Quests
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Survival;
-using Survival.Interface.Game.Events;
 using Survival.Interface.Game.Settings;
 using Survival.Interface.Menu;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Survival;
-using Survival.Buildings;
 
 namespace Survival.Interface.Game.Shop
 {

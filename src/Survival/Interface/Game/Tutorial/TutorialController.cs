@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BelnoFen.WorldGenerator;
 using UnityEngine.UI;
 using Survival.Interface.Game.Offer;
 using BelnoFen.Utility;
