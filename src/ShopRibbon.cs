@@ -1,0 +1,7 @@
+/*
+ * Ribbon of a shop entry; the data sets none.
+ */
+public enum ShopRibbon
+{
+    None
+}

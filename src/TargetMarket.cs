@@ -1,0 +1,9 @@
+/*
+ * Store the build is made for.
+ */
+public enum TargetMarket
+{
+    GOOGLE,
+    AMAZON,
+    IOS
+}
