@@ -522,7 +522,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested) { stack.Push(nested); continue; }
+                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { stack.Push(nested); continue; }
                 waitFor = y;
                 yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds ws) until = Time.time + ws.seconds;
