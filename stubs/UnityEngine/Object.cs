@@ -59,8 +59,15 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : class => FindObjectsOfType(typeof(T)).FirstOrDefault() as T;
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : class => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) =>
-            EngineHost.SceneObjects(false).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).ToArray<Object>();
+        /// <summary>As in Unity, the array's element type is the asked type, so (Canvas[]) casts work.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            Object[] found = EngineHost.SceneObjects(false).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).ToArray<Object>();
+            if (!typeof(Object).IsAssignableFrom(type)) return found;
+            var typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
+        }
     }
 
     public sealed class GameObject : Object
