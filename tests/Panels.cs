@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using Host;
 using PelteTra.Unity.Api;
 using QuariToServer;
+using Survival.Building;
+using Survival.Interface.Game.Building;
 using Survival.Interface.Game.Craft;
+using Survival.Interface.Game.Inventory;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,6 +38,29 @@ public class PanelsTests
         Assert.Equal(0, player.items.GetItemCountByTemplateId(3));
         Assert.Equal(0, player.items.GetItemCountByTemplateId(14));
         Assert.False(craft.btnCraft.interactable);
+    }
+
+    [Fact]
+    public void AQuickSlotWithABuildingPartOpensItsPlacement()
+    {
+        Game.Start();
+        EngineHost.RegisterPrefab("WoodFoundation", new GameObject("WoodFoundation", typeof(BoxCollider), typeof(BuildBlockType0)));
+        PanelBuilding building = BuildingHud();
+        List<PlayerItemsTemplate> added = MyPlayer.instance.AddItem(4000000, 1);
+        var slot = Need<PanelFastInventorySlot>();
+        slot.SetItem(added[0]);
+
+        slot.ClickSlot();
+
+        Assert.True(building.gameObject.activeSelf);
+        Assert.True(building.joystick.isBuild);
+        BuildBlock preview = building.buildScript.parentObjects.GetComponentInChildren<BuildBlock>();
+        Assert.Equal("WoodFoundation", preview.name);
+        Assert.True(building.buildScript.btnAccept.interactable);
+
+        building.Hide();
+        Assert.False(building.joystick.isBuild);
+        Assert.False(preview.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -109,6 +136,22 @@ public class PanelsTests
             toggle.onValueChanged.AddPersistentListener(template, "BtnClick");
         }
         return craft;
+    }
+
+    /// <summary>
+    /// The building HUD, inactive, with BuildScript on it; the parts it places go under a world
+    /// object.
+    /// </summary>
+    static PanelBuilding BuildingHud()
+    {
+        var building = (PanelBuilding)Commands.Instance(typeof(PanelBuilding));
+        if (building != null) return building;
+        Need<MenuSound>();
+
+        var hud = new GameObject("PanelBuilding");
+        hud.SetActive(false);
+        hud.AddComponent<BuildScript>().parentObjects = new GameObject("Buildings");
+        return hud.AddComponent<PanelBuilding>();
     }
 
     /// <summary>
