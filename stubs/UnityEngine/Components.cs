@@ -110,6 +110,7 @@ namespace UnityEngine
 
         public bool isPlaying => startedAt >= 0 && pausedAt < 0 && (loop || clip == null || Time.unscaledTime - startedAt < clip.length);
         public void Play() { startedAt = Time.unscaledTime; pausedAt = -1; }
+        public void PlayDelayed(float delay) { startedAt = Time.unscaledTime + delay; pausedAt = -1; }
         public void Stop() { startedAt = -1; pausedAt = -1; }
         public void Pause() { if (isPlaying) pausedAt = Time.unscaledTime; }
         public void UnPause() { if (pausedAt >= 0) { startedAt += Time.unscaledTime - pausedAt; pausedAt = -1; } }

@@ -125,7 +125,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
-            var all = go.transform.SelfAndDescendants().Where(t => t.gameObject.selfActive).Select(t => t.gameObject).ToList();
+            var all = go.transform.SelfAndDescendants().Where(t => t == go.transform || t.gameObject.selfActive).Select(t => t.gameObject).ToList();
             foreach (var g in all)
                 foreach (var c in g.components.ToArray())
                 {
