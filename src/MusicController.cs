@@ -42,8 +42,7 @@ public class MusicController : MonoBehaviour
 			if (s.startTime <= time)
 			{
 				s.clip.playRandom();
-				// Uses the length of the source's current clip, which may differ from the one
-				// playRandom picked.
+				// playRandom puts the clip it picked on the source, so this is that clip's length.
 				soundTime = s.clip.audio.clip.length;
 
 				s.startTime = time + soundTime + s.interval;
