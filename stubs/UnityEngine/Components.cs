@@ -57,6 +57,7 @@ namespace UnityEngine
         public float speed = 1f;
         public void Play(string stateName) => currentState = stateName;
         public void Play(string stateName, int layer) => currentState = stateName;
+        public void CrossFade(string stateName, float transitionDuration) => currentState = stateName;
     }
 
     public class AnimationCurve

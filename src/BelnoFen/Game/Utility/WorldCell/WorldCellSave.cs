@@ -10,7 +10,7 @@ namespace BelnoFen.Game.Utility.WorldCell
 		{
             // This writes into Assets/Resources, where WorldToCellLoad reads
             // "data/system/ItemsPoint" at runtime.
-            string strPath = Application.dataPath + "/Resources/Data/system/ItemsPoint.bytes";
+            string strPath = Application.dataPath + "/Resources/data/system/ItemsPoint.bytes";
 
 			Debug.Log("Save Start");
 
