@@ -31,7 +31,6 @@ public class AnimalAnimator : MonoBehaviour {
     private AnimState nextState;
     private AnimState _animState;
     private Animator animator;
-    private AnimalController controller;
 
     /// <summary>
     /// The state the Animator plays now.
@@ -42,7 +41,6 @@ public class AnimalAnimator : MonoBehaviour {
 
     void Awake() {
         animator = GetComponent<Animator>();
-        controller = GetComponent<AnimalController>();
     }
 
     public void SetWalk() {
@@ -87,6 +85,6 @@ public class AnimalAnimator : MonoBehaviour {
     }
 
     void FadeEnd() {
-        controller.FadeEnd();
+        GetComponent<AnimalController>().FadeEnd();
     }
 }

@@ -43,6 +43,7 @@ namespace BelnoFen.Game.Utility.WorldCell
 			CreateContent();
 			yield return LoadWorldStatic();
 			yield return LoadWorldUnique();
+			status = Status.Load;
 		}
 
 		IEnumerator LoadWorldStatic()
