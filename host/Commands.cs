@@ -245,6 +245,8 @@ namespace Host
             var sb = new StringBuilder();
             foreach (var t in Scene.All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>()))
                 if (t.enabled && !string.IsNullOrEmpty(t.text)) sb.AppendLine("[" + Path(t.gameObject) + "] " + t.text);
+            foreach (var s in Scene.All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Selectable>()))
+                if (s.interactable && (s is Button || s is Toggle)) sb.AppendLine("(" + (s is Toggle t ? "toggle " + (t.isOn ? "on" : "off") : "button") + ") " + Path(s.gameObject));
             sb.Append(Log());
             return sb.ToString();
         }

@@ -109,7 +109,7 @@ namespace UnityEngine
         public bool loop;
         float startedAt = -1, pausedAt = -1;
 
-        public bool isPlaying => startedAt >= 0 && pausedAt < 0 && (loop || clip == null || Time.unscaledTime - startedAt < clip.length);
+        public bool isPlaying => clip != null && startedAt >= 0 && pausedAt < 0 && (loop || Time.unscaledTime - startedAt < clip.length);
         public void Play() { startedAt = Time.unscaledTime; pausedAt = -1; }
         public void PlayDelayed(float delay) { startedAt = Time.unscaledTime + delay; pausedAt = -1; }
         public void Stop() { startedAt = -1; pausedAt = -1; }

@@ -180,13 +180,20 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.owner == c);
         }
 
-        static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
-        internal static MethodInfo Method(Type type, string name)
+        static readonly Dictionary<(Type, string, Type), MethodInfo> methodCache = new Dictionary<(Type, string, Type), MethodInfo>();
+        /// <summary>
+        /// A method by name on the type or its bases: of several, the one that takes one argument of
+        /// the given type, else the one that takes none, else the first.
+        /// </summary>
+        internal static MethodInfo Method(Type type, string name, Type arg = null)
         {
-            if (methodCache.TryGetValue((type, name), out var m)) return m;
+            if (methodCache.TryGetValue((type, name, arg), out var m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
-                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            return methodCache[(type, name)] = m;
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(x => x.Name == name)
+                    .OrderBy(x => x.GetParameters() is var ps && arg != null && ps.Length == 1 && ps[0].ParameterType.IsAssignableFrom(arg) ? 0 : ps.Length == 0 ? 1 : 2)
+                    .FirstOrDefault();
+            return methodCache[(type, name, arg)] = m;
         }
 
         internal static void Call(Component c, string message, params object[] args)
@@ -337,9 +344,11 @@ namespace UnityEngine
                 else if (t == typeof(Transform) || t == typeof(RectTransform)) value = Child(c, f.Name);
                 else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface)
                 {
-                    if (t.Assembly != typeof(EngineHost).Assembly && !c.gameObject.isAsset)
-                        value = objects.Where(g => !g.destroyed && !g.isAsset).SelectMany(g => g.components)
-                            .FirstOrDefault(x => t.IsInstanceOfType(x) && !x.destroyed);
+                    // The object's own tree first (a prefab's references stay inside it), then the scene.
+                    var own = c.transform.root.SelfAndDescendants().Select(x => x.gameObject);
+                    var scene = c.gameObject.isAsset ? Enumerable.Empty<GameObject>() : objects.Where(g => !g.destroyed && !g.isAsset);
+                    if (t.Assembly != typeof(EngineHost).Assembly)
+                        value = own.Concat(scene).SelectMany(g => g.components).FirstOrDefault(x => t.IsInstanceOfType(x) && !x.destroyed);
                     value ??= Child(c, f.Name).gameObject.AddComponent(t);
                 }
                 else if (IsAssetType(t) && !t.IsAbstract) value = Placeholder(t, f.Name);
@@ -359,7 +368,7 @@ namespace UnityEngine
         internal static Object Placeholder(Type t, string name)
         {
             Object o = t == typeof(Sprite) ? Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f))
-                : t == typeof(Texture) ? new Texture2D(4, 4)
+                : typeof(Texture).IsAssignableFrom(t) ? new Texture2D(4, 4)
                 : (Object)Activator.CreateInstance(t, true);
             o.name = name;
             return o;

@@ -17,26 +17,36 @@ namespace UnityEngine.Events
     /// </summary>
     public abstract class UnityEventBase
     {
-        internal readonly List<(Object target, string method)> persistent = new List<(Object, string)>();
+        internal readonly List<(Object target, string method, object arg)> persistent = new List<(Object, string, object)>();
 
-        public void AddPersistentListener(Object target, string method) => persistent.Add((target, method));
-        public int GetPersistentEventCount() => persistent.Count;
+        /// <summary>A call set in the scene: a method of a component, with a fixed argument or the event's own.</summary>
+        public void AddPersistentListener(Object target, string method, object arg = null) => persistent.Add((target, method, arg));
         protected void InvokePersistent(object[] args)
         {
-            foreach (var (target, method) in persistent.ToArray())
+            foreach (var (target, method, arg) in persistent.ToArray())
             {
                 if (!target) continue;
-                var m = EngineHost.Method(target.GetType(), method);
+                var m = EngineHost.Method(target.GetType(), method, arg?.GetType() ?? (args.Length > 0 ? args[0]?.GetType() : null));
                 if (m == null) { Debug.LogError("No method " + method + " on " + target.GetType().Name); continue; }
                 var ps = m.GetParameters();
-                m.Invoke(target, ps.Length == 0 ? null : ps.Length == args.Length ? args : new[] { Convert.ChangeType(args.Length > 0 ? args[0] : null, ps[0].ParameterType) });
+                object[] values = ps.Length == 0 ? null : arg != null ? new[] { arg } : ps.Length == args.Length ? args : null;
+                if (ps.Length > 0 && values == null) { Debug.LogError("No fitting " + method + " on " + target.GetType().Name); continue; }
+                try { m.Invoke(target, values); }
+                catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
             }
+        }
+        /// <summary>Throws when a call set in the scene names a method that its target does not have.</summary>
+        public void CheckPersistent()
+        {
+            foreach (var (target, method, arg) in persistent)
+                if (EngineHost.Method(target.GetType(), method, arg?.GetType()) == null)
+                    throw new MissingMethodException(target.GetType().Name, method);
         }
         internal UnityEventBase CloneFor(Dictionary<object, object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            foreach (var (t, m) in persistent)
-                copy.persistent.Add((map.TryGetValue(t, out var n) ? (Object)n : t, m));
+            foreach (var (t, m, a) in persistent)
+                copy.persistent.Add((map.TryGetValue(t, out var n) ? (Object)n : t, m, a));
             return copy;
         }
     }
@@ -85,7 +95,12 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public class EventTrigger : MonoBehaviour { }
+    /// <summary>Calls set in the scene for a tap on the object, while the trigger is enabled.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler
+    {
+        public Events.UnityEvent onPointerClick = new Events.UnityEvent();
+        public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled) onPointerClick.Invoke(); }
+    }
 }
 
 namespace UnityEngine.UI
@@ -151,6 +166,8 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(on);
             }
         }
+        /// <summary>Sets the value as a scene file does, without raising onValueChanged.</summary>
+        public void SetIsOnWithoutNotify(bool value) => on = value;
         public void OnPointerClick(PointerEventData eventData)
         {
             if (!isActiveAndEnabled || !interactable) return;
