@@ -45,7 +45,7 @@ namespace Host
                             field.onEndEdit.Invoke(a.Item2);
                             break;
                         }
-                    case "tap": { var a = arg.Split(' '); EngineHost.Tap(new Vector2(F(a[0]), F(a[1]))); EngineHost.Frame(); break; }
+                    case "tap": Tap(new Vector2(F(arg.Split(' ')[0]), F(arg.Split(' ')[1]))); break;
                     case "set": { var a = Split2(arg); Set(a.Item1, a.Item2); break; }
                     case "get": sb.AppendLine(Show(Get(arg))); break;
                     case "wait": EngineHost.Run(F(arg)); break;
@@ -114,6 +114,18 @@ namespace Host
         {
             if (!go.activeInHierarchy) throw new InvalidOperationException(Path(go) + " is not on the screen");
             foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData(null));
+            EngineHost.Frame();
+        }
+
+        /// <summary>
+        /// A touch on the world: the mouse reads as pressed for a frame, and the tap layer under the
+        /// HUD gets its pointer-down, as the event system gives it.
+        /// </summary>
+        public static void Tap(Vector2 point)
+        {
+            EngineHost.Tap(point);
+            if (Scene.TapLayer != null && Scene.TapLayer.isActiveAndEnabled)
+                Scene.TapLayer.OnPointerDown(new PointerEventData(null) { position = point });
             EngineHost.Frame();
         }
 

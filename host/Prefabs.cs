@@ -12,26 +12,58 @@ namespace Host
     {
         public static void Register()
         {
-            Prefab("Rock", typeof(BoxCollider));
-            foreach (var tag in new[] { "NormTrees", "BigStone", "Bush" })
-                Prefab(tag, typeof(BoxCollider), typeof(MeshRenderer), typeof(ResourceObject)).tag = tag;
-            Prefab("LootChest", typeof(BoxCollider), typeof(Animator), typeof(LootChest)).tag = "LootChest";
+            Solid(Prefab("Rock", typeof(BoxCollider)), new Vector3(2, 2, 2));
+            var size = new[] { new Vector3(1, 8, 1), new Vector3(3, 2, 3), new Vector3(1.5f, 1, 1.5f) };
+            var tags = new[] { "NormTrees", "BigStone", "Bush" };
+            for (int i = 0; i < tags.Length; i++)
+                Solid(Prefab(tags[i], typeof(BoxCollider), typeof(MeshRenderer), typeof(ResourceObject)), size[i]).tag = tags[i];
+            Solid(Prefab("LootChest", typeof(BoxCollider), typeof(Animator), typeof(LootChest)), new Vector3(1.2f, 1, 0.8f)).tag = "LootChest";
             Animal("Deer", 1);
             Animal("Wolf", 101);
-            Prefab("DropBox", typeof(BoxCollider), typeof(DropboxController)).tag = "DropboxController";
+            Solid(Prefab("DropBox", typeof(BoxCollider), typeof(DropboxController)), new Vector3(0.8f, 0.6f, 0.8f)).tag = "DropboxController";
             Prefab("StoneArrow", typeof(SphereCollider), typeof(Bullet)).GetComponent<SphereCollider>().isTrigger = true;
 
             foreach (var name in new[] { "Torch", "StoneAxe", "StoneKirk", "WoodSword", "WoodBow", "Quiver", "ClothHelmet", "SantaHat" })
                 Prefab(name);
 
-            Building("WoodFoundation", typeof(BuildBlockType0));
-            Building("WoodWall", typeof(BuildBlockType1));
-            Building("WoodDoor", typeof(BuildBlockType2));
-            Building("WoodFloor", typeof(BuildBlockType3));
-            Building("WoodRoof", typeof(BuildBlockType4));
-            Building("Firecamp", typeof(BuildBlockType6), typeof(FireObject));
-            Building("BigInteriorBed", typeof(BuildBlockType8), typeof(SavePoint));
-            Building("SmallInteriorChest", typeof(BuildBlockType8), typeof(Animator), typeof(PlayerChest));
+            // Which part class each takes follows BuildScript's name table: a campfire is placed like
+            // a foundation (type 0), a big interior part by BuildBlockType6, a small one by Type8.
+            Building("WoodFoundation", new Vector3(4, 1, 4), null, typeof(BuildBlockType0));
+            Building("WoodWall", new Vector3(0.2f, 3, 4), wall =>
+            {
+                var beams = wall.GetComponent<BuildBlockType1>();
+                beams.LeftBeam = Beam(wall, -2);
+                beams.RightBeam = Beam(wall, 2);
+            }, typeof(BuildBlockType1));
+            Building("WoodDoor", new Vector3(0.2f, 2.5f, 1.2f), null, typeof(BuildBlockType2));
+            Building("WoodFloor", new Vector3(4, 0.2f, 4), null, typeof(BuildBlockType3));
+            Building("WoodRoof", new Vector3(4, 0.3f, 4), null, typeof(BuildBlockType4));
+            Building("Firecamp", new Vector3(1, 0.5f, 1), camp =>
+            {
+                var fire = camp.GetComponent<FireObject>();
+                fire.fires = new[] { Scene.Child(camp, "Flames", typeof(ParticleSystem)) };
+                fire.point = Scene.Child<Light>(camp, "Light");
+                fire.ac = new AnimationCurve(new Keyframe(0, 0.8f), new Keyframe(0.5f, 1), new Keyframe(1, 0.8f));
+            }, typeof(BuildBlockType0), typeof(FireObject));
+            Building("BigInteriorBed", new Vector3(2, 0.6f, 1), null, typeof(BuildBlockType6), typeof(SavePoint));
+            Building("SmallInteriorChest", new Vector3(1, 0.8f, 0.6f), null, typeof(BuildBlockType8), typeof(Animator), typeof(PlayerChest));
+        }
+
+        /// <summary>A box collider of this size standing on the object's place (pivots are at the bottom).</summary>
+        static GameObject Solid(GameObject go, Vector3 size)
+        {
+            var box = go.GetComponent<BoxCollider>();
+            box.size = size;
+            box.center = new Vector3(0, size.y / 2, 0);
+            return go;
+        }
+
+        /// <summary>A wall's end post, drawn by its renderer.</summary>
+        static WallBeam Beam(GameObject wall, float z)
+        {
+            var beam = Scene.Child(wall, z < 0 ? "LeftBeam" : "RightBeam", typeof(MeshRenderer), typeof(WallBeam));
+            beam.transform.localPosition = new Vector3(0, 0, z);
+            return beam.GetComponent<WallBeam>();
         }
 
         static GameObject Prefab(string name, params Type[] components)
@@ -48,26 +80,35 @@ namespace Host
             go.SetActive(false);
             go.tag = "Animals";
             go.AddComponent<Rigidbody>().isKinematic = true;
-            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
             var sense = Scene.Child(go, "AutoTarget", typeof(SphereCollider), typeof(AnimalsAutoTarget));
             sense.GetComponent<SphereCollider>().isTrigger = true;
+            sense.layer = 2;
             go.AddComponent<NavMeshAgent>();
             go.AddComponent<AnimalObject>().typeId = npcId;
             go.AddComponent<AnimalAnimator>();
             go.AddComponent<NPCSound>();
             Scene.Own<MySound>(go.GetComponent<NPCSound>());
-            go.AddComponent<AnimalController>().autoTarget = sense.GetComponent<AnimalsAutoTarget>();
+            var control = go.AddComponent<AnimalController>();
+            control.autoTarget = sense.GetComponent<AnimalsAutoTarget>();
+            control.snd = go.GetComponent<NPCSound>();
+            control.TARGET_RADIUS = 0.5f;
             Register(go);
         }
 
-        static void Building(string name, params Type[] components)
+        /// <summary>
+        /// A building part: its box is its size with the pivot at the bottom, tagged "House"; the
+        /// first child "ColorMesh" is the overlay tinted while the part is placed or selected.
+        /// </summary>
+        static void Building(string name, Vector3 size, Action<GameObject> setup, params Type[] components)
         {
             var go = new GameObject(name);
             go.SetActive(false);
             go.tag = "House";
-            go.AddComponent<BoxCollider>().size = new Vector3(3, 0.5f, 3);
+            Solid(go.AddComponent<BoxCollider>().gameObject, size);
             Scene.Child(go, "ColorMesh", typeof(MeshRenderer));
             foreach (var c in components) go.AddComponent(c);
+            setup?.Invoke(go);
             Register(go);
         }
 

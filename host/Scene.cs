@@ -29,6 +29,7 @@ namespace Host
 
             var camera = BuildCamera();
             var player = BuildPlayer();
+            camera.transform.parent.GetComponent<CameraController>().target = player.transform;
             BuildWorld(player);
             BuildServices();
             var canvas = BuildCanvas(camera, player);
@@ -154,6 +155,7 @@ namespace Host
             var target = Child(player, "AutoTarget", typeof(SphereCollider), typeof(AutoTarget));
             target.GetComponent<SphereCollider>().isTrigger = true;
             target.GetComponent<SphereCollider>().radius = 8;
+            target.layer = 2;
             return player;
         }
 
@@ -168,6 +170,11 @@ namespace Host
             sky.GetComponent<TOD_Weather>().rainController = rc;
 
             var world = Top("World");
+            // The ground: the island's terrain, flat at the spawn point's height.
+            var ground = Child(world, "Terrain", typeof(BoxCollider));
+            ground.tag = "Map";
+            ground.GetComponent<BoxCollider>().size = new Vector3(20000, 10, 20000);
+            ground.transform.position = GetSpawnPoint.GetPoint() - new Vector3(0, 5, 0);
             var loader = Child<WorldToCellLoad>(world, "WorldToCellLoad");
             loader.WorldObject = Child(world, "WorldObjects").transform;
             foreach (var t in new[] { typeof(SpawnResourceController), typeof(SpawnAnimalController), typeof(SpawnChestController) })

@@ -313,11 +313,30 @@ namespace Host
             return go;
         }
 
+        /// <summary>
+        /// The map tab shows the map; its keeper (PanelMap) stays active beside the pause menu, so
+        /// that the fog goes on clearing around the player while the tab is closed.
+        /// </summary>
         static GameObject BuildMap(GameObject option)
         {
-            var go = Child(option, "PanelMap", typeof(PanelMap), typeof(MapOpener));
-            var map = go.GetComponent<PanelMap>();
+            var go = Child(option, "PanelMap", typeof(MapOpener));
+            var map = Child<PanelMap>(option.transform.parent.gameObject, "Map");
+            go.GetComponent<MapOpener>().panelMap = map;
+            map.Content = (RectTransform)Child(go, "Content").transform;
+            var content = map.Content.gameObject;
+            map.FogOfWar = Child<Image>(content, "FogOfWar");
+            map.MapPlayer = (RectTransform)Child(content, "MapPlayer", typeof(Image)).transform;
+            map.Bed = (RectTransform)Child(content, "Bed", typeof(Image)).transform;
+            map.Grave = (RectTransform)Child(content, "Grave", typeof(Image)).transform;
+            map.NorthGate = Child<Image>(content, "NorthGate");
+            map.WestGate = Child<Image>(content, "WestGate");
+            map.FirebollAltar = Child<Image>(content, "FirebollAltar");
+            map.SpeedAltar = Child<Image>(content, "SpeedAltar");
+            map.HealAltar = Child<Image>(content, "HealAltar");
             map.Zoom = Child<Slider>(go, "Zoom");
+            map.Zoom.minValue = 1;
+            map.Zoom.maxValue = 4;
+            map.Zoom.value = 1;
             map.Zoom.onValueChanged.AddPersistentListener(map, "ZoomValueChange");
             return go;
         }

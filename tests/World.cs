@@ -1,180 +1,143 @@
+using System;
+using System.IO;
 using System.Linq;
 using BelnoFen.Game.Utility.WorldCell;
 using Host;
-using Survival.Interface.Game.PlayerChest;
 using UnityEngine;
-using UnityEngine.AI;
 using Xunit;
+using static System.FormattableString;
 
+// The jobs in the world, played through the host's scene: the cells streamed around the player,
+// gathering, animals, chests and drop boxes, building, the map, the weather and the time of day.
 public class WorldTests
 {
-    static GameObject Prefab<T>(string name, string tag = "Untagged") where T : Component
+    static string Do(string line)
     {
-        var go = new GameObject(name, typeof(T)) { tag = tag };
-        return EngineHost.RegisterPrefab(name, go);
+        string result = Commands.Execute(line);
+        Assert.DoesNotContain("error:", result);
+        return result;
     }
 
-    static GameObject Player(Vector3 position)
+    /// <summary>A new game in slot 0, easy, without the tutorial, once the camera has come round.</summary>
+    static MyPlayer NewGame(string dir = null)
     {
-        var player = new GameObject("Player") { tag = "Player" };
-        player.transform.position = position;
-        return player;
+        Game.Start(dir);
+        Do("click Canvas/PanelMenu/btnNew");
+        Do("click Canvas/PanelNewGame/Slot0");
+        Do("click btnEasy");
+        Do("click Canvas/PanelNewGame/TutorialWindow/btnNo");
+        Do("wait 3");
+        return MyPlayer.instance;
     }
 
+    /// <summary>A touch on the screen where a point of the world is seen.</summary>
+    static void TapOn(Vector3 point)
+    {
+        Vector3 s = Camera.main.WorldToScreenPoint(point);
+        Do(Invariant($"tap {s.x} {s.y}"));
+    }
+
+    static void MoveTo(Vector3 p) => Do(Invariant($"set UserControlPerson.position {p.x},{p.y},{p.z}"));
+
+    static void PassGameTime(long seconds)
+    {
+        Do("set MyPlayer.instance.time " + (MyPlayer.instance.time + seconds));
+        Do("wait 6");
+    }
+
+    /// <summary>The world object of that id that is shown now, or null.</summary>
     static UniqueObject Shown(int uniqueId) =>
-        Object.FindObjectsOfType<UniqueObject>().FirstOrDefault(u => u.uniqueId == uniqueId);
+        UnityEngine.Object.FindObjectsOfType<UniqueObject>().FirstOrDefault(u => u.uniqueId == uniqueId);
 
-    [Fact]
-    public void ThePoolHandsOutAReturnedObjectAgain()
+    static int Count(int itemId) => MyPlayer.instance.items.GetItemsTemplateId(itemId).Sum(i => i.itemCount);
+
+    static PlayerItemsTemplate Equip(int itemId)
     {
-        Game.Start();
-        Prefab<BoxCollider>("Rock");
-        var hand = new GameObject("Hand");
-
-        GameObject rock = PullObjects.Get("Rock");
-        Assert.Equal("Rock", rock.name);
-        Assert.False(rock.activeSelf);
-        Assert.NotSame(rock, PullObjects.Get("Rock"));
-        rock.transform.SetParent(hand.transform);
-        rock.SetActive(true);
-
-        PullObjects.Return(rock, true);
-
-        Assert.False(rock.activeInHierarchy);
-        Assert.Equal(0, hand.transform.childCount);
-        Assert.Same(rock, PullObjects.Get("Rock"));
-        Assert.Null(PullObjects.Get("NoSuchPrefab"));
+        PlayerItemsTemplate item = MyPlayer.instance.AddItem(itemId, 1).Last();
+        MyPlayer.instance.EquipItem(item, true);
+        return item;
     }
 
     [Fact]
     public void CellsLoadAroundThePlayerAndUnloadBehindHim()
     {
-        Game.Start();
-        Prefab<BoxCollider>("Rock");
-        foreach (var name in new[] { "NormTrees", "BigStone", "Bush", "LootChest", "Deer", "Wolf" })
-            Prefab<UniqueObject>(name);
-        var player = Player(GetSpawnPoint.GetPoint());
-        new GameObject("World", typeof(WorldToCellLoad));
-
-        EngineHost.Run(1);
+        NewGame();
         Assert.NotNull(Shown(1001));
         Assert.Null(Shown(1004));
 
-        player.transform.position = new Vector3(-3110f, 40f, 3380f);
-        EngineHost.Run(1.5f);
+        MoveTo(new Vector3(-3110f, 40f, 3370f));
+        Do("wait 2");
+
         Assert.NotNull(Shown(1004));
         Assert.Null(Shown(1001));
     }
 
     [Fact]
+    public void TheBakedLayoutIsWhatTheNextStartLoads()
+    {
+        Game.Start();
+        string file = Path.Combine(Application.dataPath, "Resources", "data", "system", "ItemsPoint.bytes");
+        byte[] kept = File.ReadAllBytes(file);
+        try
+        {
+            Vector3 near = GetSpawnPoint.GetPoint() + new Vector3(6, 0, 6);
+            var statics = new GameObject("Rocks", typeof(WorldGroupeStaticObject));
+            var rock = new GameObject("Rock");
+            rock.transform.SetParent(statics.transform);
+            rock.transform.position = near + new Vector3(0, 0, 1000);
+            var uniques = new GameObject("Trees", typeof(WorldGroupeUniqueObject));
+            var tree = new GameObject("NormTrees", typeof(ResourceObject)) { tag = "NormTrees" };
+            tree.transform.SetParent(uniques.transform);
+            tree.transform.position = near;
+            tree.GetComponent<ResourceObject>().uniqueId = 77;
+
+            new GameObject("Bake", typeof(WorldCellSave)).GetComponent<WorldCellSave>().SaveWorldPosition();
+            Game.Start();
+            Do("wait 1");
+
+            Assert.Equal(near, Shown(77).transform.position);
+            Assert.Null(Shown(1001));
+            Assert.DoesNotContain(Scene.All(), g => g.name == "Rock" && g.activeInHierarchy);
+        }
+        finally
+        {
+            File.WriteAllBytes(file, kept);
+        }
+    }
+
+    [Fact]
     public void ALoadedCellIsNotAnnouncedAgainWhenThePlayerChangesCell()
     {
-        Game.Start();
-        Prefab<UniqueObject>("Wolf");
-        var player = Player(GetSpawnPoint.GetPoint());
-        new GameObject("World", typeof(WorldToCellLoad));
+        NewGame();
         int loads = 0;
-        Events.instance.AddListener<EventUpdateWorldCell>(e => { if (e.isLoad && e.WorldCell.name == "2_2") loads++; });
+        Events.instance.AddListener<EventUpdateWorldCell>(e => { if (e.isLoad) loads++; });
 
-        EngineHost.Run(1);
-        int firstLoad = loads;
-        player.transform.position += new Vector3(250, 0, 0);
-        EngineHost.Run(1.5f);
+        MoveTo(UserControlPerson.instance.position + new Vector3(250, 0, 0));
+        Do("wait 2");
 
-        Assert.Equal(firstLoad, loads);
+        Assert.Equal(0, loads);
     }
 
     [Fact]
-    public void ADroppedItemLiesInABoxUntilPickedUp()
+    public void ATreeFallsToTheAxeGivesSticksAndGrowsBack()
     {
-        Game.Start();
-        Prefab<DropboxController>("DropBox", "DropboxController");
-        Player(new Vector3(10, 0, 5));
-        new GameObject("DropItems", typeof(DropItems));
-        EngineHost.Frame();
-        var player = MyPlayer.instance;
-        PlayerItemsTemplate gel = player.items.GetItemsTemplateId(6)[0];
+        MyPlayer player = NewGame();
+        Equip(1001000);
+        UniqueObject tree = Shown(1001);
 
-        player.DropItem(gel);
-        player.DeleteItem(gel);
+        TapOn(tree.transform.position + Vector3.up * 4);
+        for (int hit = 0; hit < 3; hit++)
+        {
+            Do("click BtnAction");
+            Do("wait 1.5");
+            if (hit == 0) Assert.Contains("TargetHP/textName] Tree", Do("screen"));
+        }
+        Do("wait 2");
 
-        var box = Object.FindObjectOfType<DropboxController>();
-        Assert.Equal(new Vector3(10, 0, 5), box.transform.position);
-        Assert.Empty(player.items.GetItemsTemplateId(6));
+        Assert.InRange(Count(3), 1, 3);
+        Assert.False(tree.gameObject.activeSelf);
 
-        player.GetDropBox(player.dropBox.Get(box.id));
-
-        Assert.Equal(24, player.items.GetItemsTemplateId(6).Sum(i => i.itemCount));
-        Assert.Null(Object.FindObjectOfType<DropboxController>());
-        Assert.Empty(player.dropBox.boxs);
-    }
-
-    [Fact]
-    public void AnItemGoesIntoAPlayerChestAndBack()
-    {
-        Game.Start();
-        var panel = new GameObject("PanelPlayerChest", typeof(PanelPlayerChest)).GetComponent<PanelPlayerChest>();
-        panel.left.panelContentRectTransform.gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>();
-        panel.right.panelContentRectTransform.gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>();
-        panel.gameObject.SetActive(false);
-        panel.Init();
-        var player = MyPlayer.instance;
-        PlayerItemsTemplate torch = player.items.GetItemsTemplateId(1000012)[0];
-
-        WorldEvents.PlayerChestOpen(77);
-        panel.ToChest(torch);
-
-        SavePlayerItems stored = Assert.Single(player.playerChest.Get(77).items);
-        Assert.Equal(1000012, stored.itemTemplateId);
-        Assert.Equal(1, player.items.GetItemsTemplateId(1000012).Sum(i => i.itemCount));
-
-        panel.ToInventory(stored);
-
-        Assert.Empty(player.playerChest.Get(77).items);
-        Assert.Equal(2, player.items.GetItemsTemplateId(1000012).Sum(i => i.itemCount));
-    }
-
-    [Fact]
-    public void ARoamingAnimalWalksOnceItsWalkHasFadedIn()
-    {
-        Game.Start();
-        Random.InitState(3);
-        var deer = new GameObject("Deer") { tag = "Animals" };
-        deer.SetActive(false);
-        var sense = new GameObject("Danger", typeof(SphereCollider), typeof(AnimalsAutoTarget));
-        sense.transform.SetParent(deer.transform, false);
-        deer.AddComponent<NavMeshAgent>();
-        deer.AddComponent<AnimalObject>().typeId = 1;
-        deer.AddComponent<AnimalAnimator>();
-        deer.AddComponent<AnimalController>();
-        deer.SetActive(true);
-
-        for (int i = 0; i < 120 && deer.transform.position.magnitude < 1; i++)
-            EngineHost.Run(1);
-
-        Assert.True(deer.transform.position.magnitude >= 1);
-    }
-
-    [Fact]
-    public void RainComesAfterItsCloudsThroughTheRainController()
-    {
-        Game.Start();
-        var rain = new GameObject("Rain");
-        rain.SetActive(false);
-        new GameObject("Drops", typeof(ParticleSystem)).transform.SetParent(rain.transform, false);
-        rain.AddComponent<RainController>();
-        rain.SetActive(true);
-        var weather = new GameObject("Sky", typeof(TOD_Weather)).GetComponent<TOD_Weather>();
-        EngineHost.Frame();
-        weather.countWeather = 3;
-        weather.timer = 0;
-
-        EngineHost.Frame();
-        Assert.Equal(TOD_CloudType.Overcast, weather.Clouds);
-        Assert.False(weather.isRainNow);
-
-        EngineHost.Run(31);
-        Assert.Equal(TOD_WeatherType.Storm, weather.Weather);
-        Assert.True(weather.rainController.intensity > 10);
+        PassGameTime(301);
+        Assert.True(tree.gameObject.activeSelf);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for RootMotion's Final IK (RootMotion.FinalIK: Grounder, Grounding) and its camera
-// controller (RootMotion.CameraController): plain stand-ins that solve no IK and move no camera.
+// controller (RootMotion.CameraController): plain stand-ins that solve no IK; the camera rig only
+// follows its target's place.
 // The grounder walks its two legs in turn by the distance its object moves over the ground, so each
 // leg's OnGrounded (1: foot down, 0: foot up) falls as that foot lifts.
 using System;
@@ -53,10 +54,19 @@ namespace RootMotion.FinalIK
 
 namespace RootMotion
 {
-    /// <summary>An orbit camera's angles: x turns about the up axis, y tilts, both in degrees.</summary>
+    /// <summary>
+    /// An orbit camera's angles: x turns about the up axis, y tilts, both in degrees. The rig stands
+    /// where its target stands; its turn is left to whoever sets it.
+    /// </summary>
     public class CameraController : MonoBehaviour
     {
         public float x, y;
+        public Transform target;
+
+        void LateUpdate()
+        {
+            if (target != null) transform.position = target.position;
+        }
 
         /// <summary>Takes the angles from where the camera now points.</summary>
         public void UpdateValue()
