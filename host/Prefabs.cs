@@ -92,7 +92,6 @@ namespace Host
             var control = go.AddComponent<AnimalController>();
             control.autoTarget = sense.GetComponent<AnimalsAutoTarget>();
             control.snd = go.GetComponent<NPCSound>();
-            control.TARGET_RADIUS = 0.5f;
             Register(go);
         }
 

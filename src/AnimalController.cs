@@ -331,7 +331,6 @@ public class AnimalController : MonoBehaviour {
         }
         isDie = true;
         nextState = AnimalState.DIE;
-        MyPlayer.instance.quests.AddProgress(QuestsType.NPC, template.npc_id, 1);
         ResetPath();
         animator.SetDie();
         animator.UpdateAnimator();

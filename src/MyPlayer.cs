@@ -788,6 +788,7 @@ public class MyPlayer
         if (kill)
         {
             Kills++;
+            quests.AddProgress(QuestsType.NPC, attackAnimal.template.npc_id, 1);
             animals.Remove(uniqueObject.uniqueId);
             List<ResourceAddItem> resources = animals.AddItem(attackAnimal.template);
             resources.AddRange(animals.AddItem(attackAnimal));

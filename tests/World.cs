@@ -140,4 +140,72 @@ public class WorldTests
         PassGameTime(301);
         Assert.True(tree.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void AWolfBitesThePlayerAndFallsToTheSword()
+    {
+        MyPlayer player = NewGame();
+        Equip(1001002);
+        MoveTo(new Vector3(-5000, 39.46f, 3585));
+        Do("wait 12");
+        Assert.True(player.stats.GetStatValue(StatEnum.HP) < 1000);
+        UniqueObject wolf = Shown(3002);
+
+        for (int hit = 0; hit < 5; hit++)
+        {
+            Do("click BtnAction");
+            Do("wait 1.5");
+        }
+
+        Assert.Equal(1, player.Kills);
+        Assert.Equal(2, Count(15));
+        Assert.Equal(1, player.quests.GetProgress(2).progress);
+        Do("wait 6");
+        Assert.False(wolf.gameObject.activeSelf);
+
+        // Its cell unloads and loads again: the dead wolf is no second kill.
+        MoveTo(new Vector3(-3110f, 40f, 3370f));
+        Do("wait 2");
+        MoveTo(new Vector3(-5000, 39.46f, 3585));
+        Do("wait 6");
+        Assert.Equal(1, player.quests.GetProgress(2).progress);
+
+        PassGameTime(301);
+        Assert.True(wolf.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ADeerRoamsAloneRunsFromThePlayerAndTakesAnArrow()
+    {
+        MyPlayer player = NewGame();
+        UnityEngine.Random.InitState(5);
+        UniqueObject deer = Shown(3001);
+        var animator = deer.GetComponent<AnimalAnimator>();
+        var states = new System.Collections.Generic.HashSet<AnimalAnimator.AnimState>();
+        for (int s = 0; s < 40; s++)
+        {
+            Do("wait 1");
+            states.Add(animator.animState);
+        }
+        Assert.Contains(AnimalAnimator.AnimState.WALK, states);
+        Assert.Contains(AnimalAnimator.AnimState.SLEEP, states);
+
+        Equip(1001100);
+        Equip(1001101);
+        MoveTo(deer.transform.position + new Vector3(0, 0, -8));
+        Do("click BtnAttackDistance");
+        Do("wait 1");
+        Assert.Equal(15, player.animals.GetAnimal(3001, 1).hp);
+        Assert.Equal(0, Count(1001101));
+
+        states.Clear();
+        for (int s = 0; s < 10; s++)
+        {
+            Do("wait 1");
+            states.Add(animator.animState);
+        }
+        Assert.Contains(AnimalAnimator.AnimState.RUN, states);
+        Assert.DoesNotContain(AnimalAnimator.AnimState.ATTACK, states);
+        Assert.Equal(1000, player.stats.GetStatValue(StatEnum.HP));
+    }
 }

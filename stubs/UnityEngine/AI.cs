@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's navigation (UnityEngine.AI): a flat world where every point lies on
-// the mesh, paths are straight lines, and an agent walks its path at its speed on each frame.
+// the mesh, paths are straight lines, and an agent walks its path at its speed on each frame, on
+// the level it stands on.
 using System.Linq;
 
 namespace UnityEngine.AI
@@ -32,7 +33,9 @@ namespace UnityEngine.AI
 
         public bool isOnNavMesh => true;
         public bool hasPath => path != null && path.corners.Length > 0;
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, path.corners.Last()) : 0;
+        public float remainingDistance => hasPath ? Flat(path.corners.Last() - transform.position).magnitude : 0;
+
+        static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
 
         public bool CalculatePath(Vector3 target, NavMeshPath p)
         {
@@ -47,12 +50,11 @@ namespace UnityEngine.AI
         void Update()
         {
             if (!hasPath || stopped) return;
-            Vector3 target = path.corners.Last();
             Vector3 pos = transform.position;
-            Vector3 flat = new Vector3(target.x - pos.x, 0, target.z - pos.z);
-            if (flat.magnitude <= stoppingDistance + 0.01f) { path = null; return; }
+            Vector3 flat = Flat(path.corners.Last() - pos);
+            if (flat.magnitude <= stoppingDistance) { path = null; return; }
             if (flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
-            transform.position = Vector3.MoveTowards(pos, target, speed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(pos, pos + flat, speed * Time.deltaTime);
         }
     }
 }

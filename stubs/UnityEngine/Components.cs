@@ -151,7 +151,12 @@ namespace UnityEngine
         }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Moves => attachedRigidbody != null || this is CharacterController;
-        internal virtual bool Raycast(Ray ray, out float distance) => bounds.IntersectRay(ray, out distance);
+        /// <summary>A ray that starts inside the collider does not see it.</summary>
+        internal virtual bool Raycast(Ray ray, out float distance)
+        {
+            distance = 0;
+            return !bounds.Contains(ray.origin) && bounds.IntersectRay(ray, out distance);
+        }
     }
     public class BoxCollider : Collider
     {
@@ -171,11 +176,11 @@ namespace UnityEngine
             float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r;
             float disc = b * b - c;
             distance = 0;
-            if (disc < 0) return false;
+            if (disc < 0 || c <= 0) return false;
             float sq = (float)Math.Sqrt(disc), t = -b - sq;
             if (t < 0) t = -b + sq;
             if (t < 0) return false;
-            distance = c <= 0 ? 0 : t;
+            distance = t;
             return true;
         }
     }
@@ -245,11 +250,12 @@ namespace UnityEngine
             var ray = new Ray(origin, direction);
             hit = default;
             float best = float.MaxValue;
-            foreach (var c in Colliders())
+            foreach (var c in Colliders().Where(c => InMask(c, DefaultRaycastLayers)))
             {
                 Bounds b = c.bounds;
                 b.extents += Vector3.one * radius;
-                if (b.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
+                // A collider that the sphere already overlaps where it starts is not seen.
+                if (!b.Contains(origin) && b.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
                 {
                     best = d;
                     hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
