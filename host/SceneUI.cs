@@ -430,17 +430,22 @@ namespace Host
             Btn(save.gameObject, "btnClose", save, "CloseClick");
 
             var loot = Inactive(Child(canvas, "PanelLoot", typeof(PanelLoot))).GetComponent<PanelLoot>();
-            loot.Content = (RectTransform)Child(loot.gameObject, "Content", typeof(GridLayoutGroup)).transform;
+            loot.PanelTake = Child(loot.gameObject, "PanelTake");
+            loot.Content = (RectTransform)Child(loot.PanelTake, "Content", typeof(GridLayoutGroup)).transform;
             loot.grid = loot.Content.GetComponent<GridLayoutGroup>();
             var icon = Child(loot.gameObject, "Template", typeof(Image), typeof(Toggle), typeof(LootItemIconTemplate));
             icon.GetComponent<Toggle>().onValueChanged.AddPersistentListener(icon.GetComponent<LootItemIconTemplate>(), "OnValueChange");
             loot.template = Inactive(icon);
-            loot.BtnOpenCheset = Btn(loot.gameObject, "BtnOpenCheset", loot, "OpenChest");
-            loot.TakeAllButton = Btn(loot.gameObject, "TakeAllButton", loot, "TakeAll");
-            loot.TakeAllSelect = Btn(loot.gameObject, "TakeAllSelect", loot, "TakeSelected");
-            Btn(loot.gameObject, "btnClose", loot, "ClosePanel");
+            // A closed chest shows its lock, an open one first its gold, then the items to take.
+            loot.PanelOpen = Child(loot.gameObject, "PanelOpen");
+            loot.BtnOpenCheset = Btn(loot.PanelOpen, "BtnOpenCheset", loot, "OpenChest");
             loot.PanelGold = Child(loot.gameObject, "PanelGold");
+            loot.textGoldCount = Txt(loot.PanelGold, "textGoldCount");
             Btn(loot.PanelGold, "btnGold", loot, "TakeMoneyChest");
+            loot.FreeSlotsCount = Txt(loot.PanelTake, "FreeSlotsCount");
+            loot.TakeAllButton = Btn(loot.PanelTake, "TakeAllButton", loot, "TakeAll");
+            loot.TakeAllSelect = Btn(loot.PanelTake, "TakeAllSelect", loot, "TakeSelected");
+            Btn(loot.gameObject, "btnClose", loot, "ClosePanel");
 
             var chest = Inactive(Child(canvas, "PanelPlayerChest", typeof(PanelPlayerChest))).GetComponent<PanelPlayerChest>();
             chest.left = Child(chest.gameObject, "Left", typeof(PanelPlayerChestLeft)).GetComponent<PanelPlayerChestLeft>();

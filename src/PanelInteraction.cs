@@ -181,6 +181,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
                 BtnActionClick();
                 return;
             }
+            ClearSelectObject();
             selectObject = hitInfo.transform;
             CheckAll();
         }

@@ -182,7 +182,7 @@ public class PanelLoot : MonoBehaviour
             int itemCountByTemplateId = MyPlayer.instance.items.GetItemCountByTemplateId(savePlayerItems.itemTemplateId);
             if (itemCountByTemplateId - template.max_stack <= 0)
             {
-                num = ((template.max_stack - (savePlayerItems.itemCount + itemCountByTemplateId) <= 0) ? 1 : 0);
+                num = ((itemCountByTemplateId == 0 || template.max_stack - (savePlayerItems.itemCount + itemCountByTemplateId) <= 0) ? 1 : 0);
             }
             else
             {
@@ -209,7 +209,7 @@ public class PanelLoot : MonoBehaviour
             int itemCountByTemplateId2 = MyPlayer.instance.items.GetItemCountByTemplateId(savePlayerItems2.itemTemplateId);
             if (itemCountByTemplateId2 - template2.max_stack <= 0)
             {
-                num = ((template2.max_stack - (savePlayerItems2.itemCount + itemCountByTemplateId2) <= 0) ? 1 : 0);
+                num = ((itemCountByTemplateId2 == 0 || template2.max_stack - (savePlayerItems2.itemCount + itemCountByTemplateId2) <= 0) ? 1 : 0);
             }
             else
             {

@@ -37,7 +37,11 @@ public class WorldTests
         Do(Invariant($"tap {s.x} {s.y}"));
     }
 
-    static void MoveTo(Vector3 p) => Do(Invariant($"set UserControlPerson.position {p.x},{p.y},{p.z}"));
+    static void MoveTo(Vector3 p)
+    {
+        Do(Invariant($"set UserControlPerson.position {p.x},{p.y},{p.z}"));
+        Do("frames 1");
+    }
 
     static void PassGameTime(long seconds)
     {
@@ -207,5 +211,93 @@ public class WorldTests
         Assert.Contains(AnimalAnimator.AnimState.RUN, states);
         Assert.DoesNotContain(AnimalAnimator.AnimState.ATTACK, states);
         Assert.Equal(1000, player.stats.GetStatValue(StatEnum.HP));
+    }
+
+    [Fact]
+    public void TheKeyOpensAChestOfGoldAndItemsThatComesBackLater()
+    {
+        MyPlayer player = NewGame();
+        player.AddItem(1000, 1);
+        float gold = Balance.golds;
+        UniqueObject chest = Shown(2001);
+        MoveTo(chest.transform.position + new Vector3(-3, 0, -6));
+
+        TapOn(chest.transform.position + Vector3.up * 0.5f);
+        Do("click BtnAction");
+        Do("wait 1.5");
+        Assert.Contains("(button) Canvas/PanelLoot/PanelOpen/BtnOpenCheset", Do("screen"));
+        Do("click BtnOpenCheset");
+        Assert.Equal(0, Count(1000));
+        string screen = Do("screen");
+        Assert.Matches(@"PanelGold/textGoldCount\] \+[1-3][0-9]", screen);
+        Do("click btnGold");
+        Assert.InRange(Balance.golds - gold, 10, 30);
+        Assert.Contains("(button) Canvas/PanelLoot/PanelTake/TakeAllButton", Do("screen"));
+        var loot = player.chests.GetInteractObject()[2001].items.ToList();
+        Assert.Equal(2, loot.Count);
+        Do("click TakeAllButton");
+
+        Assert.False(Commands.Find("PanelLoot").activeSelf);
+        Assert.All(loot, i => Assert.True(Count(i.itemTemplateId) >= i.itemCount));
+        Do("wait 2");
+        Assert.False(chest.gameObject.activeSelf);
+        PassGameTime(301);
+        Assert.True(chest.gameObject.activeSelf);
+    }
+
+    /// <summary>Steps back and to the side of a box at the player's feet and taps it, then the action button.</summary>
+    static void OpenBoxAtFeet()
+    {
+        var box = UnityEngine.Object.FindObjectOfType<DropboxController>();
+        MoveTo(box.transform.position + new Vector3(2, 0, -5));
+        TapOn(box.transform.position + Vector3.up * 0.3f);
+        Do("click BtnAction");
+    }
+
+    [Fact]
+    public void ADroppedItemLiesInABoxUntilPickedUp()
+    {
+        MyPlayer player = NewGame();
+        Vector3 feet = UserControlPerson.instance.position;
+        PlayerItemsTemplate gel = player.items.GetItemsTemplateId(6)[0];
+        // What the inventory's drop button does with the selected item.
+        player.DropItem(gel);
+        player.DeleteItem(gel);
+
+        var box = UnityEngine.Object.FindObjectOfType<DropboxController>();
+        Assert.Equal(feet, box.transform.position);
+        Assert.Equal(0, Count(6));
+
+        OpenBoxAtFeet();
+        Assert.Contains("PanelTake/Content/Template(Clone)/Count] 24", Do("screen"));
+        Do("click TakeAllButton");
+
+        Assert.Equal(24, Count(6));
+        Assert.Null(UnityEngine.Object.FindObjectOfType<DropboxController>());
+        Assert.Empty(player.dropBox.boxs);
+    }
+
+    [Fact]
+    public void EachNewKindOfLootTakesAFreeBagCell()
+    {
+        MyPlayer player = NewGame();
+        player.bag.size = player.items.Items.Count + 1;
+        player.dropBox.Add(UserControlPerson.instance.position,
+            PlayerItemsColection.ItemFoSave(3, 5).Concat(PlayerItemsColection.ItemFoSave(14, 2)).ToList());
+        OpenBoxAtFeet();
+        Assert.Contains("FreeSlotsCount] Free slots: 1", Do("screen"));
+        Assert.False(Commands.Find("TakeAllButton").GetComponent<UnityEngine.UI.Button>().interactable);
+
+        var icons = Commands.Find("PanelTake/Content").GetComponentsInChildren<LootItemIconTemplate>();
+        icons[0].GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+        icons[1].GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+        Assert.True(icons[0].IsOn);
+        Assert.False(icons[1].IsOn);
+        Assert.Contains("FreeSlotsCount] Free slots: 0", Do("screen"));
+        Do("click TakeAllSelect");
+
+        Assert.Equal(5, Count(3));
+        Assert.Equal(0, Count(14));
+        Assert.Single(player.dropBox.boxs.Values.Single().items);
     }
 }
