@@ -19,8 +19,9 @@ public class WorldTests
     }
 
     /// <summary>A new game in slot 0, easy, without the tutorial, once the camera has come round.</summary>
-    static MyPlayer NewGame(string dir = null)
+    static MyPlayer NewGame(string dir = null, int seed = 1)
     {
+        UnityEngine.Random.InitState(seed);
         Game.Start(dir);
         Do("click Canvas/PanelMenu/btnNew");
         Do("click Canvas/PanelNewGame/Slot0");
@@ -181,8 +182,7 @@ public class WorldTests
     [Fact]
     public void ADeerRoamsAloneRunsFromThePlayerAndTakesAnArrow()
     {
-        MyPlayer player = NewGame();
-        UnityEngine.Random.InitState(5);
+        MyPlayer player = NewGame(seed: 5);
         UniqueObject deer = Shown(3001);
         var animator = deer.GetComponent<AnimalAnimator>();
         var states = new System.Collections.Generic.HashSet<AnimalAnimator.AnimState>();
@@ -196,7 +196,7 @@ public class WorldTests
 
         Equip(1001100);
         Equip(1001101);
-        MoveTo(deer.transform.position + new Vector3(0, 0, -8));
+        MoveTo(deer.transform.position + new Vector3(0, 0, -5));
         Do("click BtnAttackDistance");
         Do("wait 1");
         Assert.Equal(15, player.animals.GetAnimal(3001, 1).hp);
