@@ -300,4 +300,146 @@ public class WorldTests
         Assert.Equal(0, Count(14));
         Assert.Single(player.dropBox.boxs.Values.Single().items);
     }
+
+    /// <summary>Puts a building part on the HUD's first quick slot and taps it: the building HUD opens.</summary>
+    static void PickPart(int itemId)
+    {
+        PlayerItemsTemplate part = MyPlayer.instance.items.GetItemsTemplateId(itemId)[0];
+        Commands.Find("Canvas/HUD/PanelFastInventory/FastSlot0")
+            .GetComponent<Survival.Interface.Game.Inventory.PanelFastInventorySlot>().SetItem(part);
+        Do("click Canvas/HUD/PanelFastInventory/FastSlot0");
+    }
+
+    static Survival.Building.BuildBlock Preview() =>
+        Commands.Find("PanelBuilding").GetComponent<BuildScript>().parentObjects.GetComponentInChildren<Survival.Building.BuildBlock>();
+
+    static Color Tint(Component part) =>
+        part.transform.Find("ColorMesh").GetComponent<MeshRenderer>().material.GetColor("_Color");
+
+    [Fact]
+    public void AFoundationIsAimedTurnedPlacedAndTakenDown()
+    {
+        MyPlayer player = NewGame();
+        player.AddItem(4000000, 2);
+        MoveTo(new Vector3(-5160, 39.46f, 3360));
+        PickPart(4000000);
+        var preview = Preview();
+        Assert.Equal("WoodFoundation", preview.name);
+        Assert.Equal(Color.red, Tint(preview));
+
+        // The player looks down at the ground before him: the part stands on the grid there.
+        Do("set CameraController.transform.localEulerAngles 15,0,0");
+        Do("frames 2");
+        Assert.Equal(Color.green, Tint(preview));
+        Vector3 at = preview.transform.position;
+        Assert.Equal(0, at.x % 4, 3);
+        Assert.Equal(0, at.z % 4, 3);
+        Assert.InRange(at.z - UserControlPerson.instance.position.z, 4, 16);
+        Do("click btnRotate");
+        Do("click btnAccept");
+
+        Assert.Equal(1, Count(4000000));
+        Assert.Equal(1, player.Builds);
+        var placed = SpawnBuildingController.instance.buildings.Single();
+        Assert.Equal(at, placed.transform.position);
+        Assert.InRange(placed.transform.eulerAngles.y, 89, 90);
+        Assert.False(placed.transform.Find("ColorMesh").gameObject.activeSelf);
+
+        Do("click btnDelete");
+        MoveTo(UserControlPerson.instance.position + new Vector3(3, 0, 0));
+        TapOn(at + Vector3.up * 0.5f);
+        Assert.Equal(Color.blue, Tint(placed));
+        TapOn(at + Vector3.up * 0.5f);
+        Assert.Empty(SpawnBuildingController.instance.buildings);
+        Assert.Empty(player.buildings.buildings);
+        Assert.False(placed.gameObject.activeInHierarchy);
+    }
+
+    /// <summary>Places a part on the ground before a spot, looking down, and closes the building HUD.</summary>
+    static Survival.Building.BuildBlock Place(int itemId, Vector3 standAt)
+    {
+        MyPlayer.instance.AddItem(itemId, 1);
+        MoveTo(standAt);
+        PickPart(itemId);
+        Do("set CameraController.transform.localEulerAngles 15,0,0");
+        Do("frames 2");
+        Do("click btnAccept");
+        Do("click Canvas/PanelBuilding/btnClose");
+        return SpawnBuildingController.instance.buildings.Last();
+    }
+
+    /// <summary>Taps a placed part from beside it and presses the action button.</summary>
+    static void UsePart(Component part)
+    {
+        MoveTo(part.transform.position + new Vector3(3, 0, -6));
+        TapOn(part.transform.position + Vector3.up * 0.3f);
+        Do("click BtnAction");
+    }
+
+    [Fact]
+    public void AChestKeepsItemsABedSetsTheRespawnAndACampfireBurnsOut()
+    {
+        MyPlayer player = NewGame();
+        player.AddItem(3, 5);
+        int progress = player.quests.GetProgress(1).progress;
+        var chest = Place(4000007, new Vector3(-5160, 39.46f, 3360));
+        UsePart(chest);
+        Do("wait 1.5");
+        Assert.True(Commands.Find("PanelPlayerChest").activeSelf);
+
+        var bag = Commands.Find("PanelPlayerChest/Left").GetComponentsInChildren<Survival.Interface.Game.PlayerChest.PanelPlayerChestLeftSlotTemplate>();
+        Commands.Click(bag[player.items.Items.FindIndex(i => i.itemInfo.itemId == 3)].gameObject);
+        Assert.Equal(0, Count(3));
+        Assert.Equal(5, player.playerChest.Get(chest.uniqueId).items.Single().itemCount);
+        var kept = Commands.Find("PanelPlayerChest/Right").GetComponentsInChildren<Survival.Interface.Game.PlayerChest.PanelPlayerChestRightSlotTemplate>();
+        Commands.Click(kept[0].gameObject);
+        Assert.Equal(5, Count(3));
+        Assert.Equal(progress, player.quests.GetProgress(1).progress);
+
+        // A full chest takes nothing more.
+        for (int i = 0; i < PlayerChestManager.MAX_SIZE; i++)
+            player.playerChest.Add(chest.uniqueId, PlayerItemsColection.ItemFoSave(14, 1)[0]);
+        Commands.Click(bag[player.items.Items.FindIndex(i => i.itemInfo.itemId == 3)].gameObject);
+        Assert.Equal(5, Count(3));
+        Do("click Canvas/PanelPlayerChest/btnClose");
+
+        var bed = Place(4000006, new Vector3(-5175, 39.46f, 3360));
+        UsePart(bed);
+        Do("click Canvas/PanelSavePosition/btnSave");
+        Assert.Equal(UserControlPerson.instance.position, player.bedPosition);
+
+        var fire = Place(4000005, new Vector3(-5190, 39.46f, 3360));
+        var light = fire.GetComponentInChildren<Light>();
+        Assert.True(fire.transform.Find("Flames").gameObject.activeSelf);
+        float flicker = light.intensity;
+        Do("wait 0.3");
+        Assert.NotEqual(flicker, light.intensity);
+        PassGameTime(601);
+        Assert.False(fire.gameObject.activeInHierarchy);
+        Assert.Equal(2, SpawnBuildingController.instance.buildings.Count);
+    }
+
+    [Fact]
+    public void BuildingsComeBackWithTheSavedGame()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
+        MyPlayer player = NewGame(dir);
+        var floor = Place(4000000, new Vector3(-5160, 39.46f, 3360));
+        var wall = Place(4000001, UserControlPerson.instance.position);
+        Assert.Same(floor, wall.clickObject);
+        var bed = Place(4000006, new Vector3(-5175, 39.46f, 3360));
+        UsePart(bed);
+        Do("click Canvas/PanelSavePosition/btnSave");
+        Do("frames 2");
+        var saved = SpawnBuildingController.instance.buildings.Select(b => (b.name, b.transform.position, b.transform.rotation.eulerAngles.y)).ToList();
+
+        Game.Start(dir);
+        Do("click btnContinue");
+        Do("wait 3");
+
+        var loaded = SpawnBuildingController.instance.buildings;
+        Assert.Equal(saved, loaded.Select(b => (b.name, b.transform.position, b.transform.rotation.eulerAngles.y)));
+        Assert.Same(loaded[0], loaded[1].clickObject);
+        Assert.Equal(3, MyPlayer.instance.Builds);
+    }
 }

@@ -67,7 +67,7 @@ namespace Survival.Interface.Game.PlayerChest {
 				return;
 			}
 
-			MyPlayer.instance.AddItem (item, false);
+			MyPlayer.instance.AddItem (item, true);
 			MyPlayer.instance.playerChest.Delete (id, item);
 			ShowItems ();
 		}
