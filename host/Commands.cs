@@ -45,7 +45,7 @@ namespace Host
                             field.onEndEdit.Invoke(a.Item2);
                             break;
                         }
-                    case "tap": { var a = arg.Split(' '); EngineHost.Tap(new Vector2(F(a[0]), F(a[1]))); EngineHost.Frame(); break; }
+                    case "tap": { var a = arg.Split(' '); Tap(new Vector2(F(a[0]), F(a[1]))); break; }
                     case "set": { var a = Split2(arg); Set(a.Item1, a.Item2); break; }
                     case "get": sb.AppendLine(Show(Get(arg))); break;
                     case "wait": EngineHost.Run(F(arg)); break;
@@ -117,21 +117,42 @@ namespace Host
             EngineHost.Frame();
         }
 
+        /// <summary>A touch on the screen: the press reaches the HUD's tap layer while it shows, as the event system sends it.</summary>
+        public static void Tap(Vector2 point)
+        {
+            EngineHost.Tap(point);
+            if (Scene.TapLayer != null && Scene.TapLayer.isActiveAndEnabled)
+                Scene.TapLayer.OnPointerDown(new PointerEventData(null) { position = point });
+            EngineHost.Frame();
+        }
+
         static string Call(string arg)
         {
             var words = Tokens(arg);
             string target = words[0];
             int dot = target.LastIndexOf('.');
-            Type t = FindType(target.Substring(0, dot));
             string name = target.Substring(dot + 1);
+            // "call MyPlayer.instance.UseItem ..." calls on the object a path reads.
+            object owner = null;
+            Type t;
+            try { t = FindType(target.Substring(0, dot)); }
+            catch (ArgumentException) { owner = Get(target.Substring(0, dot)); t = owner.GetType(); }
             var args = words.Skip(1).ToArray();
-            var m = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+            var candidates = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
                 .Where(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length)
-                .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
-            if (m == null) throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
-            object self = m.IsStatic ? null : Instance(t) ?? throw new ArgumentException("no " + t.Name + " in the scene");
-            var ps = m.GetParameters();
-            var values = ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+                .OrderBy(x => x.GetParameters().Length).ToList();
+            if (candidates.Count == 0) throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
+            // Of several overloads, the first whose parameters read the arguments.
+            MethodInfo m = null;
+            object[] values = null;
+            foreach (var c in candidates)
+            {
+                try { values = c.GetParameters().Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray(); }
+                catch (Exception) when (c != candidates[candidates.Count - 1]) { continue; }
+                m = c;
+                break;
+            }
+            object self = m.IsStatic ? null : owner ?? Instance(t) ?? throw new ArgumentException("no " + t.Name + " in the scene");
             object result = m.Invoke(self, values);
             if (result is IEnumerator e && self is MonoBehaviour mb) mb.StartCoroutine(e);
             EngineHost.Frame();

@@ -29,6 +29,7 @@ namespace Host
 
             var camera = BuildCamera();
             var player = BuildPlayer();
+            camera.transform.parent.gameObject.AddComponent<CameraFollow>().target = player.transform;
             BuildWorld(player);
             BuildServices();
             var canvas = BuildCanvas(camera, player);
@@ -123,10 +124,18 @@ namespace Host
             return camera;
         }
 
+        /// <summary>The camera rig keeps to the player, as the orbit camera's target setting does in the scene.</summary>
+        public class CameraFollow : MonoBehaviour
+        {
+            public Transform target;
+            void LateUpdate() => transform.position = target.position;
+        }
+
         static GameObject BuildPlayer()
         {
             var player = Top("Player");
             player.tag = "Player";
+            player.layer = 2; // Ignore Raycast: taps on the world pass the player's own body
             player.transform.position = GetSpawnPoint.GetPoint();
             player.AddComponent<Rigidbody>().isKinematic = true;
             player.AddComponent<CharacterController>();
@@ -142,7 +151,7 @@ namespace Host
             var shoot = player.AddComponent<ShootController>();
             shoot.shootPoint = Child(player, "ShootPoint").transform;
             shoot.shootPoint.localPosition = new Vector3(0, 1.5f, 1f);
-            player.AddComponent<StatsCounter>();
+            player.AddComponent<StatsCounter>().HealthPerSec = 0.33f; // the scene's rate; the field has no default
             var equipment = player.AddComponent<EquipmentController>();
             player.AddComponent<EquipmentManager>().controller = equipment;
             var skills = player.AddComponent<PlayerSkillsEnable>();
@@ -154,6 +163,7 @@ namespace Host
             var target = Child(player, "AutoTarget", typeof(SphereCollider), typeof(AutoTarget));
             target.GetComponent<SphereCollider>().isTrigger = true;
             target.GetComponent<SphereCollider>().radius = 8;
+            target.layer = 2; // and his reach
             return player;
         }
 

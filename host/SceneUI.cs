@@ -159,10 +159,12 @@ namespace Host
             option.toggleTextGroup = new GameObject[names.Length];
             option.panelGroup = new GameObject[names.Length];
             var tabs = Child(go, "Tabs");
+            var tabGroup = tabs.AddComponent<ToggleGroup>();
             for (int i = 0; i < names.Length; i++)
             {
                 var toggle = Tgl(tabs, "Toggle" + names[i], option, "ToogleOnValueChanged");
                 option.toggleGroup[i] = toggle;
+                toggle.group = tabGroup;
                 option.toggleTextGroup[i] = Child(toggle.gameObject, "Text");
                 if (i >= 1 && i <= 3)
                     toggle.gameObject.AddComponent<EventTrigger>().onPointerClick.AddPersistentListener(option,
@@ -185,7 +187,11 @@ namespace Host
             var panel = go.GetComponent<PanelPlayer>();
             var group = go.AddComponent<ToggleGroup>();
             Box(panel, SlotTpl<PanelPlayerSlotTemplate>(go, "Template", "BtnClick"));
+            panel.panelTemplateRectTransform.GetComponent<Toggle>().group = group;
+            var slotGroup = Child(go, "EquipSlots", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            slotGroup.allowSwitchOff = true;
             panel.panelList = Child(go, "panelList");
+            panel.panelContentRectTransform.SetParent(panel.panelList.transform, false);
             panel.panelInfo = Child(go, "panelInfo");
             panel.textInfo = Txt(panel.panelInfo, "textInfo");
             panel.emptySlot = SlotTpl<PanelPlayerSlotTemplate>(panel.panelList, "EmptySlot", "BtnClick").GetComponent<PanelPlayerSlotTemplate>();
@@ -197,6 +203,7 @@ namespace Host
                 var slot = SlotTpl<PanelPlayerEquipSlotTemplate>(go, "Slot" + s, "BtnClick").GetComponent<PanelPlayerEquipSlotTemplate>();
                 slot.slotName = s;
                 slot.showCount = s == "Quiver" || s == "LeftArm";
+                slot._thisToogle.group = slotGroup;
                 slot.gameObject.SetActive(true);
                 return slot;
             }).ToArray();
@@ -208,6 +215,9 @@ namespace Host
             var go = Child(option, "PanelInventory", typeof(PanelInventory));
             var panel = go.GetComponent<PanelInventory>();
             Box(panel, SlotTpl<PanelInventoySlotTemplate>(go, "Template", "BtnClick"));
+            var itemGroup = go.AddComponent<ToggleGroup>();
+            itemGroup.allowSwitchOff = true;
+            panel.panelTemplateRectTransform.GetComponent<Toggle>().group = itemGroup;
             panel.btnUse = Btn(go, "btnUse", panel, "ClickBtnUse");
             panel.btnDrop = Btn(go, "btnDrop", panel, "ClickBtnDrop");
             panel.btnTrash = Btn(go, "btnTrash", panel, "ClickBtnTrash");
@@ -249,6 +259,8 @@ namespace Host
             Btn(info.craftInfo.gameObject, "btnClose", info, "HideInfo");
             craft.recipeTypes = new[] { "tools", "weapons", "clothes", "buildings" };
             craft.toggleType = craft.recipeTypes.Select(t => Tgl(go, "Toggle_" + t, craft, "SetSelectType")).ToArray();
+            var typeGroup = go.AddComponent<ToggleGroup>();
+            foreach (var t in craft.toggleType) t.group = typeGroup;
             craft.toggleType[0].SetIsOnWithoutNotify(true);
             craft.btnPrev = Btn(go, "btnPrev", craft, "BtnPrevClick");
             craft.btnNext = Btn(go, "btnNext", craft, "BtnNextClick");
@@ -405,7 +417,13 @@ namespace Host
             Btn(tutorial, "btnSkip", tc, "SkipTutorial");
 
             var die = Inactive(Child(canvas, "PanelDie", typeof(PanelDie))).GetComponent<PanelDie>();
-            Inactive(Child(canvas, "PanelAfterResurrect", typeof(PanelAfterResurrect)));
+            var saveManager = Named("SaveManager").GetComponent<SaveManager>();
+            die.btnResurrect = Btn(die.gameObject, "btnResurrect", saveManager, "BtnResurrectClick");
+            die.btnMoveToPoint = Btn(die.gameObject, "btnMoveToPoint", saveManager, "BtnMoveToBedClick");
+            die.objHide = new[] { Child(die.gameObject, "HardLossNotice") };
+            var afterResurrect = Inactive(Child(canvas, "PanelAfterResurrect", typeof(PanelAfterResurrect))).GetComponent<PanelAfterResurrect>();
+            afterResurrect.toggleNotShow = Tgl(afterResurrect.gameObject, "toggleNotShow", null, null);
+            Btn(afterResurrect.gameObject, "btnClose", afterResurrect, "Hide");
             var save = Inactive(Child(canvas, "PanelSavePosition", typeof(PanelSavePosition))).GetComponent<PanelSavePosition>();
             Btn(save.gameObject, "btnSave", save, "SaveClick");
             Btn(save.gameObject, "btnClose", save, "CloseClick");

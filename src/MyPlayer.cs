@@ -270,10 +270,12 @@ public class MyPlayer
             {
                 List<PlayerItemsTemplate> newItems = AddItem(listItems[i].itemTemplateId, listItems[i].itemCount, ignoreProgress);
                 // Saved durability is put back only for a single equippable item that arrived as a
-                // lone stack of one. For larger counts the default durability is kept.
-                if (listItems[i].itemCount == 1 && newItems[0].itemCount == 1 && newItems[0].itemInfo.properties.is_for_equip)
+                // lone stack of one, the last stack listed. For larger counts the default durability
+                // is kept.
+                PlayerItemsTemplate newItem = newItems[newItems.Count - 1];
+                if (listItems[i].itemCount == 1 && newItem.itemCount == 1 && newItem.itemInfo.properties.is_for_equip)
                 {
-                    items.UpdateItem(newItems[0], 1, listItems[i].itemDurability, false);
+                    items.UpdateItem(newItem, 1, listItems[i].itemDurability, false);
                 }
             }
             else
@@ -770,7 +772,6 @@ public class MyPlayer
     {
         int damage = (int)GetWeaponDamage();
         AttackAnimals(uniqueObject, damage);
-        UpdateDurabilityWeapon(-1);
     }
 
     public void AttackAnimals(UniqueObject uniqueObject, int damage, int itemId = 0)

@@ -181,6 +181,8 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
                 BtnActionClick();
                 return;
             }
+            // What the last selection found is dropped, so it cannot take the action from the new one.
+            ClearSelectObject();
             selectObject = hitInfo.transform;
             CheckAll();
         }

@@ -22,22 +22,31 @@ public class PanelsTests
     public void TheCraftTabMakesTheSelectedRecipesProductFromTheBag()
     {
         Game.Start();
+        foreach (var line in new[] { "click btnNew", "click Canvas/PanelNewGame/Slot0", "click btnEasy", "click TutorialWindow/btnNo", "wait 2.5" })
+            Commands.Execute(line);
         MyPlayer player = MyPlayer.instance;
         player.AddItem(3, 1);
+
+        // The tools page opens on the stone axe, whose stones are short, and the list says so.
+        Commands.Execute("click BtnBuild");
+        Assert.Equal("Stick 1/1\nStone 0/3\n", Commands.Find("PanelCraft/textIngredients").GetComponent<Text>().text);
+        Assert.False(Commands.Find("btnCraft").GetComponent<Button>().interactable);
+        Commands.Execute("click PanelOption/btnClose");
         player.AddItem(14, 3);
-
-        PanelCraft craft = CraftTab();
-        craft.gameObject.SetActive(true);
-
-        // The tools page opens with its first slot selected: the stone axe, whose wood and stones
-        // are in the bag.
-        Assert.True(craft.btnCraft.interactable);
-        Commands.Click(craft.btnCraft.gameObject);
+        Commands.Execute("click BtnBuild");
+        Commands.Execute("click btnCraft");
 
         Assert.Equal(1, player.items.GetItemCountByTemplateId(1001000));
         Assert.Equal(0, player.items.GetItemCountByTemplateId(3));
         Assert.Equal(0, player.items.GetItemCountByTemplateId(14));
-        Assert.False(craft.btnCraft.interactable);
+        Assert.False(Commands.Find("btnCraft").GetComponent<Button>().interactable);
+        Assert.Equal("1", Commands.Find("PanelCraftRecipeInfo/textCount").GetComponent<Text>().text);
+
+        Commands.Execute("click Toggle_weapons");
+        Commands.Execute("click btnInfo");
+        Assert.Equal("Wooden sword", Commands.Find("PanelCraftInfo/textName").GetComponent<Text>().text);
+        Assert.StartsWith("A weapon for close combat.\nAttack 20", Commands.Find("PanelCraftInfo/textInfo").GetComponent<Text>().text);
+        Assert.False(Commands.Find("PanelCraft/btnNext").GetComponent<Button>().interactable);
     }
 
     [Fact]
@@ -98,44 +107,6 @@ public class PanelsTests
             EngineHost.Frame();
             Thread.Sleep(5);
         }
-    }
-
-    /// <summary>
-    /// The craft tab, inactive: the category toggle of the tools, and the page template with 20
-    /// slots whose toggles (one group) call BtnClick, inactive as the recipe grid needs it.
-    /// </summary>
-    static PanelCraft CraftTab()
-    {
-        var craft = (PanelCraft)Commands.Instance(typeof(PanelCraft));
-        if (craft != null) return craft;
-        Need<MenuSound>();
-        Need<PlayerSound>().sndCraft = new[] { new GameObject("sndCraft").AddComponent<MySound>() };
-
-        var root = new GameObject("PanelCraft");
-        root.SetActive(false);
-        craft = root.AddComponent<PanelCraft>();
-        var tools = new GameObject("toggleTools").AddComponent<Toggle>();
-        tools.transform.SetParent(root.transform);
-        tools.isOn = true;
-        craft.toggleType = new[] { tools };
-        craft.recipeTypes = new[] { "tools" };
-        craft.btnCraft.onClick.AddPersistentListener(craft, "BtnCraftClick");
-
-        GameObject page = craft.panelCraftRecipe.panelCraftPageTemplate.gameObject;
-        page.SetActive(false);
-        page.AddComponent<PanelCraftPage>();
-        var group = page.AddComponent<ToggleGroup>();
-        for (int i = 0; i < 20; i++)
-        {
-            var slot = new GameObject("slot" + i);
-            slot.transform.SetParent(page.transform);
-            var toggle = slot.AddComponent<Toggle>();
-            toggle.group = group;
-            var template = slot.AddComponent<PanelCraftSlotTemplate>();
-            template._thisToogle = toggle;
-            toggle.onValueChanged.AddPersistentListener(template, "BtnClick");
-        }
-        return craft;
     }
 
     /// <summary>

@@ -1,37 +1,439 @@
-using System.Collections.Generic;
 using System.Linq;
 using Host;
 using Survival.Building;
+using Survival.Interface.Game;
+using Survival.Interface.Game.AfterResurrect;
+using Survival.Interface.Game.Die;
+using Survival.Interface.Game.Inventory;
+using Survival.Interface.Game.LowHP;
+using Survival.Interface.Game.NewItem;
+using Survival.Interface.Game.Player;
+using Survival.Interface.Game.PlayerAttacked;
 using Survival.Interface.Game.Tutorial;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// The player's controllers: walking by the joystick, the camera, the swing that follows the hands,
-// the bow, and the sound, view distance, wall post and tutorial marker helpers.
+// The player's jobs through the host's scene, as the player does them: the bag, what is worn, the
+// bars and the stats that run down, the skills and the altars, death and what follows; then the
+// controllers: walking, the swing, the bow, the camera, the view distance, the wall post and the
+// tutorial marker.
 public class PlayerTests
 {
-    static UserControlPerson Player()
+    #region through the scene
+
+    /// <summary>A typed input line; a line the host cannot carry out fails the test.</summary>
+    static string Do(string line)
+    {
+        string result = Commands.Execute(line);
+        Assert.DoesNotContain("error:", result);
+        return result;
+    }
+
+    /// <summary>A new game in the first slot, as the menu leads to it, and the camera's move into play.</summary>
+    static MyPlayer NewGame(string difficulty = "btnEasy")
     {
         Game.Start();
-        new GameObject("PlayerSound", typeof(PlayerSound));
-        return new GameObject("Player", typeof(UserControlPerson)) { tag = "Player" }.GetComponent<UserControlPerson>();
+        foreach (var line in new[] { "click btnNew", "click Canvas/PanelNewGame/Slot0", "click " + difficulty, "click TutorialWindow/btnNo", "wait 2.5" })
+            Do(line);
+        Assert.False(MyPlayer.instance.inMenu);
+        return MyPlayer.instance;
     }
+
+    static T Get<T>(string path) where T : Component => Commands.Find(path).GetComponent<T>();
+
+    static string Text(string path) => Get<Text>(path).text;
+
+    static object Field(string path) => Commands.Get(path);
+
+    /// <summary>A tap on the screen where a world point shows.</summary>
+    static void TapOn(Vector3 point) => Commands.Tap(Camera.main.WorldToScreenPoint(point));
+
+    static float Stat(StatEnum stat) => MyPlayer.instance.stats.GetStatValue(stat);
+
+    #endregion
+
+    #region the bag
+
+    [Fact]
+    public void AnItemReadsInTheChosenLanguageFoodIsEatenAndAToolTakenInHand()
+    {
+        MyPlayer player = NewGame();
+        player.AddItem(1001000, 1);
+        player.AddFood(-500);
+        Do("click BtnInventory");
+
+        Do("click PanelInventory/Content/Item_0_3");
+        Assert.Equal("Stone axe", Text("PanelInventoryInfo/textName"));
+        Assert.Equal("Cuts trees.\nAttack 10\nDurability 100/100", Text("PanelInventoryInfo/textInfo"));
+        Do("click Tabs/ToggleSettings");
+        Do("click btnLang");
+        Do("click Tabs/ToggleInventory");
+        Do("click PanelInventory/Content/Item_0_3");
+        Assert.Equal("Рубит деревья.\nАтака 10\nПрочность 100/100", Text("PanelInventoryInfo/textInfo"));
+
+        Do("click btnUse");
+        Assert.True(player.items.GetItemInSlotEqiped("RightArm"));
+        Assert.Equal("StoneAxe", Get<EquipmentController>("Player").StoneAxeT.transform.GetChild(0).name);
+        Assert.Equal(15, Stat(StatEnum.ATTACK));
+        Assert.Equal("Axe", Field("UserControlPerson.weaponType").ToString());
+        Assert.Equal("OneHand", Field("UserControlPerson.movementType").ToString());
+        Do("click PanelInventory/Content/Item_0_3");
+        Do("click btnUse");
+        Assert.Equal(0, Get<EquipmentController>("Player").StoneAxeT.transform.childCount);
+        Assert.Equal(5, Stat(StatEnum.ATTACK));
+        Assert.Equal("Hand", Field("UserControlPerson.weaponType").ToString());
+
+        Do("click PanelInventory/Content/Item_0_0");
+        Do("click btnUse");
+        Assert.Equal(650, Stat(StatEnum.FOOD), 0);
+        Assert.Equal(0.65f, Get<SlidersController>("PanelSliders").FoodBar.fillAmount, 2);
+        Assert.Equal("23", Text("PanelInventory/Content/Item_0_0/textCount"));
+    }
+
+    [Fact]
+    public void ADroppedItemLiesInABoxToLootBackAndATrashedOneIsGone()
+    {
+        MyPlayer player = NewGame();
+        player.AddItem(1001000, 1);
+        player.AddItem(2000701, 2);
+        Do("click BtnInventory");
+
+        Do("click PanelInventory/Content/Item_0_3");
+        Do("click btnDrop");
+        Do("click PanelInventory/Content/Item_0_3");
+        Do("click btnTrash");
+        Assert.Equal(3, player.items.Items.Count);
+        Do("click PanelOption/btnClose");
+
+        var box = Object.FindObjectOfType<DropboxController>();
+        Assert.Equal(UserControlPerson.instance.position, box.transform.position);
+        TapOn(box.transform.position);
+        Do("click BtnAction");
+        Assert.Equal("1", Text("PanelLoot/Content/Template(Clone)/Count"));
+        Do("click TakeAllButton");
+        Assert.Equal("StoneAxe", player.items.Items.Last().itemInfo.itemName);
+        Assert.Empty(player.items.GetItemsTemplateId(2000701));
+        Assert.Null(Object.FindObjectOfType<DropboxController>());
+    }
+
+    [Fact]
+    public void AnItemOnAQuickSlotIsUsedFromTheHud()
+    {
+        MyPlayer player = NewGame();
+        player.AddFood(-500);
+        Do("click BtnInventory");
+        Do("click PanelInventory/Content/Item_0_0");
+        Do("click PanelInventoryFast/FastSlot2");
+        Assert.Equal(player.items.Items[0].itemObjectId, player.fastItems[2]);
+        Do("click PanelOption/btnClose");
+
+        Do("click PanelFastInventory/FastSlot2");
+        Assert.Equal(650, Stat(StatEnum.FOOD), 0);
+        Assert.Equal("23", Text("PanelFastInventory/FastSlot2/textCount"));
+    }
+
+    [Fact]
+    public void ABagCellIsBoughtWithGoldAndShortGoldLeadsToTheGoldShop()
+    {
+        MyPlayer player = NewGame();
+        Do("click BtnInventory");
+        Do("click PanelInventory/Content/itemAddNew");
+        Assert.Equal(player.bag.cost.ToString(), Text("PanelInventortBuyCell/textCost"));
+        Assert.False(Get<Button>("PanelInventortBuyCell/buyBtn").interactable);
+        Do("click btnAddCoin");
+        Assert.True(Commands.Find("PanelShop/PanelShopGold").activeInHierarchy);
+
+        Balance.golds = player.bag.cost;
+        Do("click Tabs/ToggleInventory");
+        Do("click PanelInventory/Content/itemAddNew");
+        Do("click buyBtn");
+        Assert.Equal(26, player.bag.size);
+        Assert.Equal(0, Balance.golds);
+        Assert.True(Commands.Find("PanelInventory/Content/Item_5_0").activeInHierarchy);
+    }
+
+    [Fact]
+    public void ThePlayerTabShowsWhatIsWornAndTheTally()
+    {
+        MyPlayer player = NewGame();
+        player.AddItem(3005000, 1);
+        player.Kills = 2;
+        Do("click BtnInventory");
+        Do("click Tabs/TogglePlayer");
+        Assert.Equal("Defense 0\nAttack 5\nDays on the island: 0\nAltars: 0 из 3\nKills: 2\nDeaths: 0\nBuildings: 0\n",
+            Text("PanelPlayer/panelInfo/textInfo"));
+
+        Do("click SlotHead");
+        Do("click PanelPlayer/panelList/Content/Item_0_0");
+        Assert.Equal(3, Stat(StatEnum.DEFENSE));
+        Assert.True(Get<PanelPlayerEquipSlotTemplate>("SlotHead").backImage.activeSelf);
+        Do("click SlotHead");
+        Assert.StartsWith("Defense 3\n", Text("PanelPlayer/panelInfo/textInfo"));
+    }
+
+    #endregion
+
+    #region stats, skills, altars
+
+    [Fact]
+    public void HungerRestAndRunningMoveTheBarsWhichAnItemOrAVideoRefills()
+    {
+        MyPlayer player = NewGame();
+        player.AddHP(-600);
+        player.AddEnergy(-600);
+        float food = Stat(StatEnum.FOOD);
+        Do("wait 10");
+        Assert.Equal(food - 3.3f, Stat(StatEnum.FOOD), 1);
+        Assert.Equal(403.3f, Stat(StatEnum.HP), 1);
+        Assert.Equal(403.3f, Stat(StatEnum.ENERGY), 1);
+        Assert.Equal(0.403f, Get<SlidersController>("PanelSliders").HPBar.fillAmount, 3);
+
+        food = Stat(StatEnum.FOOD);
+        Do("toggle BtnRun on");
+        Do("set JoystickController.input 0,1");
+        Do("wait 10");
+        Do("set JoystickController.input 0,0");
+        Assert.Equal(food - 4.95f, Stat(StatEnum.FOOD), 1);
+        player.AddFood(-2000);
+        float hp = Stat(StatEnum.HP);
+        Do("wait 2");
+        Assert.Equal(hp - 2, Stat(StatEnum.HP), 1);
+
+        // The food bar's button eats the gel held; the energy bar's asks for a video, which with
+        // no ad key counts as watched at once, and fills the bar.
+        Do("click FoodAddButton");
+        Assert.Equal(23, player.items.GetItemCountByTemplateId(6));
+        Do("click EnergyAddButton");
+        Do("click panelAddStat/btnYes");
+        Assert.Equal(1000, Stat(StatEnum.ENERGY));
+        Assert.False(Commands.Find("panelAddStat").activeSelf);
+        Assert.False(Commands.Find("EnergyAddButton").activeSelf);
+        Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("Ads stand-in"));
+    }
+
+    [Fact]
+    public void AnAltarUnlocksASkillThatCostsEnergyAndCoolsDownOnItsButton()
+    {
+        MyPlayer player = NewGame();
+        Assert.True(Commands.Find("ButtonSkill1/Locked").activeSelf);
+        Transform altar = Commands.Find("AltarHeal").transform;
+        UserControlPerson.instance.position = altar.position - new Vector3(0, 0, 10);
+        Do("frames 1");
+        TapOn(altar.position);
+        Do("click BtnAction");
+        Assert.True(player.skills.GetSkillActive(SkillsEnum.Heal));
+        Assert.False(Commands.Find("ButtonSkill1/Locked").activeSelf);
+        Assert.Equal(1, player.quests.GetProgress(3).progress);
+        Assert.False(altar.GetComponent<AltarController>().enabled);
+
+        player.AddHP(-500);
+        Do("click ButtonSkill1");
+        Assert.Equal(1000, Stat(StatEnum.HP));
+        Assert.Equal(900, Stat(StatEnum.ENERGY), 0);
+        Do("wait 5");
+        Assert.Equal(0.75f, Get<Image>("ButtonSkill1/Cooldown").fillAmount, 1);
+        float energy = Stat(StatEnum.ENERGY);
+        Do("click ButtonSkill1");
+        Assert.Equal(energy, Stat(StatEnum.ENERGY), 0);
+        Do("wait 16");
+        Assert.Equal(0, Get<Image>("ButtonSkill1/Cooldown").fillAmount);
+        Assert.True(player.skills.GetSkillEnabled(SkillsEnum.Heal));
+
+        // The fireball charges in slow motion for a second of game time, then flies.
+        player.skills.SetSkillActive(SkillsEnum.Fireboll, true);
+        energy = Stat(StatEnum.ENERGY);
+        Do("click ButtonSkill0");
+        Assert.Equal(0.5f, Time.timeScale);
+        Do("wait 2.1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Commands.Find("Fireboll").activeSelf);
+        Assert.InRange(Stat(StatEnum.ENERGY), energy - 150, energy - 149);
+
+        player.skills.SetSkillActive(SkillsEnum.Speed, true);
+        Do("click ButtonSkill2");
+        Assert.Equal(2f, UserControlPerson.instance.speed);
+        Do("wait 10.1");
+        Assert.Equal(1f, UserControlPerson.instance.speed);
+    }
+
+    [Fact]
+    public void TheMapAltarOpensPartOfTheMapAndSaysSo()
+    {
+        MyPlayer player = NewGame();
+        Transform altar = Commands.Find("AltarOpenMap").transform;
+        UserControlPerson.instance.position = altar.position - new Vector3(0, 0, 10);
+        Do("frames 1");
+        TapOn(altar.position);
+        Do("click BtnAction");
+        Assert.Equal("A part of the map is open", Text("PanelSystemMsg/textMsg"));
+        Assert.Equal(0, player.skills.GetSkillActive());
+        Assert.Equal(0, player.quests.GetProgress(3).progress);
+    }
+
+    #endregion
+
+    #region death and the HUD
+
+    [Fact]
+    public void ADeadPlayerComesBackByAVideoOrAtTheSpawnLosingOnHardWhatIsNotWorn()
+    {
+        MyPlayer player = NewGame();
+        player.AddHP(-2000);
+        Assert.True(Commands.Find("PanelDie").activeSelf);
+        Assert.False(Commands.Find("PanelDie/HardLossNotice").activeSelf);
+        Assert.Equal(1, player.Deads);
+        Do("click btnResurrect");
+        Assert.Equal(1000, Stat(StatEnum.HP));
+        Assert.False(Commands.Find("PanelDie").activeSelf);
+        Assert.False(player.inMenu);
+
+        player = NewGame("btnHard");
+        player.EquipItem(player.items.Items[1], true);
+        Vector3 grave = UserControlPerson.instance.position = new Vector3(-5000, 40, 3300);
+        player.AddHP(-2000);
+        Assert.True(Commands.Find("PanelDie/HardLossNotice").activeSelf);
+        Do("click btnMoveToPoint");
+        Assert.Equal(GetSpawnPoint.GetPoint(), UserControlPerson.instance.position);
+        Assert.Equal("Torch", Assert.Single(player.items.Items).itemInfo.itemName);
+        DropBox box = Assert.Single(player.dropBox.boxs.Values);
+        Assert.Equal(grave, (Vector3)box.position);
+        Assert.Equal(2, box.items.Count);
+
+        Assert.True(Commands.Find("PanelAfterResurrect").activeSelf);
+        Do("toggle toggleNotShow on");
+        Do("click PanelAfterResurrect/btnClose");
+        player.AddHP(-2000);
+        Do("click btnMoveToPoint");
+        Assert.False(Commands.Find("PanelAfterResurrect").activeSelf);
+        Game.Start(Application.persistentDataPath);
+        Assert.True(PlayerPrefsX.GetBool("NotShowPanelAfterResurrect"));
+    }
+
+    [Fact]
+    public void TheHudShowsLowHealthHitsNewThingsTheTargetsHealthAndMessages()
+    {
+        MyPlayer player = NewGame();
+        player.AddItem(1001000, 1);
+        Do("frames 1");
+        Assert.Equal("1", Text("PanelNewItem/Template(Clone)/textCount"));
+        Balance.golds += 30;
+        Do("frames 1");
+        Assert.Contains(Object.FindObjectsOfType<PanelNewItemSlotTemplate>(), s => s.textCount.text == "30");
+
+        Assert.Equal(0, Get<PanelLowHP>("PanelLowHP").img.color.a);
+        player.PlayerAttacked(700);
+        Assert.Single(Object.FindObjectsOfType<PanelPlayerAttackedImage>());
+        float strongest = 0;
+        for (int i = 0; i < 60; i++, EngineHost.Frame())
+            strongest = Mathf.Max(strongest, Get<PanelLowHP>("PanelLowHP").img.color.a);
+        Assert.Equal(0.7f, strongest, 1);
+        Assert.Single(Object.FindObjectsOfType<PanelPlayerAttackedImage>());
+        Do("wait 2");
+        Assert.Empty(Object.FindObjectsOfType<PanelPlayerAttackedImage>());
+
+        player.AddItem(2000701, 1);
+        WorldEvents.SystemMsg(Localization.GetText("#InventoryIsFull"));
+        Assert.Equal("The bag is full", Text("PanelSystemMsg/textMsg"));
+        Do("wait 3.1");
+        Assert.False(Commands.Find("PanelSystemMsg").activeSelf);
+    }
+
+    #endregion
+
+    #region faults the jobs rest on
+
+    [Fact]
+    public void WithInfiniteSkillsHealIsReadyAgainAndAChargingFireballStillFlies()
+    {
+        MyPlayer player = NewGame();
+        player.skills.SetSkillActive(SkillsEnum.Fireboll, true);
+        player.skills.SetSkillActive(SkillsEnum.Heal, true);
+        Do("set PanelAdmin.InfinitySkill true");
+
+        Do("click ButtonSkill0");
+        Do("click ButtonSkill1");
+        Do("frames 2");
+        Assert.True(player.skills.GetSkillEnabled(SkillsEnum.Heal));
+        Do("wait 2.1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.InRange(Stat(StatEnum.ENERGY), 750, 752);
+    }
+
+    [Fact]
+    public void AWornToolTakenBackKeepsItsWearAndTheOneInHandStaysOn()
+    {
+        MyPlayer player = NewGame();
+        PlayerItemsTemplate worn = player.AddItem(1001000, 1).Last();
+        player.items.UpdateItemDurability(worn, 40);
+        player.DropItem(worn);
+        player.DeleteItem(worn);
+        PlayerItemsTemplate held = player.AddItem(1001000, 1).Last();
+        player.EquipItem(held, true);
+
+        player.GetDropBox(player.dropBox.boxs.Values.Single());
+
+        Assert.True(held.isEquipped);
+        Assert.Equal(100, held.itemDurability);
+        Assert.Equal(40, player.items.GetItemsTemplateId(1001000).Last().itemDurability);
+        Assert.Equal(15, Stat(StatEnum.ATTACK));
+    }
+
+    [Fact]
+    public void AMeleeHitOnAnAnimalWearsTheWeaponByOneAndShowsItsHealth()
+    {
+        MyPlayer player = NewGame();
+        PlayerItemsTemplate axe = player.AddItem(1001000, 1).Last();
+        player.EquipItem(axe, true);
+        Transform deer = Object.FindObjectsOfType<AnimalObject>().First(a => a.name == "Deer").transform;
+        UserControlPerson.instance.position = deer.position - new Vector3(0, 0, 10);
+        Do("frames 1");
+        TapOn(deer.position);
+
+        Do("click BtnAction");
+        Do("wait 1");
+        Assert.Equal(99, axe.itemDurability);
+        Assert.Equal("Deer", Text("TargetHP/textName"));
+        Assert.Equal(0.7f, Get<TargetHP>("TargetHP").sliderHP.value, 2);
+    }
+
+    [Fact]
+    public void AnItemWithNoTemplateLeavesTheOthersInTheBag()
+    {
+        MyPlayer player = NewGame();
+        player.items.AddItem(99, 424242, 1);
+        player.AddItem(1001000, 1);
+
+        Do("click BtnInventory");
+        Assert.False(Get<Toggle>("PanelInventory/Content/Item_0_3").interactable);
+        Do("click PanelInventory/Content/Item_0_4");
+        Do("click btnUse");
+
+        Assert.True(Get<PanelInventoySlotTemplate>("PanelInventory/Content/Item_0_4").IsEqiped.activeSelf);
+        Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("Exception"));
+    }
+
+    #endregion
+
+    #region the controllers
 
     [Fact]
     public void TheJoystickWalksThePlayerAtItsWalkingSpeedTheWayTheCameraLooks()
     {
-        var player = Player();
+        Game.Start();
+        UserControlPerson player = UserControlPerson.instance;
+        Vector3 start = player.position;
         Camera.main.transform.rotation = Quaternion.Euler(0, 90, 0);
         player.joystick.input = new Vector2(0, 1);
 
         EngineHost.Run(1f);
-        Assert.Equal(Vector3.zero, player.position);
+        Assert.Equal(start, player.position);
 
         MyPlayer.instance.inMenu = false;
         EngineHost.Run(1f);
         Assert.True(player.isMovig);
-        Assert.Equal(MyPlayer.instance.stats.GetStatValue(StatEnum.SPEED_WALK), player.position.x, 2);
-        Assert.Equal(0, player.position.z, 2);
+        Assert.Equal(Stat(StatEnum.SPEED_WALK), player.position.x - start.x, 2);
+        Assert.Equal(start.z, player.position.z, 2);
         Assert.True(Vector3.Angle(Vector3.right, player.transform.forward) < 0.1f);
 
         player.joystick.OnPointerUp(null);
@@ -44,8 +446,8 @@ public class PlayerTests
     [Fact]
     public void WhatTheHandsHoldDecidesTheSwingAndTheStance()
     {
-        var player = Player();
-        new GameObject("Equipment", typeof(EquipmentManager));
+        Game.Start();
+        UserControlPerson player = UserControlPerson.instance;
         MyPlayer.instance.inMenu = false;
 
         var axe = MyPlayer.instance.AddItem(1001000, 1).Last();
@@ -73,9 +475,7 @@ public class PlayerTests
     [Fact]
     public void TheBowShootsTheQuiversArrowsOneAtATime()
     {
-        var player = Player();
-        new GameObject("Shoot", typeof(ShootController));
-        EngineHost.RegisterPrefab("StoneArrow", new GameObject("StoneArrow", typeof(Bullet)));
+        NewGame();
         MyPlayer.instance.EquipItem(MyPlayer.instance.AddItem(1001100, 1).Last(), true);
         Assert.False(ShootController.instance.CanAttack());
 
@@ -83,15 +483,17 @@ public class PlayerTests
         MyPlayer.instance.EquipItem(arrows, true);
         Assert.True(ShootController.instance.CanAttack());
 
-        player.AttackDistanceButtonClick();
+        Camera.main.transform.rotation = Quaternion.Euler(0, 180, 0); // away from the bush ahead
+        Do("click BtnAttackDistance");
         var bullet = Object.FindObjectsOfType<Bullet>().Single();
         Assert.True(bullet.isMove);
         Assert.Equal(1001101, bullet.itemId);
         Assert.Equal(1, arrows.itemCount);
-        EngineHost.Run(1f);
-        Assert.Equal(bullet.speed, bullet.transform.position.z, 1);
+        Vector3 from = bullet.transform.position;
+        Do("wait 1");
+        Assert.Equal(bullet.speed, Vector3.Dot(bullet.transform.position - from, Camera.main.transform.forward), 0);
 
-        player.AttackDistanceButtonClick();
+        Do("click BtnAttackDistance");
         Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Length);
         Assert.Null(MyPlayer.instance.items.GetItemInSlot("Quiver"));
         Assert.Empty(MyPlayer.instance.items.GetItemsTemplateId(1001101));
@@ -101,7 +503,8 @@ public class PlayerTests
     [Fact]
     public void TheCameraSwitchShowsOneRigAndMovesTheTutorialOnOncePerRun()
     {
-        var player = Player();
+        Game.Start();
+        UserControlPerson player = UserControlPerson.instance;
         int steps = 0;
         Events.instance.AddListener<EventTutorialNextStep>(e => steps++);
 
@@ -154,7 +557,7 @@ public class PlayerTests
     public void TheViewDistanceSetsFarPlaneAndFogAndRainShortensTheFog()
     {
         Game.Start();
-        var fps = new GameObject("AverageFPS", typeof(AverageFPS)).GetComponent<AverageFPS>();
+        var fps = Object.FindObjectOfType<AverageFPS>();
         fps.SetCameraDistance(800);
         Assert.Equal(800, MyGameManager.cameraDistance);
         Assert.Equal(800, Camera.main.farClipPlane);
@@ -170,7 +573,7 @@ public class PlayerTests
     {
         Game.Start();
         MyGameManager.autoDistance = true;
-        var fps = new GameObject("AverageFPS", typeof(AverageFPS)).GetComponent<AverageFPS>();
+        var fps = Object.FindObjectOfType<AverageFPS>();
         int start = MyGameManager.cameraDistance;
         EngineHost.Run(3f);
         Assert.Equal(start, MyGameManager.cameraDistance);
@@ -212,19 +615,23 @@ public class PlayerTests
     [Fact]
     public void TheTargetMarkerReportsOnceWhenThePlayerComesWithinReach()
     {
-        var player = Player();
-        var marker = new GameObject("TargetUI", typeof(TargetUI)).GetComponent<TargetUI>();
+        MyPlayer player = NewGame();
+        player.tutorial.tutorialQuest = false;
+        var marker = Get<TargetUI>("TargetUI");
         int found = 0;
         Events.instance.AddListener<EventTargetFind>(e => found++);
 
-        marker.SetTargetPosition(new Vector3(0, 0, 100));
+        Vector3 ahead = Camera.main.transform.position + Camera.main.transform.forward * 100;
+        marker.SetTargetPosition(ahead);
         EngineHost.Frame();
         Assert.Equal(0, found);
         Assert.Equal(new Vector3(Screen.width / 2f, Screen.height / 2f, 0), marker.transform.position);
 
-        player.position = new Vector3(0, 0, 100 - MyPlayer.instance.stats.GetStatValue(StatEnum.ATTACK_RANGE));
+        UserControlPerson.instance.position = ahead - new Vector3(0, 2, Stat(StatEnum.ATTACK_RANGE) - 5);
         EngineHost.Run(1f);
         Assert.Equal(1, found);
         Assert.False(marker.gameObject.activeSelf);
     }
+
+    #endregion
 }

@@ -218,7 +218,8 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit>();
             foreach (var c in Colliders())
-                if (InMask(c, layerMask) && c.Raycast(ray, out float d) && d <= maxDistance)
+                // As in Unity, a collider around the ray's start is not hit (distance 0).
+                if (InMask(c, layerMask) && c.Raycast(ray, out float d) && d > 0 && d <= maxDistance)
                 {
                     Vector3 p = ray.GetPoint(d);
                     Vector3 n = p - c.bounds.center;
@@ -249,7 +250,8 @@ namespace UnityEngine
             {
                 Bounds b = c.bounds;
                 b.extents += Vector3.one * radius;
-                if (b.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
+                // A collider that the sphere already overlaps where it starts is not hit, as in Unity.
+                if (b.IntersectRay(ray, out float d) && d > 0 && d <= maxDistance && d < best)
                 {
                     best = d;
                     hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };

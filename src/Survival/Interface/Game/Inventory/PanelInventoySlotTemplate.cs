@@ -14,11 +14,10 @@ namespace Survival.Interface.Game.Inventory
 
         public void SetTemplate(PlayerItemsTemplate val)
         {
-            // Hides when the previously held item has no info, even if val is valid; the next call
-            // then fills the cell.
+            // An item with no template shows as an empty cell.
             if (
                 val == null 
-                || (myItem != null && myItem.itemInfo == null)
+                || val.itemInfo == null
                 )
             {
                 HideIcon();
