@@ -165,6 +165,7 @@ namespace Host
             if (t == typeof(Vector2)) { var a = s.Split(','); return new Vector2(F(a[0]), F(a[1])); }
             if (t == typeof(Vector3)) { var a = s.Split(','); return new Vector3(F(a[0]), F(a[1]), F(a[2])); }
             if (t == typeof(GameObject)) return Find(s);
+            if (t == typeof(ItemTemplate)) return ParseObjects.instance.items.GetTemplate(s) ?? throw new ArgumentException("no item " + s);
             if (typeof(Component).IsAssignableFrom(t)) return s.StartsWith("@") ? Find(s.Substring(1)).GetComponent(t) : Instance(FindType(s));
             var res = Get(s);
             if (t.IsInstanceOfType(res)) return res;

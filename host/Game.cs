@@ -2,6 +2,8 @@
 // components, registers the prefabs that the game pulls by name, and starts the frame loop.
 using System;
 using System.IO;
+using NtpServer;
+using QuariToServer;
 using UnityEngine;
 
 namespace Host
@@ -14,6 +16,7 @@ namespace Host
         /// </summary>
         public static void Start(string dataDir = null)
         {
+            Services();
             EngineHost.Reset();
             Statics.Restore();
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
@@ -21,6 +24,21 @@ namespace Host
             EngineHost.RegisterScene("Game", Scene.Build);
             UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
             EngineHost.Frame();
+        }
+
+        static TimeServer timeServer;
+        static BannerServer bannerServer;
+
+        /// <summary>
+        /// The network services that the game asks (the time servers, the house-ad server), as
+        /// stand-ins on this machine, unless a setting already names one.
+        /// </summary>
+        static void Services()
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(TimeServer.Setting)))
+                Environment.SetEnvironmentVariable(TimeServer.Setting, (timeServer ??= new TimeServer()).Address);
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(BannerServer.Setting)))
+                Environment.SetEnvironmentVariable(BannerServer.Setting, (bannerServer ??= new BannerServer()).Address);
         }
 
         /// <summary>What the engine does when the app closes.</summary>

@@ -212,8 +212,9 @@ namespace Host
             var banner = Inactive(Child(quarito, "QuariToCanvas", typeof(Canvas), typeof(PelteTra.Unity.Api.QuariToCanvas)));
             var panel = Child(banner, "Banner", typeof(PelteTra.Unity.Api.QuariToCanvasBanner));
             var bannerPanel = panel.GetComponent<PelteTra.Unity.Api.QuariToCanvasBanner>();
-            bannerPanel.image = Child<Image>(panel, "Image");
-            On(Child(panel, "Image", typeof(Button)).GetComponent<Button>(), bannerPanel, "Click");
+            var image = Child(panel, "Image", typeof(Image), typeof(Button));
+            bannerPanel.image = image.GetComponent<Image>();
+            On(image.GetComponent<Button>(), bannerPanel, "Click");
             bannerPanel.btnTransform = Btn(panel, "btnClose", bannerPanel, "Close").GetComponent<RectTransform>();
             var error = Inactive(Child(banner, "Exception", typeof(PelteTra.Unity.Api.QuariToCanvasException)));
             Btn(error, "btnClose", error.GetComponent<PelteTra.Unity.Api.QuariToCanvasException>(), "Close");
@@ -260,6 +261,8 @@ namespace Host
             foreach (var source in All().SelectMany(g => g.GetComponents<AudioSource>()))
                 if (source.clip == null) source.clip = new AudioClip { name = source.name, length = 2f };
             All().Select(g => g.GetComponent<SkillsController>()).First(c => c != null).FirebollObject = FirebollObject;
+            // The share panel has no picture of its own: the days survived go out as text.
+            All().Select(g => g.GetComponent<PanelShare>()).First(c => c != null).shareTexture = null;
         }
     }
 }

@@ -135,7 +135,11 @@ namespace Host
             newItem.template = Inactive(newItemTpl);
             Child(hud, "PanelSystemMsg", typeof(PanelSystemMsg));
             Child(hud, "TargetUI", typeof(Image), typeof(TargetUI));
-            Child(hud, "NoAdsOffer", typeof(NoAdsOffer));
+            // The no-ads countdown: its panel with the timer and the button to the offer that removes ads.
+            var noAds = Child(hud, "NoAdsOffer", typeof(NoAdsOffer)).GetComponent<NoAdsOffer>();
+            noAds.panel = Inactive(Child(noAds.gameObject, "panel"));
+            noAds.textTimer = Txt(noAds.panel, "textTimer");
+            Btn(noAds.panel, "btnNoAds", noAds, "BtnNoAdsClick");
 
             var building = Inactive(Child(canvas, "PanelBuilding", typeof(BuildScript), typeof(PanelBuilding)));
             var build = building.GetComponent<BuildScript>();
@@ -158,11 +162,12 @@ namespace Host
             option.toggleGroup = new Toggle[names.Length];
             option.toggleTextGroup = new GameObject[names.Length];
             option.panelGroup = new GameObject[names.Length];
-            var tabs = Child(go, "Tabs");
+            var tabs = Child(go, "Tabs", typeof(ToggleGroup));
             for (int i = 0; i < names.Length; i++)
             {
                 var toggle = Tgl(tabs, "Toggle" + names[i], option, "ToogleOnValueChanged");
                 option.toggleGroup[i] = toggle;
+                toggle.group = tabs.GetComponent<ToggleGroup>();
                 option.toggleTextGroup[i] = Child(toggle.gameObject, "Text");
                 if (i >= 1 && i <= 3)
                     toggle.gameObject.AddComponent<EventTrigger>().onPointerClick.AddPersistentListener(option,
@@ -284,6 +289,7 @@ namespace Host
             var go = Child(option, "PanelShop", typeof(PanelShop));
             var shop = go.GetComponent<PanelShop>();
             shop.toggleGroup = new[] { Tgl(go, "ToggleGold", shop, "SetSelectType"), Tgl(go, "ToggleItems", shop, "SetSelectType") };
+            Group(go, shop.toggleGroup);
             shop.toggleGroup[1].SetIsOnWithoutNotify(true);
 
             var gold = Child(go, "PanelShopGold", typeof(PanelShopGold)).GetComponent<PanelShopGold>();
@@ -298,12 +304,15 @@ namespace Host
             items.toggleGroup = new[] { "Resources", "Weapons", "Clothes", "Buildings", "Other" }
                 .Select(n => Tgl(items.gameObject, "Toggle" + n, items, "SetSelectType")).ToArray();
             items.toggleGroup[0].SetIsOnWithoutNotify(true);
+            Group(items.gameObject, items.toggleGroup);
             items.btnAddCoin = Btn(items.gameObject, "btnAddCoin", items, "AddCoin").gameObject;
             var select = Child(items.gameObject, "PanelShopItemSelect", typeof(PanelShopItemSelect)).GetComponent<PanelShopItemSelect>();
             select.btnBuy = Btn(select.gameObject, "btnBuy", select, "Buy");
             select.btnNext = Btn(select.gameObject, "btnNext", select, "btnNextClick");
             select.btnPrev = Btn(select.gameObject, "btnPrev", select, "btnPrevClick");
             select.btnInfo = Btn(select.gameObject, "btnInfo", select, "ShowInfo");
+            select.imgCount = Child<Image>(select.gameObject, "imgCount");
+            select.textCount = Txt(select.imgCount.gameObject, "textCount");
             var ingredients = Child(select.gameObject, "PanelShopItemIngredients", typeof(PanelShopItemIngredients)).GetComponent<PanelShopItemIngredients>();
             ingredients.panelContentRectTransform = (RectTransform)Child(ingredients.gameObject, "Content").transform;
             ingredients.panelTemplateRectTransform = (RectTransform)Inactive(Child(ingredients.gameObject, "Template", typeof(PanelShopItemIngredientTemplate))).transform;
@@ -311,6 +320,13 @@ namespace Host
             items.panelSelectItem = select;
             shop.shopItem = items;
             return go;
+        }
+
+        /// <summary>Toggles of which one is on at a time: a click on one turns the others off.</summary>
+        static void Group(GameObject parent, Toggle[] toggles)
+        {
+            var group = parent.AddComponent<ToggleGroup>();
+            foreach (var t in toggles) t.group = group;
         }
 
         static GameObject BuildMap(GameObject option)
@@ -432,7 +448,8 @@ namespace Host
 
             var rate = Inactive(Child(canvas, "PanelRateUs", typeof(PanelRateUs))).GetComponent<PanelRateUs>();
             rate.starsDescription = Enumerable.Range(1, 5).Select(i => "#RateStar" + i).ToArray();
-            rate.stars = Enumerable.Range(0, 5).Select(i => Btn(rate.gameObject, "Star" + i, rate, "StarButtonClick", i).gameObject).ToArray();
+            // Each star is a button with its lit image, which the panel switches.
+            rate.stars = Enumerable.Range(0, 5).Select(i => Child(Btn(rate.gameObject, "Star" + i, rate, "StarButtonClick", i).gameObject, "Lit")).ToArray();
             rate.RateButton = Btn(rate.gameObject, "RateButton", rate, "RateButtonClick");
             rate.ThanksPanel = Inactive(Child(rate.gameObject, "ThanksPanel"));
             Btn(rate.ThanksPanel, "btnThanks", rate, "ThanksButtonClick");
@@ -441,6 +458,7 @@ namespace Host
             Btn(share.gameObject, "btnShare", share, "Buttonshare");
             Btn(share.gameObject, "btnClose", share, "CloseWindow");
             Btn(Named("HUD"), "btnShareScreen", share, "StartShareScreenShot");
+            Btn(Named("HUD"), "btnShare", share, "Show");
 
             var reward = Child(canvas, "PanelReward", typeof(PanelReward)).GetComponent<PanelReward>();
             reward.panel = Inactive(Child(reward.gameObject, "panel"));
@@ -448,6 +466,7 @@ namespace Host
             Btn(reward.panel, "btnNo", reward, "BtnNoClick");
             var notLoad = Child(canvas, "PanelRewardNotLoad", typeof(PanelRewardNotLoad)).GetComponent<PanelRewardNotLoad>();
             notLoad.back = Inactive(Child(notLoad.gameObject, "back"));
+            Btn(notLoad.back, "btnClose", notLoad, "Hide");
 
             var push = Child(canvas, "PushController", typeof(PushController)).GetComponent<PushController>();
             push.RewardCount = Enumerable.Range(0, 7).Select(i => Txt(push.Content ?? (push.Content = Child(push.gameObject, "Content")), "RewardCount" + i)).ToArray();
@@ -476,23 +495,36 @@ namespace Host
             scene.PanelOffer = panel;
             checker.OfferPanel = panel;
             On(checker.OfferButtonObject.GetComponent<Button>(), panel, "Show", "");
-            Btn(panel.gameObject, "btnBuy", panel, "BtnBuy");
+            checker.OfferIndicatorObject = Child(checker.OfferButtonObject, "Indicator");
             Btn(panel.gameObject, "btnClose", panel, "Hide");
             panel.BtnNext = Btn(panel.gameObject, "BtnNext", panel, "BtnNextClick");
             panel.BtnPrev = Btn(panel.gameObject, "BtnPrev", panel, "BtnPrevClick");
+            // One layout per interface variant (Common, Resourse_SP_001, Resourse_SP_002, Ad_Base, and
+            // the unused fifth), each with its texts, its price with the buy button, and its watch button.
             int variants = 5;
-            panel.TextsTime = Array<Text>(panel.gameObject, "TextTime", variants);
-            panel.TextsCost = Array<Text>(panel.gameObject, "TextCost", variants);
-            panel.TextsOffer = Array<Text>(panel.gameObject, "TextOffer", variants);
-            panel.CurrencyImages = Array<Image>(panel.gameObject, "CurrencyImage", variants);
-            panel.WatchButton = Enumerable.Range(0, variants).Select(i => Btn(panel.gameObject, "WatchButton" + i, panel, "BtnBuy")).ToArray();
-            panel.NewRewardedWatchTimer = Array<Text>(panel.gameObject, "NewRewardedWatchTimer", variants);
-            panel.NotRewardedContainer = Enumerable.Range(0, variants).Select(i => Child(panel.gameObject, "NotRewardedContainer" + i)).ToArray();
             panel.InterfaceVariants = Enumerable.Range(0, variants).Select(i => Child(panel.gameObject, "InterfaceVariant" + i)).ToArray();
-            panel.CinemaScreens = Array<Image>(panel.gameObject, "CinemaScreen", variants);
+            panel.TextsTime = panel.InterfaceVariants.Select(v => Txt(v, "TextTime")).ToArray();
+            panel.TextsOffer = panel.InterfaceVariants.Select(v => Txt(v, "TextOffer")).ToArray();
+            panel.CinemaScreens = panel.InterfaceVariants.Select(v => Child<Image>(v, "CinemaScreen")).ToArray();
+            panel.NotRewardedContainer = panel.InterfaceVariants.Select(v => Child(v, "NotRewardedContainer")).ToArray();
+            panel.TextsCost = panel.NotRewardedContainer.Select(v => Txt(v, "TextCost")).ToArray();
+            panel.CurrencyImages = panel.NotRewardedContainer.Select(v => Child<Image>(v, "CurrencyImage")).ToArray();
+            foreach (var v in panel.NotRewardedContainer) Btn(v, "btnBuy", panel, "BtnBuy");
+            panel.WatchButton = panel.InterfaceVariants.Select(v => Btn(v, "WatchButton", panel, "BtnBuy")).ToArray();
+            panel.NewRewardedWatchTimer = panel.WatchButton.Select(b => Txt(b.gameObject, "Timer")).ToArray();
             panel.CinemaSprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
             panel.CurrencySprites = Enumerable.Range(0, 2).Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).ToArray();
-            panel.OfferGoodBoxes = Array<OfferGoodBox>(panel.gameObject, "OfferGoodBox", 6);
+            // The reward tiles and the old price belong to the common layout; a tap on a tile shows the reward's details.
+            var common = panel.InterfaceVariants[0];
+            panel.OldCostContainer = Child(common, "OldCostContainer");
+            panel.OldCostText = Txt(panel.OldCostContainer, "OldCostText");
+            panel.ItemsRetroRays = Child(common, "ItemsRetroRays");
+            panel.OfferGoodBoxes = Enumerable.Range(0, 6).Select(i =>
+            {
+                var box = Child(common, "OfferGoodBox" + i, typeof(OfferGoodBox));
+                Btn(box, "btnInfo", null, null);
+                return box.GetComponent<OfferGoodBox>();
+            }).ToArray();
             var scroll = Child(panel.gameObject, "OffersScroll", typeof(OfferScroll)).GetComponent<OfferScroll>();
             scroll.boxTemplate = Inactive(Child(scroll.gameObject, "BoxTemplate", typeof(Image), typeof(ObservablePointerClickTrigger), typeof(OfferBox))).GetComponent<OfferBox>();
             panel.OffersScroll = scroll;
@@ -505,6 +537,7 @@ namespace Host
             reward.RaysImage = Array<Image>(reward.gameObject, "Rays", 6);
             Btn(reward.gameObject, "btnClaim", reward, "ClaimReward");
             scene.RewardItemInfo = Inactive(Child(go, "RewardItemInfo", typeof(RewardItemInfo))).GetComponent<RewardItemInfo>();
+            Btn(scene.RewardItemInfo.gameObject, "btnClose", scene.RewardItemInfo, "Hide");
         }
     }
 }

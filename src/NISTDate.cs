@@ -1,6 +1,6 @@
 /*
- * Asks public NTP servers for the time over UDP, trying each server in turn and returning the
- * first answer. 1 January 1900 UTC, the NTP epoch, also serves as the failure value: every error
+ * Asks public NTP servers (or the one server that the setting NTP_SERVER names) for the time
+ * over UDP, trying each server in turn and returning the first answer. 1 January 1900 UTC, the NTP epoch, also serves as the failure value: every error
  * path returns it, and IsNetworkTime reports whether a result differs from it. The context menu
  * entry runs the same query from the editor.
  */
@@ -31,6 +31,9 @@ public class NISTDate : MonoBehaviour
 
 	public static DateTime GetNetworkTime()
 	{
+        // The setting NTP_SERVER ("host" or "host:port") takes the place of the public servers.
+        string setting = Environment.GetEnvironmentVariable("NTP_SERVER");
+        string[] servers = string.IsNullOrEmpty(setting) ? NISTDate.servers : new[] { setting };
         // Servers are tried in order and each try blocks, so if every server fails the caller
         // waits through each lookup and timeout before getting the failure value.
         for (int i = 0; i < servers.Length; i++)
@@ -53,8 +56,9 @@ public class NISTDate : MonoBehaviour
             byte[] ntpData = new byte[48]; // RFC 2030 
             ntpData[0] = 0x1B; // LI, Version, Mode
             // Only the first address from the DNS lookup is used.
-            IPAddress[] addresses = Dns.GetHostEntry(ntpServer).AddressList;
-            IPEndPoint ipEndPoint = new IPEndPoint(addresses[0], 123);
+            int colon = ntpServer.LastIndexOf(':');
+            IPAddress[] addresses = Dns.GetHostEntry(colon < 0 ? ntpServer : ntpServer.Substring(0, colon)).AddressList;
+            IPEndPoint ipEndPoint = new IPEndPoint(addresses[0], colon < 0 ? 123 : int.Parse(ntpServer.Substring(colon + 1)));
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             socket.Connect(ipEndPoint);
             // A receive waits at most 3000 ms; a timeout throws and ends in the catch below.

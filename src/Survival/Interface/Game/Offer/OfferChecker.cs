@@ -236,12 +236,8 @@ namespace Survival.Interface.Game.Offer
                             if (CheckTime(timeOff)) {
                                 HasOffers = true;
                                 CurrentOffers.Add(timeOff);
-                            } else {
-                                HasOffers = false;
                             }
                         }
-                        else
-                            HasOffers = false;
                     }
                 }
             }
@@ -390,7 +386,7 @@ namespace Survival.Interface.Game.Offer
                 }
 
                 float myRand = UnityEngine.Random.Range(0, randomWeigth);    
-                if (parseArr.Count < 1) return false;
+                if (parseArr.Count < 1) continue;
                 int indexOffer = 0;
                 while (myRand > parseArr[indexOffer]) {
                     indexOffer++;

@@ -716,11 +716,13 @@ namespace Survival.Interface.Game.Offer
 			return result.ToArray();
 		}
 
-		public void UpdateBuyOffer()
+		public void UpdateBuyOffer(Offer buyedOffer = null)
 		{
-			// The current offer is marked bought before the list is rebuilt, because the index is
-			// reset to 0 right after and would point at a different offer.
-			OfferChecker.Instance.CheckBuyOffer(OfferChecker.Instance.PresentedOffers[OfferChecker.Instance.OfferIndex.Value]);
+			// The offer paid for (its presented copy, by name), or else the current one, is marked
+			// bought before the list is rebuilt, because the index is reset to 0 right after and
+			// would point at a different offer.
+			var presented = OfferChecker.Instance.PresentedOffers;
+			OfferChecker.Instance.CheckBuyOffer(buyedOffer == null ? presented[OfferChecker.Instance.OfferIndex.Value] : presented.FirstOrDefault(o => o.Name == buyedOffer.Name) ?? buyedOffer);
 			OfferChecker.Instance.OfferIndex.Value = 0;
 			OfferChecker.Instance.CheckOffers();
 
@@ -757,6 +759,11 @@ namespace Survival.Interface.Game.Offer
 					break;
 				case Currency.GOLD:
 				case Currency.CRYSTAL_EGG:
+					// The price is paid from gold, or from gems for crystal eggs; short of it, nothing happens.
+					var cost = OfferChecker.Instance.SelectedOffer.Value.Cost;
+					var isGold = OfferChecker.Instance.SelectedOffer.Value.Currency == Currency.GOLD;
+					if ((isGold ? Balance.golds : Balance.gems) < cost) return;
+					if (isGold) Balance.golds -= cost; else Balance.gems -= cost;
 					RewardPanel.Show(actionsItems, actionsMoney);
 					UpdateBuyOffer();
 					break;

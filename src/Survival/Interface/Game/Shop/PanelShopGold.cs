@@ -117,7 +117,7 @@ namespace Survival.Interface.Game.Shop
                         Balance.noAds = true;
                     }
 
-                    Survival.Interface.Game.Offer.PanelOfferBuy.Instance.UpdateBuyOffer();
+                    Survival.Interface.Game.Offer.PanelOfferBuy.Instance.UpdateBuyOffer(offer);
                 }
             }
             WorldEvents.BuyItemEnd();
