@@ -462,6 +462,7 @@ namespace Host
 
             var reward = Child(canvas, "PanelReward", typeof(PanelReward)).GetComponent<PanelReward>();
             reward.panel = Inactive(Child(reward.gameObject, "panel"));
+            reward.textCount = Txt(reward.panel, "textCount");
             Btn(reward.panel, "btnYes", reward, "BtnYesClick");
             Btn(reward.panel, "btnNo", reward, "BtnNoClick");
             var notLoad = Child(canvas, "PanelRewardNotLoad", typeof(PanelRewardNotLoad)).GetComponent<PanelRewardNotLoad>();

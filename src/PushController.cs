@@ -47,7 +47,7 @@ public class PushController : MonoBehaviour
     /// </summary>
     int t;
 	void Start () {
-        if (BuildSettings.Market == TargetMarket.IOS) return;
+        if (BuildSettings.Market == TargetMarket.IOS) { ClosePanel(); return; }
         var current = BelnoFen.Utility.MyUtils.getTimeSec();
         var last = PlayerPrefsX.GetLong("NextPushTime", 0L);
         if (current < last)

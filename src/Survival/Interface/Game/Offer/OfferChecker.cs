@@ -408,7 +408,7 @@ namespace Survival.Interface.Game.Offer
         /// Copies the saved lists into fresh working lists. It then merges the configured
         /// auto-offer lists in by Name: a known list takes the new downtime range and offers but
         /// keeps its saved NextStart, and an unknown list is added. FirstLaunch is set to network
-        /// time only when the saved value is unset.
+        /// time only when the saved value is unset and network time is known.
         /// </summary>
         private void LoadOffers() {
             CurrentUserOffers currentOffers = ParseObjects.instance.CurrentUserOffers;
@@ -431,7 +431,8 @@ namespace Survival.Interface.Game.Offer
 
             ExpiredOffers = new List<Offer>(currentOffers.ExpiredOffers);
             CurrentOffers = new List<Offer>(currentOffers.CurrentOffers);
-            if (currentOffers.FirstLaunch == DateTime.MinValue)
+            // Without network time the first launch stays unset, for a later start that has it.
+            if (currentOffers.FirstLaunch == DateTime.MinValue && MyNetworkTime.Instance.isNetworkTime)
                 currentOffers.FirstLaunch = MyNetworkTime.Instance.GetTimeUTC();
 
             FirstTimeLaunch = currentOffers.FirstLaunch;
