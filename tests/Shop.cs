@@ -100,6 +100,8 @@ public class ShopTests
     {
         string dir = NewGame();
         Balance.golds = 120;
+        // The offer button pulses its indicator while some offer has not been looked at.
+        Assert.True(Commands.Find("btnOpenOffer/Indicator").activeSelf);
         Do("click btnOpenOffer", "wait 2");
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal("offer_starter", Selected());
@@ -110,6 +112,7 @@ public class ShopTests
         Assert.Equal("noads", Selected());
         Assert.Equal("0.99 USD", Text("InterfaceVariant0/NotRewardedContainer/TextCost"));
         Do("click BtnPrev");
+        Assert.False(Commands.Find("btnOpenOffer/Indicator").activeSelf);
 
         // A reward's details: the first tile is the 50 gold.
         Do("click OfferGoodBox0/btnInfo");
