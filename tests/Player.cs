@@ -36,6 +36,9 @@ public class PlayerTests
         Game.Start();
         foreach (var line in new[] { "click btnNew", "click Canvas/PanelNewGame/Slot0", "click " + difficulty, "click TutorialWindow/btnNo", "wait 2.5" })
             Do(line);
+        // The first offer of a run may open over the game; it is closed as the player would.
+        if (Commands.Find("PanelOfferBuy").activeSelf)
+            Do("click PanelOfferBuy/btnClose");
         Assert.False(MyPlayer.instance.inMenu);
         return MyPlayer.instance;
     }
@@ -194,7 +197,7 @@ public class PlayerTests
         Do("set JoystickController.input 0,1");
         Do("wait 10");
         Do("set JoystickController.input 0,0");
-        Assert.Equal(food - 4.95f, Stat(StatEnum.FOOD), 1);
+        Assert.Equal(food - 4.95f, Stat(StatEnum.FOOD), 0.05f);
         player.AddFood(-2000);
         float hp = Stat(StatEnum.HP);
         Do("wait 2");
