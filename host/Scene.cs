@@ -271,6 +271,7 @@ namespace Host
             foreach (var source in All().SelectMany(g => g.GetComponents<AudioSource>()))
                 if (source.clip == null) source.clip = new AudioClip { name = source.name, length = 2f };
             All().Select(g => g.GetComponent<SkillsController>()).First(c => c != null).FirebollObject = FirebollObject;
+            EmptySlotControls();
             // The share panel has no picture of its own: the days survived go out as text.
             All().Select(g => g.GetComponent<PanelShare>()).First(c => c != null).shareTexture = null;
         }

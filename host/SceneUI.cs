@@ -65,6 +65,27 @@ namespace Host
             return (RectTransform)go.transform;
         }
 
+        /// <summary>
+        /// A slot works by its own toggle or button; the control it lacks is left empty in the scene,
+        /// where the engine's reference filling has put a placeholder child.
+        /// </summary>
+        static void EmptySlotControls()
+        {
+            foreach (var slot in All().SelectMany(g => g.GetComponents<SlotTemplate>()))
+            {
+                if (slot._thisBtn != null && slot._thisBtn.transform.parent == slot.transform && slot._thisBtn.name == "_thisBtn")
+                {
+                    Object.DestroyImmediate(slot._thisBtn.gameObject);
+                    slot._thisBtn = null;
+                }
+                if (slot._thisToogle != null && slot._thisToogle.transform.parent == slot.transform && slot._thisToogle.name == "_thisToogle")
+                {
+                    Object.DestroyImmediate(slot._thisToogle.gameObject);
+                    slot._thisToogle = null;
+                }
+            }
+        }
+
         /// <summary>The content grid and the inactive template of a scroll box.</summary>
         static void Box(FillScrollBox box, RectTransform template, int columns = 5)
         {

@@ -127,10 +127,10 @@ public class SaveManager : MonoBehaviour {
         MyPlayer.instance.Resurrect();
         skillsController.Load();
 
+        // The die position is taken before the move, so the map's grave marks where the player fell.
+        MyPlayer.instance.diePosition = UserControlPerson.instance.position;
         SetPlayerOnBedPosition();
 
-        // The die position is set after the move, so it holds the bed or spawn point.
-        MyPlayer.instance.diePosition = UserControlPerson.instance.position;
         cellLoader.UpdateCells();
         panelDie.Hide();
     }

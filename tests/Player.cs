@@ -298,6 +298,7 @@ public class PlayerTests
         Assert.True(Commands.Find("PanelDie/HardLossNotice").activeSelf);
         Do("click btnMoveToPoint");
         Assert.Equal(GetSpawnPoint.GetPoint(), UserControlPerson.instance.position);
+        Assert.Equal(grave, player.diePosition);
         Assert.Equal("Torch", Assert.Single(player.items.Items).itemInfo.itemName);
         DropBox box = Assert.Single(player.dropBox.boxs.Values);
         Assert.Equal(grave, (Vector3)box.position);
@@ -306,8 +307,10 @@ public class PlayerTests
         Assert.True(Commands.Find("PanelAfterResurrect").activeSelf);
         Do("toggle toggleNotShow on");
         Do("click PanelAfterResurrect/btnClose");
+        player.bedPosition = new Vector3(-5100, 40, 3400);
         player.AddHP(-2000);
         Do("click btnMoveToPoint");
+        Assert.Equal(player.bedPosition, UserControlPerson.instance.position);
         Assert.False(Commands.Find("PanelAfterResurrect").activeSelf);
         Game.Start(Application.persistentDataPath);
         Assert.True(PlayerPrefsX.GetBool("NotShowPanelAfterResurrect"));
