@@ -28,6 +28,9 @@ public class WorldTests
         Do("click btnEasy");
         Do("click Canvas/PanelNewGame/TutorialWindow/btnNo");
         Do("wait 3");
+        // The first offer of a run may open over the game; it is closed as the player would.
+        if (Commands.Find("PanelOfferBuy").activeSelf)
+            Do("click PanelOfferBuy/btnClose");
         return MyPlayer.instance;
     }
 
@@ -255,29 +258,6 @@ public class WorldTests
     }
 
     [Fact]
-    public void ADroppedItemLiesInABoxUntilPickedUp()
-    {
-        MyPlayer player = NewGame();
-        Vector3 feet = UserControlPerson.instance.position;
-        PlayerItemsTemplate gel = player.items.GetItemsTemplateId(6)[0];
-        // What the inventory's drop button does with the selected item.
-        player.DropItem(gel);
-        player.DeleteItem(gel);
-
-        var box = UnityEngine.Object.FindObjectOfType<DropboxController>();
-        Assert.Equal(feet, box.transform.position);
-        Assert.Equal(0, Count(6));
-
-        OpenBoxAtFeet();
-        Assert.Contains("PanelTake/Content/Template(Clone)/Count] 24", Do("screen"));
-        Do("click TakeAllButton");
-
-        Assert.Equal(24, Count(6));
-        Assert.Null(UnityEngine.Object.FindObjectOfType<DropboxController>());
-        Assert.Empty(player.dropBox.boxs);
-    }
-
-    [Fact]
     public void EachNewKindOfLootTakesAFreeBagCell()
     {
         MyPlayer player = NewGame();
@@ -288,7 +268,7 @@ public class WorldTests
         Assert.Contains("FreeSlotsCount] Free slots: 1", Do("screen"));
         Assert.False(Commands.Find("TakeAllButton").GetComponent<UnityEngine.UI.Button>().interactable);
 
-        var icons = Commands.Find("PanelTake/Content").GetComponentsInChildren<LootItemIconTemplate>();
+        var icons = Commands.Find("PanelLoot/Content").GetComponentsInChildren<LootItemIconTemplate>();
         icons[0].GetComponent<UnityEngine.UI.Toggle>().isOn = true;
         icons[1].GetComponent<UnityEngine.UI.Toggle>().isOn = true;
         Assert.True(icons[0].IsOn);

@@ -151,12 +151,7 @@ namespace UnityEngine
         }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Moves => attachedRigidbody != null || this is CharacterController;
-        /// <summary>A ray that starts inside the collider does not see it.</summary>
-        internal virtual bool Raycast(Ray ray, out float distance)
-        {
-            distance = 0;
-            return !bounds.Contains(ray.origin) && bounds.IntersectRay(ray, out distance);
-        }
+        internal virtual bool Raycast(Ray ray, out float distance) => bounds.IntersectRay(ray, out distance);
     }
     public class BoxCollider : Collider
     {
@@ -176,11 +171,11 @@ namespace UnityEngine
             float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r;
             float disc = b * b - c;
             distance = 0;
-            if (disc < 0 || c <= 0) return false;
+            if (disc < 0) return false;
             float sq = (float)Math.Sqrt(disc), t = -b - sq;
             if (t < 0) t = -b + sq;
             if (t < 0) return false;
-            distance = t;
+            distance = c <= 0 ? 0 : t;
             return true;
         }
     }
@@ -223,7 +218,8 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit>();
             foreach (var c in Colliders())
-                if (InMask(c, layerMask) && c.Raycast(ray, out float d) && d <= maxDistance)
+                // As in Unity, a collider around the ray's start is not hit (distance 0).
+                if (InMask(c, layerMask) && c.Raycast(ray, out float d) && d > 0 && d <= maxDistance)
                 {
                     Vector3 p = ray.GetPoint(d);
                     Vector3 n = p - c.bounds.center;
@@ -254,8 +250,8 @@ namespace UnityEngine
             {
                 Bounds b = c.bounds;
                 b.extents += Vector3.one * radius;
-                // A collider that the sphere already overlaps where it starts is not seen.
-                if (!b.Contains(origin) && b.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
+                // A collider that the sphere already overlaps where it starts is not hit, as in Unity.
+                if (b.IntersectRay(ray, out float d) && d > 0 && d <= maxDistance && d < best)
                 {
                     best = d;
                     hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
