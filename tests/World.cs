@@ -422,4 +422,52 @@ public class WorldTests
         Assert.Same(loaded[0], loaded[1].clickObject);
         Assert.Equal(3, MyPlayer.instance.Builds);
     }
+
+    /// <summary>How much fog the map shows over a world point (its fog pixel's alpha).</summary>
+    static float Fog(Vector3 world)
+    {
+        var map = (PanelMap)Commands.Instance(typeof(PanelMap));
+        float scale = 335f / 11000f, pixel = 0.36571428f;
+        return map.FogOfWar.sprite.texture.GetPixel((int)(-world.x * scale * pixel), (int)((-world.z * scale + 140) * pixel)).a;
+    }
+
+    [Fact]
+    public void TheMapMarksTheBedClearsTheFogWhereThePlayerGoesAndKeepsItPerSlot()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
+        MyPlayer player = NewGame(dir);
+        Vector3 spawn = UserControlPerson.instance.position, east = spawn + new Vector3(1100, 0, 0);
+        Assert.Equal(0, Fog(spawn));
+        Assert.Equal(1, Fog(east));
+
+        MoveTo(east);
+        Do("wait 5.1");
+        Assert.Equal(0, Fog(east));
+        Assert.Equal(1, Fog(east + new Vector3(0, 0, 600)));
+
+        player.bedPosition = spawn;
+        Do("click btnMap");
+        var bed = Commands.Find("PanelMap/Content/Bed").GetComponent<RectTransform>();
+        Assert.True(bed.gameObject.activeSelf);
+        Assert.Equal(-spawn.x * 335f / 11000f, bed.anchoredPosition.x, 2);
+        Assert.False(Commands.Find("PanelMap/Content/Grave").activeSelf);
+        Do("slider PanelMap/Zoom 2");
+        Assert.Equal(2, Commands.Find("PanelMap/Content").transform.localScale.x);
+        Do("click PanelOption/btnClose");
+
+        // The map altar clears a wide ring around it.
+        Transform altar = Commands.Find("AltarOpenMap").transform;
+        MoveTo(altar.position - new Vector3(0, 0, 10));
+        Assert.Equal(1, Fog(altar.position + new Vector3(0, 0, 600)));
+        TapOn(altar.position + Vector3.up);
+        Do("click BtnAction");
+        Assert.Equal(0, Fog(altar.position + new Vector3(0, 0, 600)));
+
+        Do("call SaveManager.SaveGame");
+        Assert.True(File.Exists(Path.Combine(dir, "Save0_Map.png")));
+        Game.Start(dir);
+        Do("click btnContinue");
+        Assert.Equal(0, Fog(east));
+        Assert.Equal(1, Fog(east + new Vector3(1500, 0, 0)));
+    }
 }
