@@ -23,7 +23,7 @@ namespace Host
             Solid(Prefab("DropBox", typeof(BoxCollider), typeof(DropboxController)), new Vector3(0.8f, 0.6f, 0.8f)).tag = "DropboxController";
             Prefab("StoneArrow", typeof(SphereCollider), typeof(Bullet)).GetComponent<SphereCollider>().isTrigger = true;
 
-            foreach (var name in new[] { "Torch", "StoneAxe", "StoneKirk", "WoodSword", "WoodBow", "Quiver", "ClothHelmet", "SantaHat" })
+            foreach (var name in new[] { "StoneAxe", "StoneKirk", "WoodSword", "WoodBow", "Quiver", "ClothHelmet", "SantaHat" })
                 Prefab(name);
 
             // Which part class each takes follows BuildScript's name table: a campfire is placed like
@@ -47,6 +47,24 @@ namespace Host
             }, typeof(BuildBlockType0), typeof(FireObject));
             Building("BigInteriorBed", new Vector3(2, 0.6f, 1), null, typeof(BuildBlockType6), typeof(SavePoint));
             Building("SmallInteriorChest", new Vector3(1, 0.8f, 0.6f), null, typeof(BuildBlockType8), typeof(Animator), typeof(PlayerChest));
+        }
+
+        /// <summary>
+        /// The torch in the hand: a handle, its flickering light (Torch) and the flame, which Torch
+        /// finds as its parent's third child. Made once the scene's frame counter and weather are
+        /// there, as the prefab's fields point at them.
+        /// </summary>
+        public static void Torch(AverageFPS fps, TOD_Weather weather)
+        {
+            var go = new GameObject("Torch");
+            go.SetActive(false);
+            Scene.Child(go, "Handle", typeof(MeshRenderer));
+            var torch = Scene.Child(go, "Light", typeof(Light), typeof(Torch)).GetComponent<Torch>();
+            torch.ac = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, 0.7f), new Keyframe(0.6f, 1.1f), new Keyframe(1, 1));
+            torch.AFPS = fps;
+            torch.weather = weather;
+            Scene.Child(go, "Flame", typeof(ParticleSystem)).SetActive(false);
+            Register(go);
         }
 
         /// <summary>A box collider of this size standing on the object's place (pivots are at the bottom).</summary>

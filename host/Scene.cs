@@ -153,6 +153,8 @@ namespace Host
             shoot.shootPoint.localPosition = new Vector3(0, 1.5f, 1f);
             player.AddComponent<StatsCounter>().HealthPerSec = 0.33f; // the scene's rate; the field has no default
             var equipment = player.AddComponent<EquipmentController>();
+            equipment.TorchF = Child(first, "TorchF");
+            equipment.TorchT = Child(third, "TorchT");
             player.AddComponent<EquipmentManager>().controller = equipment;
             var skills = player.AddComponent<PlayerSkillsEnable>();
             skills.charge = Array<ParticleSystem>(player, "Charge", 4);
@@ -177,6 +179,15 @@ namespace Host
             Own<MySound>(rc);
             sky.GetComponent<TOD_Weather>().rainController = rc;
 
+            // The lit torch's model; its light wears the torch down.
+            Prefabs.Torch(Named("Main Camera").GetComponent<AverageFPS>(), sky.GetComponent<TOD_Weather>());
+            // The camera feels the water it goes under.
+            var eye = Named("Main Camera");
+            eye.AddComponent<SphereCollider>().radius = 0.2f;
+            eye.GetComponent<SphereCollider>().isTrigger = true;
+            eye.AddComponent<Rigidbody>().isKinematic = true;
+            eye.layer = 2;
+
             var world = Top("World");
             // The ground: the island's terrain, flat at the spawn point's height.
             var ground = Child(world, "Terrain", typeof(BoxCollider));
@@ -190,6 +201,13 @@ namespace Host
             var buildings = Child<SpawnBuildingController>(world, "SpawnBuildingController");
             buildings.parent = Child(world, "Buildings").transform;
             Child<DropItems>(world, "DropItems");
+
+            // The sea beyond the west shore, deeper than a man is tall.
+            var sea = Child(world, "Sea", typeof(BoxCollider), typeof(UnderSeaWater));
+            sea.GetComponent<BoxCollider>().isTrigger = true;
+            sea.GetComponent<BoxCollider>().size = new Vector3(2000, 40, 4000);
+            sea.transform.position = new Vector3(-6600, GetSpawnPoint.GetPoint().y - 17.5f, 3400);
+            sea.layer = 2;
 
             // The altars: one for each skill, and one that opens part of the map.
             var altars = new[] { SkillsEnum.Fireboll, SkillsEnum.Heal, SkillsEnum.Speed, SkillsEnum.OpenMap };

@@ -64,6 +64,11 @@ public class TOD_Weather : MonoBehaviour
     public RainController rainController;
 
     /// <summary>
+    /// The sky's time at the last step, to see it pass midnight.
+    /// </summary>
+    private DateTime skyTime;
+
+    /// <summary>
     /// The weather of a new game: clear, dry, no change under way.
     /// </summary>
     public void Init()
@@ -105,6 +110,22 @@ public class TOD_Weather : MonoBehaviour
             }
         }
         UpdateRain();
+        CountDays();
+    }
+
+    /// <summary>
+    /// Each midnight the sky passes is one more day on the island, which SURVIVE quests count. A
+    /// jump of the sky (a game loaded, the hour set) is no day.
+    /// </summary>
+    void CountDays()
+    {
+        DateTime now = TOD_Sky.Instance.Cycle.DateTime;
+        if (now.Date > skyTime.Date && now - skyTime < TimeSpan.FromHours(1))
+        {
+            MyPlayer.instance.daysCount++;
+            MyPlayer.instance.quests.AddProgress(QuestsType.SURVIVE);
+        }
+        skyTime = now;
     }
 
     /// <summary>

@@ -470,4 +470,67 @@ public class WorldTests
         Assert.Equal(0, Fog(east));
         Assert.Equal(1, Fog(east + new Vector3(1500, 0, 0)));
     }
+
+    [Fact]
+    public void MidnightCountsADayAndRainComesWithItsCloudsAndStopsUnderCover()
+    {
+        MyPlayer player = NewGame();
+        Do("set TOD_Sky.Cycle.Hour 23.95");
+        Do("wait 1");
+        Assert.Equal(0, player.daysCount);
+        Do("wait 5");
+        Assert.Equal(1, player.daysCount);
+        Assert.Equal(1, player.quests.GetProgress(4).progress);
+
+        Do("set TOD_Weather.countWeather 3");
+        Do("set TOD_Weather.timer 0");
+        Do("frames 1");
+        var weather = (TOD_Weather)Commands.Instance(typeof(TOD_Weather));
+        Assert.Equal(TOD_CloudType.Overcast, weather.Clouds);
+        Assert.False(weather.isRainNow);
+        Do("wait 32");
+        Assert.Equal(TOD_WeatherType.Storm, weather.Weather);
+        RainController rain = weather.rainController;
+        Assert.True(rain.intensity > 10);
+        Assert.True(rain.sndRain.audio.isPlaying);
+        Assert.True(((AverageFPS)Commands.Instance(typeof(AverageFPS))).RangeFog < 1);
+
+        // A cliff overhead keeps the rain off.
+        var cliff = new GameObject("Cliff", typeof(BoxCollider));
+        cliff.GetComponent<BoxCollider>().size = new Vector3(30, 4, 30);
+        cliff.transform.position = UserControlPerson.instance.position + Vector3.up * 20;
+        Do("wait 1.5");
+        Assert.Equal(0, rain.intensity);
+        MoveTo(UserControlPerson.instance.position + new Vector3(40, 0, 0));
+        Do("wait 1.5");
+        Assert.True(rain.intensity > 10);
+    }
+
+    [Fact]
+    public void UnderTheSeaTheLightGoesAndALitTorchFlickersAndWearsOut()
+    {
+        MyPlayer player = NewGame();
+        MoveTo(new Vector3(-6000, 39.46f, 3400));
+        Do("frames 2");
+        Assert.Equal(0, TOD_Sky.Instance.Day.AmbientMultiplier);
+        MoveTo(GetSpawnPoint.GetPoint());
+        Do("frames 2");
+        Assert.Equal(1, TOD_Sky.Instance.Day.AmbientMultiplier);
+
+        PlayerItemsTemplate torch = player.items.GetItemsTemplateId(1000012)[0];
+        player.EquipItem(torch, true);
+        Do("frames 1");
+        var lit = UnityEngine.Object.FindObjectsOfType<Torch>().Single();
+        Assert.True(lit.transform.parent.Find("Flame").gameObject.activeSelf);
+        float flicker = lit.GetComponent<Light>().intensity;
+        Do("wait 0.2");
+        Assert.NotEqual(flicker, lit.GetComponent<Light>().intensity);
+        Do("wait 6.1");
+        Assert.Equal(298, torch.itemDurability);
+
+        player.items.UpdateItemDurability(torch, 1);
+        Do("wait 3.1");
+        Assert.Single(player.items.GetItemsTemplateId(1000012));
+        Assert.NotSame(torch, player.items.GetItemInSlot("LeftArm"));
+    }
 }
