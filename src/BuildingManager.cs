@@ -54,6 +54,7 @@ public class BuildingManager {
         WorldEvents.BuildingDespawn(id);
         ClearId(id);
         buildings.Remove(id);
+        despawnList.RemoveAll(r => r.id == id);
     }
 
     public void CheckDespawn(long time) {

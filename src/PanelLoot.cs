@@ -261,6 +261,7 @@ public class PanelLoot : MonoBehaviour
             MyPlayer.instance.DeleteItem(1000, 1);
             chest.isOpen = true;
             SetLootItems(chest);
+            OpenPanel();
         }
     }
 
@@ -274,6 +275,7 @@ public class PanelLoot : MonoBehaviour
             Balance.golds += chest.money.count;
             chest.money.count = 0;
             SetLootItems(chest);
+            OpenPanel();
         }
     }
 }

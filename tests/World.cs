@@ -258,7 +258,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void EachNewKindOfLootTakesAFreeBagCell()
+    public void TheLootWindowCountsTheFreeBagCells()
     {
         MyPlayer player = NewGame();
         player.bag.size = player.items.Items.Count + 1;
@@ -279,6 +279,19 @@ public class WorldTests
         Assert.Equal(5, Count(3));
         Assert.Equal(0, Count(14));
         Assert.Single(player.dropBox.boxs.Values.Single().items);
+
+        // An opened chest's two new kinds do not fit in the cell its key leaves.
+        player.AddItem(1000, 1);
+        player.bag.size = player.items.Items.Count;
+        UniqueObject chest = Shown(2001);
+        MoveTo(chest.transform.position + new Vector3(-3, 0, -6));
+        TapOn(chest.transform.position + Vector3.up * 0.5f);
+        Do("click BtnAction");
+        Do("wait 1.5");
+        Do("click BtnOpenCheset");
+        Do("click btnGold");
+        Assert.Contains("FreeSlotsCount] Free slots: 1", Do("screen"));
+        Assert.False(Commands.Find("TakeAllButton").GetComponent<UnityEngine.UI.Button>().interactable);
     }
 
     /// <summary>Puts a building part on the HUD's first quick slot and taps it: the building HUD opens.</summary>
@@ -532,5 +545,28 @@ public class WorldTests
         Do("wait 3.1");
         Assert.Single(player.items.GetItemsTemplateId(1000012));
         Assert.NotSame(torch, player.items.GetItemInSlot("LeftArm"));
+    }
+
+    [Fact]
+    public void ACampfireTakenDownLeavesNoTimerForTheNextPartWithItsNumber()
+    {
+        MyPlayer player = NewGame();
+        var fire = Place(4000005, new Vector3(-5190, 39.46f, 3360));
+        int number = fire.uniqueId;
+        player.AddItem(4000000, 1);
+        PickPart(4000000);
+        Do("click btnDelete");
+        MoveTo(UserControlPerson.instance.position + new Vector3(3, 0, 0));
+        TapOn(fire.transform.position + Vector3.up * 0.2f);
+        TapOn(fire.transform.position + Vector3.up * 0.2f);
+        Do("click Canvas/PanelBuilding/btnClose");
+        Assert.Empty(player.buildings.buildings);
+
+        var floor = Place(4000000, new Vector3(-5160, 39.46f, 3360));
+        Assert.Equal(number, floor.uniqueId);
+        Assert.Equal(1, Count(4000000));
+        PassGameTime(601);
+        Assert.True(floor.gameObject.activeInHierarchy);
+        Assert.Single(player.buildings.buildings);
     }
 }
