@@ -294,13 +294,15 @@ public class WorldTests
         Assert.False(Commands.Find("TakeAllButton").GetComponent<UnityEngine.UI.Button>().interactable);
     }
 
-    /// <summary>Puts a building part on the HUD's first quick slot and taps it: the building HUD opens.</summary>
+    /// <summary>Puts a building part from the bag on the first quick slot and taps it there: the building HUD opens.</summary>
     static void PickPart(int itemId)
     {
-        PlayerItemsTemplate part = MyPlayer.instance.items.GetItemsTemplateId(itemId)[0];
-        Commands.Find("Canvas/HUD/PanelFastInventory/FastSlot0")
-            .GetComponent<Survival.Interface.Game.Inventory.PanelFastInventorySlot>().SetItem(part);
-        Do("click Canvas/HUD/PanelFastInventory/FastSlot0");
+        int cell = MyPlayer.instance.items.Items.FindIndex(i => i.itemInfo.itemId == itemId);
+        Do("click BtnInventory");
+        Do("click PanelInventory/Content/Item_0_" + cell);
+        Do("click PanelInventoryFast/FastSlot0");
+        Do("click PanelOption/btnClose");
+        Do("click PanelFastInventory/FastSlot0");
     }
 
     static Survival.Building.BuildBlock Preview() =>
