@@ -19,6 +19,9 @@ namespace Host
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.Reload();
             EngineHost.RegisterScene("Game", Scene.Build);
+            // The loading scene that MApplication.LoadScene passes through: a camera and no more (the
+            // scene wanted next is left in MApplication.newSceneName).
+            EngineHost.RegisterScene("LanchScreenInGame", () => new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera");
             UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
             EngineHost.Frame();
         }

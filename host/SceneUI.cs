@@ -158,10 +158,12 @@ namespace Host
             option.toggleGroup = new Toggle[names.Length];
             option.toggleTextGroup = new GameObject[names.Length];
             option.panelGroup = new GameObject[names.Length];
-            var tabs = Child(go, "Tabs");
+            // The tabs are one group: turning one on turns the others off.
+            var tabs = Child(go, "Tabs", typeof(ToggleGroup));
             for (int i = 0; i < names.Length; i++)
             {
                 var toggle = Tgl(tabs, "Toggle" + names[i], option, "ToogleOnValueChanged");
+                toggle.group = tabs.GetComponent<ToggleGroup>();
                 option.toggleGroup[i] = toggle;
                 option.toggleTextGroup[i] = Child(toggle.gameObject, "Text");
                 if (i >= 1 && i <= 3)
@@ -364,8 +366,9 @@ namespace Host
             menu.cameraEndRotation = Vector3.zero;
             menu.time = 2f;
 
-            var newGame = Inactive(Child(canvas, "PanelNewGame", typeof(PanelNewGame))).GetComponent<PanelNewGame>();
-            var load = Inactive(Child(canvas, "PanelLoad", typeof(PanelLoad))).GetComponent<PanelLoad>();
+            // The slot panels lie inside the menu: hiding the menu for play hides them too.
+            var newGame = Inactive(Child(go, "PanelNewGame", typeof(PanelNewGame))).GetComponent<PanelNewGame>();
+            var load = Inactive(Child(go, "PanelLoad", typeof(PanelLoad))).GetComponent<PanelLoad>();
             menu.btnContinue = Btn(go, "btnContinue", menu, "StartGame").gameObject;
             Btn(go, "btnNew", newGame, "Show");
             menu.btnLoad = Btn(go, "btnLoad", load, "Show");
