@@ -54,7 +54,7 @@ namespace Survival.Interface.Menu
 
         /// <summary>
         /// The difficulty is assigned after panelMenu.NewGame, so a player state created there does
-        /// not overwrite it.
+        /// not overwrite it; the game is then saved again so the file holds the choices.
         /// </summary>
         public void YesTutorial()
         {
@@ -62,6 +62,7 @@ namespace Survival.Interface.Menu
 			MyPlayer.instance.difficult.difficult = difficult;
 			panelMenu.TutorialController.ResetStep();
             MyPlayer.instance.tutorial.tutorialQuest = false;
+            panelMenu.saveManager.SaveGame();
             TutorialHide();
         }
 
@@ -72,6 +73,7 @@ namespace Survival.Interface.Menu
 			// tutorialQuest true when the tutorial is declined, false when accepted; keep that
 			// pairing when editing.
 			MyPlayer.instance.tutorial.tutorialQuest = true;
+			panelMenu.saveManager.SaveGame();
             TutorialHide();
         }
 
