@@ -910,6 +910,7 @@ public class MyPlayer
         save.TutorialQuest = tutorial.tutorialQuest;
         save.TutorialStep = tutorial.tutorialStep;
 
+        save.isFirst = isFirst;
         save.Deads = Deads;
         save.Kills = Kills;
         save.Builds = Builds;
@@ -987,6 +988,7 @@ public class MyPlayer
         tutorial.tutorialQuest = saveGame.TutorialQuest;
         tutorial.tutorialStep = saveGame.TutorialStep;
 
+        isFirst = saveGame.isFirst;
         Deads = saveGame.Deads;
         Kills = saveGame.Kills;
         Builds = saveGame.Builds;
