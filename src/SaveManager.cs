@@ -177,6 +177,7 @@ public class SaveManager : MonoBehaviour {
         spawnAnimalController.Load();
         spawnChestController.Load();
         quests.Load();
+        autoSave.Load();
 
         SaveLoad.DeleteMapFog();
         map.Load();
