@@ -35,7 +35,8 @@ public class StartTests
         Assert.False(MyAppodeal.instance.isInit);
         Assert.True(MyIAP.instance.isInitialize);
         Play("click PanelMenu/btnSettings", "slider sliderSound 0.25", "slider sliderMusic 0.5", "click btnLang", "click PanelOption/btnClose",
-            "click btnNew", "click PanelNewGame/Slot1", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo", "wait 3");
+            "click btnNew", "click PanelNewGame/Slot1", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
+        Enter();
         Vector3 place = GetSpawnPoint.GetPoint() + new Vector3(10, 0, 10);
         UserControlPerson.instance.position = place;
         Play("click BtnSettings", "click btnSaveAndExit");
@@ -64,7 +65,7 @@ public class StartTests
     public void ThePauseMenuStopsTheGameAndItsSoundsUntilItCloses()
     {
         Game.Start();
-        Play("click btnNew", "click PanelNewGame/Slot0", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo", "wait 3");
+        NewGame(0);
         var option = (Survival.Interface.Game.PanelOption)Commands.Instance(typeof(Survival.Interface.Game.PanelOption));
         MySound sound = Object.FindObjectsOfType<MySound>().First();
         sound.play();
@@ -94,7 +95,7 @@ public class StartTests
     public void ANewGameOverASaveAsksFirstAndKeepsNothingOfTheOldGame()
     {
         Game.Start();
-        Play("click btnNew", "click PanelNewGame/Slot0", "click DiffWindow/btnHard", "click TutorialWindow/btnNo", "wait 3");
+        NewGame(0, Difficult.HARD);
         MyPlayer old = MyPlayer.instance;
         old.AddItem(1001000, 1);
         old.dropBox.Add(GetSpawnPoint.GetPoint() + Vector3.right, PlayerItemsColection.ItemFoSave(6, 5));
@@ -107,7 +108,8 @@ public class StartTests
         Assert.True(Commands.Find("PanelNewGame/panelAccept").activeSelf);
         Play("click panelAccept/btnNo");
         Assert.Same(old, MyPlayer.instance);
-        Play("click PanelNewGame/Slot0", "click panelAccept/btnYes", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo", "wait 3");
+        Play("click PanelNewGame/Slot0", "click panelAccept/btnYes", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
+        Enter();
 
         MyPlayer p = MyPlayer.instance;
         Assert.Equal(0, p.items.GetItemCountByTemplateId(1001000));
@@ -125,7 +127,7 @@ public class StartTests
     public void ANewGameInASlotStartsAtTheSpawnPointWithTheStartItemsAndIsSaved()
     {
         Game.Start();
-        Play("click btnNew", "click PanelNewGame/Slot0", "click DiffWindow/btnHard", "click TutorialWindow/btnNo", "wait 3");
+        NewGame(0, Difficult.HARD);
 
         var menu = (PanelMenu)Commands.Instance(typeof(PanelMenu));
         Assert.False(menu.gameObject.activeSelf);
@@ -146,7 +148,7 @@ public class StartTests
     {
         string dir = NewDir();
         Game.Start(dir);
-        Play("click btnNew", "click PanelNewGame/Slot1", "click DiffWindow/btnHard", "click TutorialWindow/btnNo", "wait 3");
+        NewGame(1, Difficult.HARD);
         MyPlayer p = MyPlayer.instance;
         PlayerItemsTemplate axe = p.AddItem(1001000, 1).Last();
         p.EquipItem(axe, true);
@@ -175,7 +177,8 @@ public class StartTests
 
         // The current slot loads behind the menu; Continue then takes the player into it.
         Assert.Equal(before, Snapshot());
-        Play("click btnContinue", "wait 3");
+        Play("click btnContinue");
+        Enter();
         Assert.False(MyPlayer.instance.inMenu);
         Assert.Equal(Difficult.HARD, MyPlayer.instance.difficult.difficult);
         Assert.True(MyPlayer.instance.items.GetItemInSlotEqiped("RightArm"));
@@ -187,17 +190,20 @@ public class StartTests
     {
         string dir = NewDir();
         Game.Start(dir);
-        Play("click btnNew", "click PanelNewGame/Slot2", "click DiffWindow/btnHard", "click TutorialWindow/btnYes", "wait 3");
+        NewGame(2, Difficult.HARD, tutorial: true);
         // The app closes before any other save: the new game's own save holds the choices.
         Game.Quit();
         Game.Start(dir);
         Assert.Equal(Difficult.HARD, MyPlayer.instance.difficult.difficult);
         Assert.False(MyPlayer.instance.tutorial.tutorialQuest);
 
-        Play("click btnContinue", "wait 3", "toggle BtnSwitchCamera on", "click BtnSettings", "click btnSaveAndExit");
+        Play("click btnContinue");
+        Enter();
+        Play("toggle BtnSwitchCamera on", "click BtnSettings", "click btnSaveAndExit");
         Game.Quit();
         Game.Start(dir);
-        Play("click btnContinue", "wait 3");
+        Play("click btnContinue");
+        Enter();
         Assert.True(UserControlPerson.instance.isFirst);
     }
 
@@ -205,7 +211,7 @@ public class StartTests
     public void AutoSaveKeepsANewGameOnItsTimerAndOnItsEvents()
     {
         Game.Start();
-        Play("click btnNew", "click PanelNewGame/Slot0", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo", "wait 3");
+        NewGame(0);
         string file = Saved(0, ".bin");
 
         // The timer looks every 30 s and saves once a minute has passed since the last save
@@ -262,6 +268,21 @@ public class StartTests
             all += output;
         }
         return all;
+    }
+
+    /// <summary>A new game from the menu in an empty slot, through the choices, into play.</summary>
+    static void NewGame(int slot, Difficult difficult = Difficult.EASY, bool tutorial = false)
+    {
+        Play("click btnNew", "click PanelNewGame/Slot" + slot, "click DiffWindow/" + (difficult == Difficult.HARD ? "btnHard" : "btnEasy"),
+            "click TutorialWindow/" + (tutorial ? "btnYes" : "btnNo"));
+        Enter();
+    }
+
+    /// <summary>The camera's move into play; the offer window that the game then opens is closed.</summary>
+    static void Enter()
+    {
+        Play("wait 3");
+        if (Commands.Find("PanelOfferBuy").activeInHierarchy) Play("click PanelOfferBuy/btnClose");
     }
 
     static string NewDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "survival-" + System.Guid.NewGuid().ToString("N"))).FullName;
