@@ -255,6 +255,30 @@ public class StartTests
         Assert.DoesNotContain("Error", output);
     }
 
+    [Fact]
+    public void SavingAtTheBedKeepsTheSpotForTheNextRun()
+    {
+        string dir = NewDir();
+        Game.Start(dir);
+        NewGame(0);
+        Vector3 spot = GetSpawnPoint.GetPoint() + new Vector3(3, 0, 2);
+        UserControlPerson.instance.position = spot;
+        MyPlayer.instance.BuildingSpawn(4000006, 0, spot + new Vector3(0, 0, 3), 0);
+        Play("frames 1");
+        Vector2 bed = Camera.main.WorldToScreenPoint(Object.FindObjectsOfType<SavePoint>().Single().transform.position);
+
+        // A tap picks the bed, the action button asks to keep the spot; closing keeps nothing.
+        Play(System.FormattableString.Invariant($"tap {bed.x} {bed.y}"), "click BtnAction", "click PanelSavePosition/btnClose");
+        Assert.Equal(Vector3.zero, MyPlayer.instance.bedPosition);
+        Play("wait 2", "click BtnAction", "click PanelSavePosition/btnSave");
+        Assert.Equal(spot, MyPlayer.instance.bedPosition);
+        Assert.False(Commands.Find("PanelSavePosition").activeSelf);
+
+        Game.Quit();
+        Game.Start(dir);
+        Assert.Equal(spot, MyPlayer.instance.bedPosition);
+    }
+
     #region helpers
 
     /// <summary>Typed input lines, each of which must go through without an error.</summary>
@@ -264,7 +288,7 @@ public class StartTests
         foreach (var line in lines)
         {
             string output = Commands.Execute(line);
-            Assert.DoesNotContain("error:", output);
+            Assert.False(output.Contains("error:"), line + ": " + output);
             all += output;
         }
         return all;
