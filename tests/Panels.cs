@@ -22,7 +22,7 @@ public class PanelsTests
     public void TheCraftTabMakesTheSelectedRecipesProductFromTheBag()
     {
         Game.Start();
-        foreach (var line in new[] { "click btnNew", "click Canvas/PanelNewGame/Slot0", "click btnEasy", "click TutorialWindow/btnNo", "wait 2.5" })
+        foreach (var line in new[] { "click btnNew", "click PanelNewGame/Slot0", "click btnEasy", "click TutorialWindow/btnNo", "wait 2.5" })
             Commands.Execute(line);
         MyPlayer player = MyPlayer.instance;
         player.AddItem(3, 1);

@@ -34,7 +34,7 @@ public class PlayerTests
     static MyPlayer NewGame(string difficulty = "btnEasy")
     {
         Game.Start();
-        foreach (var line in new[] { "click btnNew", "click Canvas/PanelNewGame/Slot0", "click " + difficulty, "click TutorialWindow/btnNo", "wait 2.5" })
+        foreach (var line in new[] { "click btnNew", "click PanelNewGame/Slot0", "click " + difficulty, "click TutorialWindow/btnNo", "wait 2.5" })
             Do(line);
         // The first offer of a run may open over the game; it is closed as the player would.
         if (Commands.Find("PanelOfferBuy").activeSelf)
