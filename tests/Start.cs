@@ -62,68 +62,6 @@ public class StartTests
     }
 
     [Fact]
-    public void ThePauseMenuStopsTheGameAndItsSoundsUntilItCloses()
-    {
-        Game.Start();
-        NewGame(0);
-        var option = (Survival.Interface.Game.PanelOption)Commands.Instance(typeof(Survival.Interface.Game.PanelOption));
-        MySound sound = Object.FindObjectsOfType<MySound>().First();
-        sound.play();
-
-        Play("click BtnInventory");
-        Assert.Equal(0f, Time.timeScale);
-        Assert.False(sound.isPlaying);
-        Assert.True(option.panelGroup[1].activeSelf);
-        Play("click Tabs/ToggleCraft");
-        Assert.True(option.panelGroup[2].activeSelf);
-        Assert.False(option.panelGroup[1].activeSelf);
-        Play("click PanelOption/btnClose");
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(sound.isPlaying);
-
-        // The fifth close asks for an interstitial. With no ad key the ads never started, and the
-        // game counts the ask as shown: the count starts again, and no ad is seen.
-        for (int i = 2; i <= 5; i++)
-        {
-            Play("click BtnSettings");
-            Assert.Equal(i == 5 ? "0" : i.ToString(), Play("click PanelOption/btnClose", "get PanelOption.hideCounter").Trim());
-        }
-        Assert.DoesNotContain("Ads stand-in", Play("log"));
-    }
-
-    [Fact]
-    public void ANewGameOverASaveAsksFirstAndKeepsNothingOfTheOldGame()
-    {
-        Game.Start();
-        NewGame(0, Difficult.HARD);
-        MyPlayer old = MyPlayer.instance;
-        old.AddItem(1001000, 1);
-        old.dropBox.Add(GetSpawnPoint.GetPoint() + Vector3.right, PlayerItemsColection.ItemFoSave(6, 5));
-        old.buildings.BuildingSpawn(4000007, 0, GetSpawnPoint.GetPoint() + Vector3.forward * 4, 90);
-        UserControlPerson.instance.position += new Vector3(20, 0, 0);
-        TOD_Sky.Instance.Cycle.Hour = 3f;
-        Play("click BtnSettings", "click btnSaveAndExit", "click btnNew", "click PanelNewGame/Slot0");
-
-        // A slot holding a save asks before it is overwritten; No keeps the old game.
-        Assert.True(Commands.Find("PanelNewGame/panelAccept").activeSelf);
-        Play("click panelAccept/btnNo");
-        Assert.Same(old, MyPlayer.instance);
-        Play("click PanelNewGame/Slot0", "click panelAccept/btnYes", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
-        Enter();
-
-        MyPlayer p = MyPlayer.instance;
-        Assert.Equal(0, p.items.GetItemCountByTemplateId(1001000));
-        Assert.Equal(3, p.items.Items.Count);
-        Assert.Empty(p.dropBox.boxs);
-        Assert.Empty(p.buildings.buildings);
-        Assert.Empty(Object.FindObjectsOfType<DropboxController>());
-        Assert.Empty(Object.FindObjectsOfType<Survival.Building.BuildBlock>());
-        Assert.Equal(Difficult.EASY, p.difficult.difficult);
-        Assert.Equal(GetSpawnPoint.GetPoint(), UserControlPerson.instance.position);
-        Assert.Equal(12f, TOD_Sky.Instance.Cycle.Hour, 1);
-    }
-
-    [Fact]
     public void ANewGameInASlotStartsAtTheSpawnPointWithTheStartItemsAndIsSaved()
     {
         Game.Start();
@@ -186,6 +124,105 @@ public class StartTests
     }
 
     [Fact]
+    public void SavingAtTheBedKeepsTheSpotForTheNextRun()
+    {
+        string dir = NewDir();
+        Game.Start(dir);
+        NewGame(0);
+        Vector3 spot = GetSpawnPoint.GetPoint() + new Vector3(3, 0, 2);
+        UserControlPerson.instance.position = spot;
+        MyPlayer.instance.BuildingSpawn(4000006, 0, spot + new Vector3(0, 0, 3), 0);
+        Play("frames 1");
+        Vector2 bed = Camera.main.WorldToScreenPoint(Object.FindObjectsOfType<SavePoint>().Single().transform.position);
+
+        // A tap picks the bed, the action button asks to keep the spot; closing keeps nothing.
+        Play(System.FormattableString.Invariant($"tap {bed.x} {bed.y}"), "click BtnAction", "click PanelSavePosition/btnClose");
+        Assert.Equal(Vector3.zero, MyPlayer.instance.bedPosition);
+        Play("wait 2", "click BtnAction", "click PanelSavePosition/btnSave");
+        Assert.Equal(spot, MyPlayer.instance.bedPosition);
+        Assert.False(Commands.Find("PanelSavePosition").activeSelf);
+
+        Game.Quit();
+        Game.Start(dir);
+        Assert.Equal(spot, MyPlayer.instance.bedPosition);
+    }
+
+    [Fact]
+    public void ThePauseMenuStopsTheGameAndItsSoundsUntilItCloses()
+    {
+        Game.Start();
+        NewGame(0);
+        var option = (Survival.Interface.Game.PanelOption)Commands.Instance(typeof(Survival.Interface.Game.PanelOption));
+        MySound sound = Object.FindObjectsOfType<MySound>().First();
+        sound.play();
+
+        Play("click BtnInventory");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(sound.isPlaying);
+        Assert.True(option.panelGroup[1].activeSelf);
+        Play("click Tabs/ToggleCraft");
+        Assert.True(option.panelGroup[2].activeSelf);
+        Assert.False(option.panelGroup[1].activeSelf);
+        Play("click PanelOption/btnClose");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(sound.isPlaying);
+
+        // The fifth close asks for an interstitial. With no ad key the ads never started, and the
+        // game counts the ask as shown: the count starts again, and no ad is seen.
+        for (int i = 2; i <= 5; i++)
+        {
+            Play("click BtnSettings");
+            Assert.Equal(i == 5 ? "0" : i.ToString(), Play("click PanelOption/btnClose", "get PanelOption.hideCounter").Trim());
+        }
+        Assert.DoesNotContain("Ads stand-in", Play("log"));
+    }
+
+    [Fact]
+    public void ASceneChangeGoesThroughTheLoadingSceneAndKeepsTheTarget()
+    {
+        Game.Start();
+        Play("log");
+
+        string output = Play("call MApplication.instance.LoadScene Game", "frames 2", "log");
+
+        Assert.Equal("LanchScreenInGame", EngineHost.ActiveScene);
+        Assert.Equal("Game", MApplication.instance.newSceneName);
+        Assert.DoesNotContain("Error", output);
+    }
+
+    [Fact]
+    public void ANewGameOverASaveAsksFirstAndKeepsNothingOfTheOldGame()
+    {
+        Game.Start();
+        NewGame(0, Difficult.HARD);
+        MyPlayer old = MyPlayer.instance;
+        old.AddItem(1001000, 1);
+        old.dropBox.Add(GetSpawnPoint.GetPoint() + Vector3.right, PlayerItemsColection.ItemFoSave(6, 5));
+        old.buildings.BuildingSpawn(4000007, 0, GetSpawnPoint.GetPoint() + Vector3.forward * 4, 90);
+        UserControlPerson.instance.position += new Vector3(20, 0, 0);
+        TOD_Sky.Instance.Cycle.Hour = 3f;
+        Play("click BtnSettings", "click btnSaveAndExit", "click btnNew", "click PanelNewGame/Slot0");
+
+        // A slot holding a save asks before it is overwritten; No keeps the old game.
+        Assert.True(Commands.Find("PanelNewGame/panelAccept").activeSelf);
+        Play("click panelAccept/btnNo");
+        Assert.Same(old, MyPlayer.instance);
+        Play("click PanelNewGame/Slot0", "click panelAccept/btnYes", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
+        Enter();
+
+        MyPlayer p = MyPlayer.instance;
+        Assert.Equal(0, p.items.GetItemCountByTemplateId(1001000));
+        Assert.Equal(3, p.items.Items.Count);
+        Assert.Empty(p.dropBox.boxs);
+        Assert.Empty(p.buildings.buildings);
+        Assert.Empty(Object.FindObjectsOfType<DropboxController>());
+        Assert.Empty(Object.FindObjectsOfType<Survival.Building.BuildBlock>());
+        Assert.Equal(Difficult.EASY, p.difficult.difficult);
+        Assert.Equal(GetSpawnPoint.GetPoint(), UserControlPerson.instance.position);
+        Assert.Equal(12f, TOD_Sky.Instance.Cycle.Hour, 1);
+    }
+
+    [Fact]
     public void TheChoicesOfANewGameAndTheCameraComeBackAfterARestart()
     {
         string dir = NewDir();
@@ -239,44 +276,6 @@ public class StartTests
         MyPlayer.instance.AddItem(6, 1);
         Play("wait 31");
         Assert.False(File.Exists(file));
-    }
-
-    [Fact]
-    public void ASceneChangeGoesThroughTheLoadingSceneAndKeepsTheTarget()
-    {
-        Game.Start();
-        Play("log");
-
-        MApplication.instance.LoadScene("Game");
-        string output = Play("frames 2", "log");
-
-        Assert.Equal("LanchScreenInGame", EngineHost.ActiveScene);
-        Assert.Equal("Game", MApplication.instance.newSceneName);
-        Assert.DoesNotContain("Error", output);
-    }
-
-    [Fact]
-    public void SavingAtTheBedKeepsTheSpotForTheNextRun()
-    {
-        string dir = NewDir();
-        Game.Start(dir);
-        NewGame(0);
-        Vector3 spot = GetSpawnPoint.GetPoint() + new Vector3(3, 0, 2);
-        UserControlPerson.instance.position = spot;
-        MyPlayer.instance.BuildingSpawn(4000006, 0, spot + new Vector3(0, 0, 3), 0);
-        Play("frames 1");
-        Vector2 bed = Camera.main.WorldToScreenPoint(Object.FindObjectsOfType<SavePoint>().Single().transform.position);
-
-        // A tap picks the bed, the action button asks to keep the spot; closing keeps nothing.
-        Play(System.FormattableString.Invariant($"tap {bed.x} {bed.y}"), "click BtnAction", "click PanelSavePosition/btnClose");
-        Assert.Equal(Vector3.zero, MyPlayer.instance.bedPosition);
-        Play("wait 2", "click BtnAction", "click PanelSavePosition/btnSave");
-        Assert.Equal(spot, MyPlayer.instance.bedPosition);
-        Assert.False(Commands.Find("PanelSavePosition").activeSelf);
-
-        Game.Quit();
-        Game.Start(dir);
-        Assert.Equal(spot, MyPlayer.instance.bedPosition);
     }
 
     #region helpers
