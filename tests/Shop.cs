@@ -272,30 +272,21 @@ public class ShopTests
     #region rules
 
     [Fact]
-    public void APaidPackIsGrantedOnlyOnceAndOnlyWhenItsReceiptPasses()
+    public void APaidPackIsNotGrantedWhileItsReceiptCannotBeChecked()
     {
         NewGame();
         try
         {
             StandInStore.Paid = true;
             Do("click BtnInventory", "click ToggleShop", "click ToggleGold", "click PanelShopGold/Content/Item_2");
-            // A release build checks the receipt against the store's key, which is not here.
+            // The receipt is checked against the store's key, which this build does not hold: the
+            // purchase is kept as not issued and nothing is granted, now or when the tab opens again.
             IAPDataInfo record = Assert.Single(IAPData.Load().buyList);
             Assert.Equal("gold_1000_noads", record.productName);
             Assert.False(record.isIssued);
-            Assert.False(Commands.Find("RewardPanel").activeSelf);
-
-            // A debug build takes any receipt: the next opening of the tab grants the pack once.
-            BuildSettings.isDebug = true;
-            Do("click ToggleItems", "click ToggleGold");
-            Assert.True(Commands.Find("RewardPanel").activeSelf);
-            Assert.True(Balance.noAds);
-            Do("click btnClaim");
-            Assert.Equal(1000, Balance.golds);
-            Assert.True(IAPData.Load().buyList[0].isIssued);
             Do("click ToggleItems", "click ToggleGold");
             Assert.False(Commands.Find("RewardPanel").activeSelf);
-            Assert.Equal(1000, Balance.golds);
+            Assert.Equal(0, Balance.golds);
         }
         finally
         {
@@ -376,13 +367,11 @@ public class ShopTests
     public void APaidOfferIsMarkedBoughtThoughAnotherIsSelected()
     {
         NewGame();
-        BuildSettings.isDebug = true;
         Do("click btnOpenOffer", "wait 2", "click PanelOfferBuy/btnClose");
         Assert.Equal("offer_starter", Selected());
-        // A paid purchase of the no-ads offer whose grant never happened (the app was closed):
-        // opening the gold tab grants it now.
-        IAPData.Add("noads", "{\"Store\":\"StandIn\",\"TransactionID\":\"earlier\"}");
-        Do("click BtnInventory", "click ToggleShop", "click ToggleGold", "click btnClaim");
+        // The store reports a checked purchase of the no-ads offer while the starter is selected.
+        WorldEvents.BuyItem("noads");
+        Do("click btnClaim");
         Assert.Equal(500, Balance.golds);
         Assert.True(Balance.noAds);
         Assert.Contains(OfferChecker.Instance.BuyedOffers, o => o.Name == "noads");
