@@ -912,6 +912,7 @@ public class MyPlayer
         save.TutorialQuest = tutorial.tutorialQuest;
         save.TutorialStep = tutorial.tutorialStep;
 
+        save.isFirst = isFirst;
         save.Deads = Deads;
         save.Kills = Kills;
         save.Builds = Builds;
@@ -989,6 +990,7 @@ public class MyPlayer
         tutorial.tutorialQuest = saveGame.TutorialQuest;
         tutorial.tutorialStep = saveGame.TutorialStep;
 
+        isFirst = saveGame.isFirst;
         Deads = saveGame.Deads;
         Kills = saveGame.Kills;
         Builds = saveGame.Builds;
