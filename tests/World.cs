@@ -23,10 +23,10 @@ public class WorldTests
     {
         UnityEngine.Random.InitState(seed);
         Game.Start(dir);
-        Do("click Canvas/PanelMenu/btnNew");
-        Do("click Canvas/PanelNewGame/Slot0");
+        Do("click btnNew");
+        Do("click PanelNewGame/Slot0");
         Do("click btnEasy");
-        Do("click Canvas/PanelNewGame/TutorialWindow/btnNo");
+        Do("click TutorialWindow/btnNo");
         Do("wait 3");
         // The first offer of a run may open over the game; it is closed as the player would.
         if (Commands.Find("PanelOfferBuy").activeSelf)
