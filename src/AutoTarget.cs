@@ -71,7 +71,7 @@ public class AutoTarget : MonoBehaviour {
             return null;
         }
         float maxDist = float.MaxValue;
-        int n = 0;
+        int n = -1;
         Vector3 pos;
         float dist;
         for (int i = 0; i < Resources.Count; i++) {
@@ -89,9 +89,7 @@ public class AutoTarget : MonoBehaviour {
             n       = i;
             maxDist = dist;
         }
-        // When no object lies in the forward cone, n stays 0 and the first remaining entry is
-        // returned even if it is behind.
-        if (Resources.Count <= 0) {
+        if (n < 0) {
             return null;
         }
         return Resources[n];

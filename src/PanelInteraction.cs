@@ -392,11 +392,10 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
             playerChest.Open();
             return;
         }
-        // Setting the save point does not return, so ActionEmpty still runs a plain attack
-        // afterwards.
         if ((Object)savePoint != (Object)null)
         {
             WorldEvents.SaveBedPosition();
+            return;
         }
         ActionEmpty();
     }

@@ -150,6 +150,23 @@ public class WorldTests
     }
 
     [Fact]
+    public void TheAutoTargetTakesOnlyWhatLiesBeforeThePlayer()
+    {
+        NewGame();
+        UniqueObject bush = Shown(1003);
+        Assert.Equal("Bush", Do("get PanelInteraction.selectObject.name").Trim());
+
+        // He walks off south, out of reach, then stands with his back to the bush.
+        Do("set JoystickController.input 0,-1");
+        Do("wait 2");
+        Do("set JoystickController.input 0,0");
+        Assert.Equal("null", Do("get PanelInteraction.selectObject").Trim());
+        MoveTo(bush.transform.position + new Vector3(0, 0, -3));
+        Do("wait 1");
+        Assert.Equal("null", Do("get PanelInteraction.selectObject").Trim());
+    }
+
+    [Fact]
     public void AWolfBitesThePlayerAndFallsToTheSword()
     {
         MyPlayer player = NewGame();
@@ -400,6 +417,7 @@ public class WorldTests
 
         var bed = Place(4000006, new Vector3(-5175, 39.46f, 3360));
         UsePart(bed);
+        Assert.DoesNotContain("Attack", UserControlPerson.instance.animatorThird.currentState);
         Do("click Canvas/PanelSavePosition/btnSave");
         Assert.Equal(UserControlPerson.instance.position, player.bedPosition);
 
