@@ -129,7 +129,7 @@ public class WorldTests
     [Fact]
     public void ATreeFallsToTheAxeGivesSticksAndGrowsBack()
     {
-        MyPlayer player = NewGame();
+        NewGame();
         Equip(1001000);
         UniqueObject tree = Shown(1001);
 
@@ -436,7 +436,7 @@ public class WorldTests
     public void BuildingsComeBackWithTheSavedGame()
     {
         string dir = Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
-        MyPlayer player = NewGame(dir);
+        NewGame(dir);
         var floor = Place(4000000, new Vector3(-5160, 39.46f, 3360));
         var wall = Place(4000001, UserControlPerson.instance.position);
         Assert.Same(floor, wall.clickObject);
