@@ -140,6 +140,7 @@ public class PlayerTests
         step.clips = new[] { new AudioClip { name = "a" }, new AudioClip { name = "b" } };
         step.playRandom();
         Assert.Contains(step.audio.clip, step.clips);
+        rain.audio.clip = new AudioClip { name = "rain" };
         rain.play(0);
         MySound.pauseAll(rain);
         Assert.True(rain.isPlaying);
