@@ -17,7 +17,7 @@ namespace Host
         public const string Help =
             "commands: call Type.Method [args] | click path | toggle path on|off | slider path value | input path text |\n" +
             "          dropdown path index | tap x y | set Type.member value | get Type.member[.member] | wait seconds |\n" +
-            "          frames n | screen | log | quit";
+            "          frames n | menu [path] Type \"Item\" | scene name | screen | log | quit";
 
         static int logShown;
 
@@ -50,6 +50,8 @@ namespace Host
                     case "get": sb.AppendLine(Show(Get(arg))); break;
                     case "wait": EngineHost.Run(F(arg)); break;
                     case "frames": for (int i = int.Parse(arg); i > 0; i--) EngineHost.Frame(); break;
+                    case "menu": sb.Append(Menu(arg)); break;
+                    case "scene": UnityEngine.SceneManagement.SceneManager.LoadScene(arg); EngineHost.Frame(); break;
                     case "screen": sb.Append(Screen()); break;
                     case "log": sb.Append(Log()); break;
                     default: sb.AppendLine("unknown command: " + parts[0]); break;
@@ -84,10 +86,11 @@ namespace Host
             throw new ArgumentException("no type " + name);
         }
 
-        /// <summary>The scene's component of a type: an active one first, else an inactive one.</summary>
+        /// <summary>The scene's component of a type: an active one first, else an inactive one; for a plain class, its shared instance.</summary>
         public static object Instance(Type t)
         {
-            if (!typeof(Component).IsAssignableFrom(t)) return null;
+            if (!typeof(Component).IsAssignableFrom(t))
+                return t.GetProperty("instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
             return UnityEngine.Object.FindObjectOfType(t)
                 ?? Scene.All().SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(t.IsInstanceOfType);
         }
@@ -125,17 +128,40 @@ namespace Host
             Type t = FindType(target.Substring(0, dot));
             string name = target.Substring(dot + 1);
             var args = words.Skip(1).ToArray();
+            // Of several overloads, the shortest whose parameters read the arguments.
+            object[] values = null;
             var m = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
                 .Where(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length)
-                .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                .OrderBy(x => x.GetParameters().Length).FirstOrDefault(x =>
+                {
+                    try { values = x.GetParameters().Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray(); return true; }
+                    catch (Exception) { return false; }
+                });
             if (m == null) throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
             object self = m.IsStatic ? null : Instance(t) ?? throw new ArgumentException("no " + t.Name + " in the scene");
-            var ps = m.GetParameters();
-            var values = ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
             object result = m.Invoke(self, values);
             if (result is IEnumerator e && self is MonoBehaviour mb) mb.StartCoroutine(e);
             EngineHost.Frame();
             return m.ReturnType == typeof(void) || result is IEnumerator ? "" : Show(result) + "\n";
+        }
+
+        /// <summary>
+        /// An entry of a component's context menu, as the editor runs it: `menu Type "Item name"` on the scene's
+        /// component of that type, or `menu path Type "Item name"` on the one on that object.
+        /// </summary>
+        static string Menu(string arg)
+        {
+            var words = Tokens(arg);
+            Type t = FindType(words[words.Length - 2]);
+            object self = words.Length > 2 ? Find(words[0]).GetComponent(t) : Instance(t);
+            var m = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .FirstOrDefault(x => x.GetCustomAttribute<ContextMenu>()?.menuItem == words[words.Length - 1])
+                ?? throw new ArgumentException("no menu entry " + words[words.Length - 1] + " on " + t.Name);
+            if (self == null) throw new ArgumentException("no " + t.Name + " in the scene");
+            object result = m.Invoke(self, null);
+            if (result is IEnumerator e && self is MonoBehaviour mb) mb.StartCoroutine(e);
+            EngineHost.Frame();
+            return "";
         }
 
         static string[] Tokens(string s)

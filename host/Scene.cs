@@ -249,9 +249,6 @@ namespace Host
                     .Where(f => typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(f.FieldType))
                     .Select(f => (UnityEngine.Events.UnityEventBase)f.GetValue(c))))
                 ev?.CheckPersistent();
-            // The admin panel's controls lie on its back panel, which shows only in debug builds.
-            foreach (Transform t in AdminPanel.transform)
-                if (t != AdminPanel.Back.transform) t.SetParent(AdminPanel.Back.transform, false);
             foreach (var d in All().SelectMany(g => g.GetComponents<Dropdown>()))
             {
                 d.captionText ??= Child<Text>(d.gameObject, "Label");

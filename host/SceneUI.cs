@@ -343,11 +343,24 @@ namespace Host
             s.dropdownQuality.onValueChanged.AddPersistentListener(s, "DropdownQuality");
             s.langLocaliz = System.Enum.GetNames(typeof(Survival.TypesLanguage))
                 .Select(n => { var sp = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero); sp.name = n; return sp; }).ToArray();
-            Btn(go, "btnLang", s, "SwitchLang");
+            s.imglang = Child<Image>(Btn(go, "btnLang", s, "SwitchLang").gameObject, "imglang");
             Btn(go, "btnVK", s, "FollowVK");
             Btn(go, "btnFB", s, "FollowFB");
             Btn(go, "btnSaveAndExit", s, "SaveAndExit");
+            foreach (var (control, key) in new[] { ("sliderSound", "#SettingsSound"), ("sliderMusic", "#SettingsMusic"),
+                ("sliderSensitivity", "#SettingsSensitivity"), ("toggleFog", "#SettingsFog"), ("toggleAutoTarget", "#SettingsAutoTarget"),
+                ("toggleAutoDistance", "#SettingsDistance"), ("dropdownQuality", "#SettingsQuality"), ("btnLang", "#SettingsLanguage"),
+                ("btnSaveAndExit", "#SettingsSaveAndExit") })
+                Label(go.transform.Find(control).gameObject, key);
             return go;
+        }
+
+        /// <summary>A label whose authored text is a key of the language files, shown in the current language.</summary>
+        static Text Label(GameObject parent, string key, string name = "Label")
+        {
+            var t = Txt(parent, name, key);
+            t.gameObject.AddComponent<LocalizationStaticText>();
+            return t;
         }
 
         static void BuildMenu(GameObject canvas, GameObject camera, GameObject hud, PanelOption option)
@@ -401,8 +414,14 @@ namespace Host
         {
             var tutorial = Inactive(Child(canvas, "TutorialController", typeof(TutorialController)));
             var tc = tutorial.GetComponent<TutorialController>();
+            tc.Back = (RectTransform)Child(tutorial, "Back", typeof(Image)).transform;
             tc.Hand = Child(tutorial, "Hand", typeof(Image), typeof(HandTween)).GetComponent<HandTween>();
-            Btn(tutorial, "btnSkip", tc, "SkipTutorial");
+            tc.Hand.speed = 1f;
+            // The step's text in its box, with the button that moves on to the next step.
+            tc.TextBack = Child(tutorial, "TextBack", typeof(Image));
+            tc.Description = Txt(tc.TextBack, "Description");
+            Label(Btn(tc.TextBack, "btnNext", tc, "NextStep").gameObject, "#TutorialNext");
+            Label(Btn(tutorial, "btnSkip", tc, "SkipTutorial").gameObject, "#TutorialSkip");
 
             var die = Inactive(Child(canvas, "PanelDie", typeof(PanelDie))).GetComponent<PanelDie>();
             Inactive(Child(canvas, "PanelAfterResurrect", typeof(PanelAfterResurrect)));
@@ -448,6 +467,8 @@ namespace Host
             Btn(reward.panel, "btnNo", reward, "BtnNoClick");
             var notLoad = Child(canvas, "PanelRewardNotLoad", typeof(PanelRewardNotLoad)).GetComponent<PanelRewardNotLoad>();
             notLoad.back = Inactive(Child(notLoad.gameObject, "back"));
+            Label(notLoad.back, "#VideoNotLoading", "text");
+            Btn(notLoad.back, "btnClose", notLoad, "Hide");
 
             var push = Child(canvas, "PushController", typeof(PushController)).GetComponent<PushController>();
             push.RewardCount = Enumerable.Range(0, 7).Select(i => Txt(push.Content ?? (push.Content = Child(push.gameObject, "Content")), "RewardCount" + i)).ToArray();
@@ -456,14 +477,64 @@ namespace Host
             push.CurrentDay = Enumerable.Range(0, 7).Select(i => Child(push.Content, "CurrentDay" + i)).ToArray();
             push.CollectButton = Btn(push.Content, "CollectButton", push, "TakeReward");
 
-            var admin = Child(canvas, "PanelAdmin", typeof(PanelAdmin)).GetComponent<PanelAdmin>();
-            admin.Back = Inactive(Child(admin.gameObject, "Back"));
-            admin.weatherDropDown = Child<Dropdown>(admin.Back, "weatherDropDown");
-            admin.cloudDropDown = Child<Dropdown>(admin.Back, "cloudDropDown");
-            AdminPanel = admin;
+            BuildAdmin(canvas);
         }
 
         static PanelAdmin AdminPanel;
+
+        /// <summary>The debug panel: each control on its back calls its handler; the settings tab has the button that opens it.</summary>
+        static void BuildAdmin(GameObject canvas)
+        {
+            var admin = Child(canvas, "PanelAdmin", typeof(PanelAdmin)).GetComponent<PanelAdmin>();
+            AdminPanel = admin;
+            var back = admin.Back = Inactive(Child(admin.gameObject, "Back"));
+            Dropdown Drop(string name, string method, System.Collections.Generic.IEnumerable<string> options)
+            {
+                var d = Child<Dropdown>(back, name);
+                d.options.AddRange(options.Select(o => new Dropdown.OptionData(o)));
+                d.onValueChanged.AddPersistentListener(admin, method);
+                return d;
+            }
+            Slider Sld(string name, string method)
+            {
+                var slider = Child<Slider>(back, name);
+                slider.onValueChanged.AddPersistentListener(admin, method);
+                return slider;
+            }
+            admin.itemDropDown = Drop("itemDropDown", "ItemDropDownOnValueChanged", new string[0]);
+            admin.itemInputField = Child<InputField>(back, "itemInputField");
+            Btn(back, "btnAddItem", admin, "BtnAddItem");
+            Btn(back, "btnDropAll", admin, "BtnDropAll");
+            Btn(back, "btnRemoveAll", admin, "BtnRemoveAll");
+            admin.ToggleInfinitySkill = Tgl(back, "ToggleInfinitySkill", admin, "ToggleInfinitySkillOnValueChanged");
+            admin.ToggleSkillFireboll = Tgl(back, "ToggleSkillFireboll", admin, "ToggleSkillFirebollOnValueChanged");
+            admin.ToggleSkillHeal = Tgl(back, "ToggleSkillHeal", admin, "ToggleSkillHealOnValueChanged");
+            admin.ToggleSkillSpeed = Tgl(back, "ToggleSkillSpeed", admin, "ToggleSkillSpeedOnValueChanged");
+            Btn(back, "btnResetSkillCD", admin, "ResetSkillCD");
+            admin.ToggleInfinityStat = Tgl(back, "ToggleInfinityStat", admin, "ToggleInfinityStatOnValueChanged");
+            admin.sliderHP = Sld("sliderHP", "SliderHPOnValueChanged");
+            admin.sliderFood = Sld("sliderFood", "SliderFoodOnValueChanged");
+            admin.sliderEnergy = Sld("sliderEnergy", "SliderEnergyOnValueChanged");
+            admin.goldInputField = Child<InputField>(back, "goldInputField");
+            Btn(back, "btnSetGold", admin, "BtnSetGold");
+            admin.bagSizeInputField = Child<InputField>(back, "bagSizeInputField");
+            Btn(back, "btnBagSize", admin, "BtnBagSize");
+            admin.ToggleUseIK = Tgl(back, "ToggleUseIK", null, null);
+            admin.timeInputField = Child<InputField>(back, "timeInputField");
+            Btn(back, "btnSetTime", admin, "BtnSetTime");
+            admin.ToggleUseCustomWeather = Tgl(back, "ToggleUseCustomWeather", admin, "ToggleUseCustomWeatherOnValueChanged");
+            admin.ToggleRainNow = Tgl(back, "ToggleRainNow", admin, "ToggleRainNowOnValueChanged");
+            admin.weatherDropDown = Drop("weatherDropDown", "WeatherDropDownOnValueChanged", TOD_Weather.weathers.Select(w => w.Weather.ToString()));
+            admin.cloudDropDown = Drop("cloudDropDown", "CloudDropDownOnValueChanged", System.Enum.GetNames(typeof(TOD_CloudType)).Skip(1));
+            admin.ToggleUseConsole = Tgl(back, "ToggleUseConsole", admin, "ToggleConsoleOnValueChanged");
+            admin.consoleObj = Inactive(Child(canvas, "Console", typeof(Image)));
+            admin.ToggleUseFPS = Tgl(back, "ToggleUseFPS", admin, "ToggleFPSOnValueChanged");
+            admin.fpsObj = Inactive(Child(canvas, "FPS", typeof(Image)));
+            Btn(back, "btnTestPush", admin, "TestPush");
+            Btn(back, "btnTestAppMetric", admin, "TestAppMetric");
+            Btn(back, "btnClose", admin, "Hide");
+            Btn(Named("PanelSettings"), "btnAdmin", admin, "Show");
+        }
 
         static void BuildOffers(GameObject canvas)
         {

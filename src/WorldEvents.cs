@@ -230,11 +230,12 @@ public class WorldEvents : GameEvent {
 	}
 
 	/// <summary>
-	/// The three error helpers below translate a fixed key when called. The message is therefore in
-	/// the language active at that moment, and it reaches listeners of EventBigSystemMsg.
+	/// The video message has its own panel, which waits for EventVideoNotLoad. The two error
+	/// helpers below it translate a fixed key when called, so the message is in the language
+	/// active at that moment, and it reaches listeners of EventBigSystemMsg.
 	/// </summary>
 	public static void VideoNotLoad(){
-		BigSystemMsg(Localization.GetText("#VideoNotLoading"));
+		Events.instance.Raise(new EventVideoNotLoad());
 	}
 
 	public static void SaveToDiskError(){

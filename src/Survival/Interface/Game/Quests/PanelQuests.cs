@@ -86,7 +86,7 @@ namespace Survival.Interface.Game.Quests
 
         /// <summary>
         /// Shows a row for quest id only when every previous quest is finished (completed, or
-        /// progress has reached full) and the quest itself is not yet claimed.
+        /// progress has reached full) and the quest itself is neither claimed nor shown already.
         /// </summary>
         void UpdateQuestProgress(int id)
         {
@@ -111,7 +111,9 @@ namespace Survival.Interface.Game.Quests
                 return;
             }
             progress = MyPlayer.instance.quests.GetProgress(template.id);
-            if (progress.completed)
+            // A follow-up is already shown once its previous quest is full, so claiming that quest
+            // must not add a second row for it.
+            if (progress.completed || templates.Exists(t => t.gameObject.activeSelf && t.quest_id == id))
             {
                 return;
             }

@@ -123,9 +123,10 @@ namespace Survival.Interface.Game.Settings
 
         public void SliderSensitivity()
         {
-            // Maps slider 0..1 onto the min..max range; the int cast cuts off fractions. With min
-            // 1 and max 10, 0.5 gives 1 + (int)4.5 = 5.
-            int value = (int)((MyGameManager.MaxCameraSesitivity - MyGameManager.MinCameraSesitivity) * sliderSensitivity.value);
+            // Maps slider 0..1 onto the min..max range, rounded to the nearest whole value, so a
+            // stored value read back into the slider gives the same value again (a cut-off would
+            // turn 40 into 39 each time the panel opens).
+            int value = Mathf.RoundToInt((MyGameManager.MaxCameraSesitivity - MyGameManager.MinCameraSesitivity) * sliderSensitivity.value);
             value += MyGameManager.MinCameraSesitivity;
             MyGameManager.cameraSesitivity = value;
             WorldEvents.SetCameraSesitivity(MyGameManager.cameraSesitivity);
@@ -194,7 +195,7 @@ namespace Survival.Interface.Game.Settings
         {
             // Same 0..1 to min..max mapping as sensitivity; the distance is stored through
             // averageFPS rather than written here.
-            int value = (int)((MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance) * sliderAutoDistance.value);
+            int value = Mathf.RoundToInt((MyGameManager.MaxCameraDistance - MyGameManager.MinCameraDistance) * sliderAutoDistance.value);
             value += MyGameManager.MinCameraDistance;
             averageFPS.SetCameraDistance(value);
         }
@@ -211,6 +212,13 @@ namespace Survival.Interface.Game.Settings
 
         public void DropdownQuality()
         {
+            // Refilling the options puts the dropdown back to 0 and the refresh then sets the
+            // stored level again; that is no choice of the player's, so fog and auto distance
+            // are left as they are.
+            if (dropdownQuality.value == MyGameManager.qualityLevel)
+            {
+                return;
+            }
             MyGameManager.qualityLevel = dropdownQuality.value;
             MyGameManager.UpdateQualityLevel();
             // A quality change can affect other settings, so every control is refreshed
