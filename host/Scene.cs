@@ -229,19 +229,7 @@ namespace Host
         {
             var tc = All().Select(g => g.GetComponent<Survival.Interface.Game.Tutorial.TutorialController>()).First(c => c != null);
             All().Select(g => g.GetComponent<Survival.Interface.Game.Inventory.PanelInventoryFast>()).First(c => c != null).fastInventoryslot = FastHudSlots;
-            tc.Player = Named("Player");
             tc.resources = All().Select(g => g.GetComponent<SpawnResourceController>()).First(c => c != null);
-            tc.TutorialQuest = TutorialQuestRow;
-            tc.PanelSliders = Named("PanelSliders");
-            tc.BtnJump = Named("BtnJump");
-            tc.BtnRun = Named("BtnRun");
-            tc.BtnAction = Named("BtnAction");
-            tc.BtnSwitchCamera = Named("BtnSwitchCamera");
-            tc.BtnSettings = Named("BtnSettings");
-            tc.PanelFastInventory = Named("PanelFastInventory");
-            tc.panelJoystick = Named("Joystick");
-            tc.bntbuild = Named("BtnBuild");
-            tc.btnShareScreen = Named("btnShareScreen");
             tc.btnOpenOffer = Named("btnOpenOffer");
             All().Select(g => g.GetComponent<PanelMap>()).First(c => c != null).RealPlayer = Named("Player").transform;
             foreach (var ev in All().SelectMany(g => g.GetComponents<Component>())

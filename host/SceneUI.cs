@@ -356,7 +356,7 @@ namespace Host
         }
 
         /// <summary>A label whose authored text is a key of the language files, shown in the current language.</summary>
-        static Text Label(GameObject parent, string key, string name = "Label")
+        static Text Label(GameObject parent, string key, string name = "Title")
         {
             var t = Txt(parent, name, key);
             t.gameObject.AddComponent<LocalizationStaticText>();
@@ -414,6 +414,18 @@ namespace Host
         {
             var tutorial = Inactive(Child(canvas, "TutorialController", typeof(TutorialController)));
             var tc = tutorial.GetComponent<TutorialController>();
+            // The HUD controls that the steps hide and show, and the quest row of the tutorial.
+            tc.Player = Named("Player");
+            tc.TutorialQuest = TutorialQuestRow;
+            tc.PanelSliders = Named("PanelSliders");
+            tc.BtnJump = Named("BtnJump");
+            tc.BtnRun = Named("BtnRun");
+            tc.BtnAction = Named("BtnAction");
+            tc.BtnSwitchCamera = Named("BtnSwitchCamera");
+            tc.BtnSettings = Named("BtnSettings");
+            tc.PanelFastInventory = Named("PanelFastInventory");
+            tc.panelJoystick = Named("Joystick");
+            tc.bntbuild = Named("BtnBuild");
             tc.Back = (RectTransform)Child(tutorial, "Back", typeof(Image)).transform;
             tc.Hand = Child(tutorial, "Hand", typeof(Image), typeof(HandTween)).GetComponent<HandTween>();
             tc.Hand.speed = 1f;
@@ -459,7 +471,7 @@ namespace Host
             var share = Inactive(Child(canvas, "PanelShare", typeof(PanelShare))).GetComponent<PanelShare>();
             Btn(share.gameObject, "btnShare", share, "Buttonshare");
             Btn(share.gameObject, "btnClose", share, "CloseWindow");
-            Btn(Named("HUD"), "btnShareScreen", share, "StartShareScreenShot");
+            tc.btnShareScreen = Btn(Named("HUD"), "btnShareScreen", share, "StartShareScreenShot").gameObject;
 
             var reward = Child(canvas, "PanelReward", typeof(PanelReward)).GetComponent<PanelReward>();
             reward.panel = Inactive(Child(reward.gameObject, "panel"));

@@ -40,7 +40,7 @@ public class MyStopWatch
         // Ticks divided by Frequency give seconds: 25,000 ticks at a frequency of 10,000,000 is
         // 0.0025 s, or 2,500,000 ns.
         double nanoseconds = (ticks / System.Diagnostics.Stopwatch.Frequency) * 1000000000;
-        MyDebug.Log(prefix + " " + stopWatch.ElapsedMilliseconds + " mSec " + nanoseconds + " nSec" + ticks + " ticks");
+        MyDebug.Log(prefix + " " + stopWatch.ElapsedMilliseconds + " mSec " + nanoseconds + " nSec " + ticks + " ticks");
     }
 
     // static

@@ -115,7 +115,7 @@ public class SkillsController : MonoBehaviour
                 time += Time.deltaTime;
                 MyPlayer.instance.skills.SetSkillTime(SkillsEnum.Heal, time);
                 if (PanelAdmin.instance.InfinitySkill)
-                    MyPlayer.instance.skills.ResetSkillTime(SkillsEnum.Fireboll);
+                    MyPlayer.instance.skills.ResetSkillTime(SkillsEnum.Heal);
             }
             else
             {

@@ -140,4 +140,118 @@ public class QuestsTests
         OpenQuests();
         Assert.Equal(new[] { "Kill a wolf" }, Rows().Select(r => r.QuestText.text));
     }
+
+    static TutorialController Tutorial() => Object.FindObjectsOfType<TutorialController>().SingleOrDefault();
+
+    static bool Shown(string name) => Commands.Find(name).activeInHierarchy;
+
+    [Fact]
+    public void TheTutorialShowsEachStepRevealsTheHudAndIsSkippedForGood()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "survival-" + System.Guid.NewGuid().ToString("N"));
+        NewGame(true, dir);
+        TutorialController tutorial = Tutorial();
+        Assert.Equal("Welcome to the island! Tap Next to go on.", tutorial.Description.text);
+        Assert.True(tutorial.Hand.gameObject.activeSelf);
+        Assert.Equal(new Vector2(200, -135), tutorial.Back.anchoredPosition);
+        Assert.InRange(((RectTransform)tutorial.Hand.transform).anchoredPosition.x, 130, 270);
+        Assert.False(Shown("Joystick"));
+        Assert.False(Shown("BtnAction"));
+        Assert.False(Shown("PanelSliders"));
+
+        Do("click btnNext");
+        Assert.Equal("Move with the joystick.", tutorial.Description.text);
+        Assert.True(Shown("Joystick"));
+
+        // The marked tree stands by the start, so the next step is reached at once.
+        Do("click btnNext");
+        Assert.Equal("Hit the tree to get a stick.", tutorial.Description.text);
+        Assert.True(Shown("BtnAction"));
+        Assert.False(tutorial.Hand.gameObject.activeSelf);
+        Do("click BtnAction");
+        Do("wait 1");
+        Assert.Equal(1, MyPlayer.instance.items.GetItemCountByTemplateId(3));
+        Assert.Equal("Hit the stone to get 3 stones.", tutorial.Description.text);
+
+        Do("click btnSkip");
+        Assert.Null(Tutorial());
+        Assert.True(MyPlayer.instance.tutorial.tutorialQuest);
+        foreach (string hud in new[] { "PanelSliders", "BtnAction", "BtnSwitchCamera", "BtnSettings", "BtnBuild", "Joystick", "PanelFastInventory" })
+            Assert.True(Shown(hud), hud);
+
+        Do("click BtnSettings");
+        Do("click btnSaveAndExit");
+        Game.Start(dir);
+        Do("click btnContinue");
+        Do("wait 3");
+        Assert.Null(Tutorial());
+        Assert.True(Shown("BtnSwitchCamera"));
+        OpenQuests();
+        Assert.DoesNotContain(Rows(), r => r.name == "QuestTutorial");
+    }
+
+    [Fact]
+    public void TheTutorialGoesThroughEveryStepAndEndsAtTheCameraSwitch()
+    {
+        NewGame(true);
+        TutorialController tutorial = Tutorial();
+        var seen = new System.Collections.Generic.List<int>();
+        while (MyPlayer.instance.tutorial.tutorialStep < 20)
+        {
+            int step = MyPlayer.instance.tutorial.tutorialStep;
+            seen.Add(step);
+            Assert.Equal(Localization.GetText("#TutorStep" + (step + 1)), tutorial.Description.text);
+            Assert.NotEqual("#TutorStep" + (step + 1), tutorial.Description.text);
+            Do("click btnNext");
+        }
+        Assert.Equal(Enumerable.Range(0, 20).Except(new[] { 2, 4 }), seen);
+        Assert.True(Shown("PanelSliders"));
+        Assert.True(Shown("BtnSwitchCamera"));
+        Assert.False(MyPlayer.instance.tutorial.tutorialQuest);
+
+        Do("toggle BtnSwitchCamera on");
+        Assert.True(MyPlayer.instance.tutorial.tutorialQuest);
+        Assert.Null(Tutorial());
+    }
+
+    [Fact]
+    public void TutorialStepsMoveOnlyForwardAndOnlyOnWhatTheyWaitFor()
+    {
+        NewGame(true);
+        TutorialController tutorial = Tutorial();
+        TutorialManager state = MyPlayer.instance.tutorial;
+        Do("tap 960 540");
+        Assert.Equal(0, state.tutorialStep);
+
+        tutorial.SetStep(7);
+        tutorial.SetStep(5);
+        Assert.Equal(7, state.tutorialStep);
+        Do("click BtnInventory");
+        Do("click ToggleCraft");
+        Assert.Equal(8, state.tutorialStep);
+        Do("click ToggleInventory");
+        Do("click ToggleCraft");
+        Assert.Equal(8, state.tutorialStep);
+
+        // The craft step waits for the axe; the stick and stones come from the bag.
+        Do("click btnNext");
+        MyPlayer.instance.AddItem(3, 1);
+        MyPlayer.instance.AddItem(14, 3);
+        Do("click ToggleInventory");
+        Do("click ToggleCraft");
+        Assert.Equal(9, state.tutorialStep);
+        Do("click btnCraft");
+        Assert.Equal(10, state.tutorialStep);
+
+        // The three bar steps go on with a tap anywhere.
+        Do("click btnClose");
+        tutorial.SetStep(16);
+        Do("tap 960 540");
+        Do("tap 960 540");
+        Assert.Equal(18, state.tutorialStep);
+        Do("tap 960 540");
+        Assert.Equal(19, state.tutorialStep);
+        Do("tap 960 540");
+        Assert.Equal(19, state.tutorialStep);
+    }
 }
