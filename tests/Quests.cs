@@ -159,12 +159,12 @@ public class QuestsTests
         Assert.False(Shown("BtnAction"));
         Assert.False(Shown("PanelSliders"));
 
-        Do("click btnNext");
+        Do("click TextBack/btnNext");
         Assert.Equal("Move with the joystick.", tutorial.Description.text);
         Assert.True(Shown("Joystick"));
 
         // The marked tree stands by the start, so the next step is reached at once.
-        Do("click btnNext");
+        Do("click TextBack/btnNext");
         Assert.Equal("Hit the tree to get a stick.", tutorial.Description.text);
         Assert.True(Shown("BtnAction"));
         Assert.False(tutorial.Hand.gameObject.activeSelf);
@@ -202,7 +202,7 @@ public class QuestsTests
             seen.Add(step);
             Assert.Equal(Localization.GetText("#TutorStep" + (step + 1)), tutorial.Description.text);
             Assert.NotEqual("#TutorStep" + (step + 1), tutorial.Description.text);
-            Do("click btnNext");
+            Do("click TextBack/btnNext");
         }
         Assert.Equal(Enumerable.Range(0, 20).Except(new[] { 2, 4 }), seen);
         Assert.True(Shown("PanelSliders"));
@@ -223,22 +223,19 @@ public class QuestsTests
         Do("tap 960 540");
         Assert.Equal(0, state.tutorialStep);
 
+        // The craft tab moves the tutorial on once; the craft step waits for the axe, made of
+        // the stick and stones in the bag.
+        MyPlayer.instance.AddItem(3, 1);
+        MyPlayer.instance.AddItem(14, 3);
         tutorial.SetStep(7);
         tutorial.SetStep(5);
         Assert.Equal(7, state.tutorialStep);
         Do("click BtnInventory");
         Do("click ToggleCraft");
         Assert.Equal(8, state.tutorialStep);
-        Do("click ToggleInventory");
         Do("click ToggleCraft");
         Assert.Equal(8, state.tutorialStep);
-
-        // The craft step waits for the axe; the stick and stones come from the bag.
-        Do("click btnNext");
-        MyPlayer.instance.AddItem(3, 1);
-        MyPlayer.instance.AddItem(14, 3);
-        Do("click ToggleInventory");
-        Do("click ToggleCraft");
+        Do("click TextBack/btnNext");
         Assert.Equal(9, state.tutorialStep);
         Do("click btnCraft");
         Assert.Equal(10, state.tutorialStep);
