@@ -198,7 +198,7 @@ namespace Host
             throw new ArgumentException("can't read '" + s + "' as " + t.Name);
         }
 
-        /// <summary>Reads Type.member.member..., starting from the scene's object of that type or a static member.</summary>
+        /// <summary>Reads Type.member.member..., starting from the scene's object of that type, a static member, or an object by name.</summary>
         public static object Get(string path)
         {
             var names = path.Split('.');
@@ -208,9 +208,13 @@ namespace Host
             {
                 try { t = FindType(string.Join(".", names.Take(i))); break; } catch (ArgumentException) { }
             }
-            if (t == null) throw new ArgumentException("no type in " + path);
             object cur = null; Type curType = t;
             bool first = true;
+            if (t == null)
+            {
+                // Else an object of the scene by its path or name.
+                cur = Find(names[0]); curType = typeof(GameObject); first = false; i = 1;
+            }
             foreach (var n in names.Skip(i))
             {
                 if (first && !HasStatic(t, n)) cur = Instance(t);

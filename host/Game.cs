@@ -22,6 +22,7 @@ namespace Host
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.Reload();
             EngineHost.RegisterScene("Game", Scene.Build);
+            EngineHost.RegisterScene("Island", Island.Build);
             UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
             EngineHost.Frame();
         }

@@ -285,7 +285,8 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == this || p == parentTr) return;
+            // By reference: a transform being destroyed still leaves its parent.
+            if (ReferenceEquals(p, this) || ReferenceEquals(p, parentTr)) return;
             Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
             bool was = gameObject.activeInHierarchy;
             parentTr?.children.Remove(this);

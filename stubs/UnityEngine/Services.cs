@@ -52,7 +52,8 @@ namespace UnityEngine
             }
             set { dataDir = value; if (value != null) Directory.CreateDirectory(value); }
         }
-        public static string dataPath => AppContext.BaseDirectory;
+        /// <summary>The project's assets folder, where the editor tools write: the program's folder unless set.</summary>
+        public static string dataPath { get; set; } = AppContext.BaseDirectory;
         public static string identifier => "com.survival.game";
         public static SystemLanguage systemLanguage =>
             Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE"), out SystemLanguage l) ? l : SystemLanguage.English;

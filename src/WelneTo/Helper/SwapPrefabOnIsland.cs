@@ -59,11 +59,9 @@ namespace WelneTo.Helper
 				poligon[i] = PoligonParent.GetChild(i).position;
 			}
 
-			// The loop only runs to cellCount - 1, so the last row and column of cells are never
-			// filled.
-			for (int x = 0; x < cellCount - 1; x++)
+			for (int x = 0; x < cellCount; x++)
 			{
-				for (int z = 0; z < cellCount - 1; z++)
+				for (int z = 0; z < cellCount; z++)
 				{
                     Vector3 cellPos;
                     cellPos.x = pointLD.x + dX * x + dX/2f;
