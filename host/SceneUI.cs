@@ -65,6 +65,27 @@ namespace Host
             return (RectTransform)go.transform;
         }
 
+        /// <summary>
+        /// A slot works by its own toggle or button; the control it lacks is left empty in the scene,
+        /// where the engine's reference filling has put a placeholder child.
+        /// </summary>
+        static void EmptySlotControls()
+        {
+            foreach (var slot in All().SelectMany(g => g.GetComponents<SlotTemplate>()))
+            {
+                if (slot._thisBtn != null && slot._thisBtn.transform.parent == slot.transform && slot._thisBtn.name == "_thisBtn")
+                {
+                    Object.DestroyImmediate(slot._thisBtn.gameObject);
+                    slot._thisBtn = null;
+                }
+                if (slot._thisToogle != null && slot._thisToogle.transform.parent == slot.transform && slot._thisToogle.name == "_thisToogle")
+                {
+                    Object.DestroyImmediate(slot._thisToogle.gameObject);
+                    slot._thisToogle = null;
+                }
+            }
+        }
+
         /// <summary>The content grid and the inactive template of a scroll box.</summary>
         static void Box(FillScrollBox box, RectTransform template, int columns = 5)
         {
@@ -190,7 +211,11 @@ namespace Host
             var panel = go.GetComponent<PanelPlayer>();
             var group = go.AddComponent<ToggleGroup>();
             Box(panel, SlotTpl<PanelPlayerSlotTemplate>(go, "Template", "BtnClick"));
+            panel.panelTemplateRectTransform.GetComponent<Toggle>().group = group;
+            var slotGroup = Child(go, "EquipSlots", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            slotGroup.allowSwitchOff = true;
             panel.panelList = Child(go, "panelList");
+            panel.panelContentRectTransform.SetParent(panel.panelList.transform, false);
             panel.panelInfo = Child(go, "panelInfo");
             panel.textInfo = Txt(panel.panelInfo, "textInfo");
             panel.emptySlot = SlotTpl<PanelPlayerSlotTemplate>(panel.panelList, "EmptySlot", "BtnClick").GetComponent<PanelPlayerSlotTemplate>();
@@ -202,6 +227,7 @@ namespace Host
                 var slot = SlotTpl<PanelPlayerEquipSlotTemplate>(go, "Slot" + s, "BtnClick").GetComponent<PanelPlayerEquipSlotTemplate>();
                 slot.slotName = s;
                 slot.showCount = s == "Quiver" || s == "LeftArm";
+                slot._thisToogle.group = slotGroup;
                 slot.gameObject.SetActive(true);
                 return slot;
             }).ToArray();
@@ -213,6 +239,9 @@ namespace Host
             var go = Child(option, "PanelInventory", typeof(PanelInventory));
             var panel = go.GetComponent<PanelInventory>();
             Box(panel, SlotTpl<PanelInventoySlotTemplate>(go, "Template", "BtnClick"));
+            var itemGroup = go.AddComponent<ToggleGroup>();
+            itemGroup.allowSwitchOff = true;
+            panel.panelTemplateRectTransform.GetComponent<Toggle>().group = itemGroup;
             panel.btnUse = Btn(go, "btnUse", panel, "ClickBtnUse");
             panel.btnDrop = Btn(go, "btnDrop", panel, "ClickBtnDrop");
             panel.btnTrash = Btn(go, "btnTrash", panel, "ClickBtnTrash");
@@ -254,6 +283,8 @@ namespace Host
             Btn(info.craftInfo.gameObject, "btnClose", info, "HideInfo");
             craft.recipeTypes = new[] { "tools", "weapons", "clothes", "buildings" };
             craft.toggleType = craft.recipeTypes.Select(t => Tgl(go, "Toggle_" + t, craft, "SetSelectType")).ToArray();
+            var typeGroup = go.AddComponent<ToggleGroup>();
+            foreach (var t in craft.toggleType) t.group = typeGroup;
             craft.toggleType[0].SetIsOnWithoutNotify(true);
             craft.btnPrev = Btn(go, "btnPrev", craft, "BtnPrevClick");
             craft.btnNext = Btn(go, "btnNext", craft, "BtnNextClick");
@@ -452,7 +483,13 @@ namespace Host
             Label(Btn(tutorial, "btnSkip", tc, "SkipTutorial").gameObject, "#TutorialSkip");
 
             var die = Inactive(Child(canvas, "PanelDie", typeof(PanelDie))).GetComponent<PanelDie>();
-            Inactive(Child(canvas, "PanelAfterResurrect", typeof(PanelAfterResurrect)));
+            var saveManager = Named("SaveManager").GetComponent<SaveManager>();
+            die.btnResurrect = Btn(die.gameObject, "btnResurrect", saveManager, "BtnResurrectClick");
+            die.btnMoveToPoint = Btn(die.gameObject, "btnMoveToPoint", saveManager, "BtnMoveToBedClick");
+            die.objHide = new[] { Child(die.gameObject, "HardLossNotice") };
+            var afterResurrect = Inactive(Child(canvas, "PanelAfterResurrect", typeof(PanelAfterResurrect))).GetComponent<PanelAfterResurrect>();
+            afterResurrect.toggleNotShow = Tgl(afterResurrect.gameObject, "toggleNotShow", null, null);
+            Btn(afterResurrect.gameObject, "btnClose", afterResurrect, "Hide");
             var save = Inactive(Child(canvas, "PanelSavePosition", typeof(PanelSavePosition))).GetComponent<PanelSavePosition>();
             Btn(save.gameObject, "btnSave", save, "SaveClick");
             Btn(save.gameObject, "btnClose", save, "CloseClick");

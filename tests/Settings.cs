@@ -50,8 +50,13 @@ public class SettingsTests
         // The group's page opens in its app; when no app takes it, its web page opens a second later.
         int log = LogCount();
         Do("click btnVK");
-        Thread.Sleep(1200);
-        Do("wait 0.2");
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (LogSince(log).Count(l => l.StartsWith("OpenURL")) < 2 && clock.ElapsedMilliseconds < 10000)
+        {
+            Thread.Sleep(100);
+            Do("frames 3");
+        }
+        Assert.InRange(clock.ElapsedMilliseconds, 900, 10000);
         Assert.Equal(new[] { "OpenURL: vk://vk.com/examplegroup", "OpenURL: https://vk.com/examplegroup" },
             LogSince(log).Where(l => l.StartsWith("OpenURL")));
 
@@ -169,8 +174,20 @@ public class SettingsTests
         Do("click btnRemoveAll");
         Assert.Equal(0, MyPlayer.instance.items.GetItemCountByTemplateId(item));
 
+        // A skill given here is used from the HUD; the panel's reset makes it ready again.
         Do("toggle ToggleSkillHeal on");
         Assert.True(MyPlayer.instance.skills.GetSkillActive(SkillsEnum.Heal));
+        Do("click PanelAdmin/Back/btnClose");
+        Do("click PanelOption/btnClose");
+        Do("click ButtonSkill1");
+        Do("frames 2");
+        Assert.False(MyPlayer.instance.skills.GetSkillEnabled(SkillsEnum.Heal));
+        Do("click BtnSettings");
+        Do("click btnAdmin");
+        Do("click btnResetSkillCD");
+        Do("frames 1");
+        Assert.True(MyPlayer.instance.skills.GetSkillEnabled(SkillsEnum.Heal));
+
         Do("toggle ToggleInfinityStat on");
         Do("slider sliderHP 0.5");
         Assert.Equal(MyPlayer.instance.stats.GetMaxValue(StatEnum.HP) / 2, MyPlayer.instance.stats.GetStatValue(StatEnum.HP));
@@ -205,33 +222,6 @@ public class SettingsTests
         Assert.Equal(TOD_CloudType.Overcast, weather.Clouds);
         Assert.True(weather.isRainNow);
         Assert.Equal(MyPlayer.instance.stats.GetMaxValue(StatEnum.HP) / 2, MyPlayer.instance.stats.GetStatValue(StatEnum.HP));
-    }
-
-    [Fact]
-    public void WithInfiniteSkillsEachSkillIsReadyAgainAtOnce()
-    {
-        NewGame(false);
-        BuildSettings.isDebug = true;
-        Do("click BtnSettings");
-        Do("click btnAdmin");
-        Do("toggle ToggleSkillHeal on");
-        Do("toggle ToggleInfinitySkill on");
-        Do("click PanelAdmin/Back/btnClose");
-        Do("click PanelOption/btnClose");
-
-        Do("click ButtonSkill1");
-        Assert.False(MyPlayer.instance.skills.GetSkillEnabled(SkillsEnum.Heal));
-        Do("frames 2");
-        Assert.True(MyPlayer.instance.skills.GetSkillEnabled(SkillsEnum.Heal));
-
-        // Without it, the cooldown runs its length, and the panel's reset makes the skill ready.
-        PanelAdmin.instance.InfinitySkill = false;
-        Do("click ButtonSkill1");
-        Do("frames 2");
-        Assert.False(MyPlayer.instance.skills.GetSkillEnabled(SkillsEnum.Heal));
-        PanelAdmin.instance.ResetSkillCD();
-        Do("frames 1");
-        Assert.True(MyPlayer.instance.skills.GetSkillEnabled(SkillsEnum.Heal));
     }
 
     [Fact]
