@@ -11,6 +11,7 @@ public class DataTests
     [Fact]
     public void CraftPagesListRecipesByTypeAndTheCraftFindsThemById()
     {
+        Game.Start();
         var recipes = ParseObjects.instance.recipes;
         var axe = recipes.GetRecipeTemplate("tools").Single(r => r.product_item_id == 1001000);
         Assert.Same(axe, recipes.GetRecipeById(axe.recipe_id));
@@ -22,6 +23,7 @@ public class DataTests
     [Fact]
     public void ShopTabsListTheirEntriesAndAnItemFindsItsEntry()
     {
+        Game.Start();
         var shop = ParseObjects.instance.shop;
         foreach (ShopCategory category in System.Enum.GetValues(typeof(ShopCategory)))
         {
@@ -45,6 +47,7 @@ public class DataTests
     [Fact]
     public void ResourcesAreFoundByTagAndEachObjectGetsItsOwnAction()
     {
+        Game.Start();
         var resources = ParseObjects.instance.resources;
         Assert.True(resources.GetResource("NormTrees").Action.is_tree);
         Assert.True(resources.GetResource("BigStone").Action.is_stone);
@@ -63,6 +66,7 @@ public class DataTests
     [Fact]
     public void QuestsOfEveryTypeFormOneChain()
     {
+        Game.Start();
         var quests = ParseObjects.instance.quest;
         var seen = new System.Collections.Generic.List<QuestsType>();
         var quest = quests.GetTemplate(1);
