@@ -23,6 +23,9 @@ namespace Host
             PlayerPrefs.Reload();
             EngineHost.RegisterScene("Game", Scene.Build);
             EngineHost.RegisterScene("Island", Island.Build);
+            // The loading scene that MApplication.LoadScene passes through: a camera and no more (the
+            // scene wanted next is left in MApplication.newSceneName).
+            EngineHost.RegisterScene("LanchScreenInGame", () => new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera");
             UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
             EngineHost.Frame();
         }

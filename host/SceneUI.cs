@@ -424,8 +424,9 @@ namespace Host
             menu.cameraEndRotation = Vector3.zero;
             menu.time = 2f;
 
-            var newGame = Inactive(Child(canvas, "PanelNewGame", typeof(PanelNewGame))).GetComponent<PanelNewGame>();
-            var load = Inactive(Child(canvas, "PanelLoad", typeof(PanelLoad))).GetComponent<PanelLoad>();
+            // The slot panels lie inside the menu: hiding the menu for play hides them too.
+            var newGame = Inactive(Child(go, "PanelNewGame", typeof(PanelNewGame))).GetComponent<PanelNewGame>();
+            var load = Inactive(Child(go, "PanelLoad", typeof(PanelLoad))).GetComponent<PanelLoad>();
             menu.btnContinue = Btn(go, "btnContinue", menu, "StartGame").gameObject;
             Btn(go, "btnNew", newGame, "Show");
             menu.btnLoad = Btn(go, "btnLoad", load, "Show");

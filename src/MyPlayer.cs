@@ -911,6 +911,7 @@ public class MyPlayer
         save.TutorialQuest = tutorial.tutorialQuest;
         save.TutorialStep = tutorial.tutorialStep;
 
+        save.isFirst = isFirst;
         save.Deads = Deads;
         save.Kills = Kills;
         save.Builds = Builds;
@@ -988,6 +989,7 @@ public class MyPlayer
         tutorial.tutorialQuest = saveGame.TutorialQuest;
         tutorial.tutorialStep = saveGame.TutorialStep;
 
+        isFirst = saveGame.isFirst;
         Deads = saveGame.Deads;
         Kills = saveGame.Kills;
         Builds = saveGame.Builds;
