@@ -22,6 +22,7 @@ namespace Host
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.Reload();
             EngineHost.RegisterScene("Game", Scene.Build);
+            EngineHost.RegisterScene("Island", Island.Build);
             // The loading scene that MApplication.LoadScene passes through: a camera and no more (the
             // scene wanted next is left in MApplication.newSceneName).
             EngineHost.RegisterScene("LanchScreenInGame", () => new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera");

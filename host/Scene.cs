@@ -263,19 +263,7 @@ namespace Host
         {
             var tc = All().Select(g => g.GetComponent<Survival.Interface.Game.Tutorial.TutorialController>()).First(c => c != null);
             All().Select(g => g.GetComponent<Survival.Interface.Game.Inventory.PanelInventoryFast>()).First(c => c != null).fastInventoryslot = FastHudSlots;
-            tc.Player = Named("Player");
             tc.resources = All().Select(g => g.GetComponent<SpawnResourceController>()).First(c => c != null);
-            tc.TutorialQuest = TutorialQuestRow;
-            tc.PanelSliders = Named("PanelSliders");
-            tc.BtnJump = Named("BtnJump");
-            tc.BtnRun = Named("BtnRun");
-            tc.BtnAction = Named("BtnAction");
-            tc.BtnSwitchCamera = Named("BtnSwitchCamera");
-            tc.BtnSettings = Named("BtnSettings");
-            tc.PanelFastInventory = Named("PanelFastInventory");
-            tc.panelJoystick = Named("Joystick");
-            tc.bntbuild = Named("BtnBuild");
-            tc.btnShareScreen = Named("btnShareScreen");
             tc.btnOpenOffer = Named("btnOpenOffer");
             All().Select(g => g.GetComponent<PanelMap>()).First(c => c != null).RealPlayer = Named("Player").transform;
             foreach (var ev in All().SelectMany(g => g.GetComponents<Component>())
@@ -283,9 +271,6 @@ namespace Host
                     .Where(f => typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(f.FieldType))
                     .Select(f => (UnityEngine.Events.UnityEventBase)f.GetValue(c))))
                 ev?.CheckPersistent();
-            // The admin panel's controls lie on its back panel, which shows only in debug builds.
-            foreach (Transform t in AdminPanel.transform)
-                if (t != AdminPanel.Back.transform) t.SetParent(AdminPanel.Back.transform, false);
             foreach (var d in All().SelectMany(g => g.GetComponents<Dropdown>()))
             {
                 d.captionText ??= Child<Text>(d.gameObject, "Label");
