@@ -9,6 +9,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+static class FirstStart
+{
+    // The app starts once before any test touches the game, so that each later start finds the
+    // game's static state as it was before the game first ran.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Start() => Game.Start();
+}
+
 // The jobs from the start of the app: the main menu, a new game in a slot, loading and continuing,
 // saving, the pause menu and the scene change, each played through the host's scene as typed lines.
 public class StartTests
