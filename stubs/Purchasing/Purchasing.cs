@@ -12,7 +12,6 @@ using UnityEngine.Purchasing.Extension;
 namespace UnityEngine.Purchasing.Extension
 {
     public interface IPurchasingModule { }
-    public interface IStoreConfiguration { }
 }
 
 namespace UnityEngine.Purchasing
@@ -40,8 +39,8 @@ namespace UnityEngine.Purchasing
         public static StandardPurchasingModule Instance() => new StandardPurchasingModule();
     }
 
-    public interface IGooglePlayConfiguration : IStoreConfiguration { void SetPublicKey(string key); }
-    public interface IAmazonConfiguration : IStoreConfiguration { void WriteSandboxJSON(HashSet<ProductDefinition> products); }
+    public interface IGooglePlayConfiguration { void SetPublicKey(string key); }
+    public interface IAmazonConfiguration { void WriteSandboxJSON(HashSet<ProductDefinition> products); }
 
     public static class GooglePlay { public const string Name = "GooglePlay"; }
     public static class AmazonApps { public const string Name = "AmazonAppStore"; }
@@ -59,8 +58,7 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
-        internal ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        internal ProductDefinition(string id) { this.id = id; }
         public override bool Equals(object o) => o is ProductDefinition d && d.id == id;
         public override int GetHashCode() => id.GetHashCode();
     }
@@ -72,11 +70,11 @@ namespace UnityEngine.Purchasing
 
         public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder();
 
-        public T Configure<T>() where T : IStoreConfiguration => (T)(object)configuration;
+        public T Configure<T>() => (T)(object)configuration;
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
 
@@ -127,10 +125,9 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(string productId);
     }
 
-    public interface IStoreExtension { }
-    public interface IAppleExtensions : IStoreExtension { void RegisterPurchaseDeferredListener(Action<Product> callback); }
+    public interface IAppleExtensions { void RegisterPurchaseDeferredListener(Action<Product> callback); }
 
-    public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
+    public interface IExtensionProvider { T GetExtension<T>(); }
 
     public interface IStoreListener
     {
@@ -194,7 +191,7 @@ namespace UnityEngine.Purchasing
             listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
 
-        public T GetExtension<T>() where T : IStoreExtension => (T)(object)this;
+        public T GetExtension<T>() => (T)(object)this;
 
         /// <summary>No purchase is ever deferred here, so the listener is never called.</summary>
         public void RegisterPurchaseDeferredListener(Action<Product> callback) { }

@@ -61,22 +61,15 @@ namespace UniRx
     public class IntReactiveProperty : ReactiveProperty<int>
     {
         public IntReactiveProperty() { }
-        public IntReactiveProperty(int initialValue) : base(initialValue) { }
     }
 
     [Serializable]
     public class StringReactiveProperty : ReactiveProperty<string>
     {
         public StringReactiveProperty() { }
-        public StringReactiveProperty(string initialValue) : base(initialValue) { }
     }
 
-    public struct CollectionAddEvent<T>
-    {
-        public int Index { get; }
-        public T Value { get; }
-        public CollectionAddEvent(int index, T value) { Index = index; Value = value; }
-    }
+    public struct CollectionAddEvent<T> { }
 
     /// <summary>A list that tells its subscribers of each item added.</summary>
     public class ReactiveCollection<T> : Collection<T>
@@ -92,7 +85,7 @@ namespace UniRx
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            added?.OnNext(new CollectionAddEvent<T>(index, item));
+            added?.OnNext(new CollectionAddEvent<T>());
         }
 
         public IObservable<CollectionAddEvent<T>> ObserveAdd() => added ??= new Subject<CollectionAddEvent<T>>();

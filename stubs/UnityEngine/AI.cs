@@ -45,7 +45,6 @@ namespace UnityEngine.AI
         public bool SetPath(NavMeshPath p) { path = p; stopped = false; return true; }
         public void ResetPath() => path = null;
         public void Resume() => stopped = false;
-        public void Stop() => stopped = true;
 
         void Update()
         {

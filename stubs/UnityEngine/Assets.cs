@@ -11,7 +11,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this(new byte[0]) { }
         public TextAsset(byte[] data) { this.data = data; }
         public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
         public byte[] bytes => data;
@@ -31,11 +30,10 @@ namespace UnityEngine
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
-            this.width = width; this.height = height; this.format = format;
+            this.width = width; this.height = height;
             pixels = new Color[width * height];
             for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color(0.804f, 0.804f, 0.804f, 1);
         }
-        public TextureFormat format { get; private set; }
 
         public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
@@ -55,7 +53,6 @@ namespace UnityEngine
             pixels = (Color[])colors.Clone();
         }
         public void Apply() { }
-        public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
 
         /// <summary>Reads from the screen, which this engine does not draw: a plain grey picture.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = false)
@@ -119,27 +116,23 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            new Sprite { texture = texture, rect = rect, name = texture.name };
     }
 
     public class Material : Object
     {
         readonly System.Collections.Generic.Dictionary<string, object> props = new System.Collections.Generic.Dictionary<string, object>();
         public Material() { }
-        public Material(Material source) { foreach (var p in source.props) props[p.Key] = p.Value; name = source.name; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string prop) => props.TryGetValue(prop, out var v) ? (Color)v : Color.white;
         public void SetColor(string prop, Color c) => props[prop] = c;
-        public float GetFloat(string prop) => props.TryGetValue(prop, out var v) ? (float)v : 0;
         public void SetFloat(string prop, float f) => props[prop] = f;
         public Texture GetTexture(string prop) => props.TryGetValue(prop, out var v) ? (Texture)v : null;
         public void SetTexture(string prop, Texture t) => props[prop] = t;
     }
 
     public class Mesh : Object { }
-    public class Font : Object { }
 
     public class AudioClip : Object
     {

@@ -43,20 +43,16 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get => mats.Length > 0 ? mats[0] : null; set => mats = new[] { value }; }
         public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => mats; set => mats = value; }
         public Material[] sharedMaterials { get => mats; set => mats = value; }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-    public class MeshFilter : Component { public Mesh mesh; public Mesh sharedMesh; }
+    public class SkinnedMeshRenderer : Renderer { }
 
     public class Animator : Behaviour
     {
         public string currentState = "";
         public float speed = 1f;
         public void Play(string stateName) => currentState = stateName;
-        public void Play(string stateName, int layer) => currentState = stateName;
         public void CrossFade(string stateName, float transitionDuration) => currentState = stateName;
     }
 
@@ -121,14 +117,12 @@ namespace UnityEngine
     {
         public bool isKinematic;
         public bool useGravity = true;
-        public Vector3 velocity;
     }
 
     public class CharacterController : Collider
     {
         public float radius = 0.5f, height = 2f;
         public Vector3 center = new Vector3(0, 1, 0);
-        public bool isGrounded => true;
         public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
         internal override Bounds LocalBounds => new Bounds(center, new Vector3(radius * 2, height, radius * 2));
     }
@@ -185,7 +179,6 @@ namespace UnityEngine
         public float radius = 0.5f, height = 2f;
         internal override Bounds LocalBounds => new Bounds(center, new Vector3(radius * 2, height, radius * 2));
     }
-    public class MeshCollider : Collider { }
 
     public struct RaycastHit
     {
@@ -258,11 +251,6 @@ namespace UnityEngine
                 }
             }
             return best < float.MaxValue;
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius)
-        {
-            return Colliders().Where(c => (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
 
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();

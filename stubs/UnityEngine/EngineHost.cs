@@ -294,7 +294,6 @@ namespace UnityEngine
             invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, rate = rate });
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == owner && i.method == method);
 
         static void RunInvokes()
         {
@@ -323,7 +322,7 @@ namespace UnityEngine
         }
 
         internal static bool IsAssetType(Type t) =>
-            typeof(Texture).IsAssignableFrom(t) || t == typeof(Sprite) || t == typeof(Material) || t == typeof(Mesh) || t == typeof(AudioClip) || t == typeof(Font);
+            typeof(Texture).IsAssignableFrom(t) || t == typeof(Sprite) || t == typeof(Material) || t == typeof(Mesh) || t == typeof(AudioClip);
 
         /// <summary>
         /// What a scene file would have set: a null GameObject or Transform field gets a child named
@@ -485,7 +484,7 @@ namespace UnityEngine
         #endregion
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -495,7 +494,6 @@ namespace UnityEngine
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
-        internal bool Runs(IEnumerator e) => stack.Contains(e);
         internal void Stop() { done = true; owner.routines.Remove(this); }
 
         bool Ready(EngineHost.Phase phase)
@@ -541,10 +539,9 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForFixedUpdate { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -566,12 +563,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float fixedTime { get; internal set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float dt)

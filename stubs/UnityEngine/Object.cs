@@ -18,7 +18,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => instanceId;
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -50,11 +49,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)EngineHost.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)EngineHost.Clone(original, parent, position, rotation);
-        public static Object Instantiate(Object original) => EngineHost.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            EngineHost.Clone(original, null, position, rotation);
 
         public static T FindObjectOfType<T>() where T : class => FindObjectsOfType(typeof(T)).FirstOrDefault() as T;
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
@@ -95,7 +89,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && !isAsset && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -145,10 +138,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) => EngineHost.SceneObjects(false).FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.SceneObjects(false).Where(g => g.tag == tag).ToArray();
-
-        internal void ReplaceTransform(Transform t) => tr = t;
     }
 
     public class Component : Object
@@ -158,10 +147,9 @@ namespace UnityEngine
         public GameObject gameObject { get => go; internal set => go = value; }
         public virtual Transform transform => go?.transform;
         public override string name { get => go?.name; set { if (go) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag => go.tag;
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -203,21 +191,11 @@ namespace UnityEngine
             co.Step(EngineHost.Phase.Start);
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.Runs(routine)) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in routines.ToArray()) c.Stop(); }
 
         public void Invoke(string method, float time) => EngineHost.AddInvoke(this, method, time, -1);
-        public void InvokeRepeating(string method, float time, float rate) => EngineHost.AddInvoke(this, method, time, rate);
         public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
         public void CancelInvoke(string method) => EngineHost.CancelInvoke(this, method);
-        public bool IsInvoking(string method) => EngineHost.IsInvoking(this, method);
-        public static void print(object message) => Debug.Log(message);
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
     }
 
     public enum Space { World, Self }
@@ -246,11 +224,11 @@ namespace UnityEngine
             get => parentTr == null ? localRot : parentTr.rotation * localRot;
             set => localRot = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl);
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -264,8 +242,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 d, Space space = Space.Self) => position += space == Space.World ? d : rotation * d;
         public void Rotate(Vector3 euler, Space space = Space.Self)
@@ -275,8 +251,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void LookAt(Vector3 target) { Vector3 d = target - position; if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d); }
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public Transform parent { get => parentTr; set => SetParent(value, true); }
         public Transform root => parentTr == null ? this : parentTr.root;
@@ -300,12 +274,8 @@ namespace UnityEngine
             }
             if (was != gameObject.activeInHierarchy) EngineHost.ActiveChanged(gameObject, !was);
         }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform t) { for (var x = this; x != null; x = x.parentTr) if (x == t) return true; return false; }
         public void SetAsFirstSibling() { if (parentTr == null) return; parentTr.children.Remove(this); parentTr.children.Insert(0, this); }
         public void SetAsLastSibling() { if (parentTr == null) return; parentTr.children.Remove(this); parentTr.children.Add(this); }
-        public void SetSiblingIndex(int i) { if (parentTr == null) return; parentTr.children.Remove(this); parentTr.children.Insert(Math.Min(i, parentTr.children.Count), this); }
-        public int GetSiblingIndex() => parentTr == null ? 0 : parentTr.children.IndexOf(this);
 
         /// <summary>A child by name, or by a path of names separated by '/'.</summary>
         public Transform Find(string path)
@@ -333,11 +303,9 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 }

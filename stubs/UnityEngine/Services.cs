@@ -68,7 +68,7 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static ScreenOrientation orientation { get; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; }
     }
 
@@ -101,9 +101,6 @@ namespace UnityEngine
         public static bool fog { get; set; }
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300;
-        public static float fogDensity { get; set; }
-        public static Color fogColor { get; set; } = Color.gray;
-        public static float ambientIntensity { get; set; } = 1;
     }
 
     /// <summary>The on-screen keyboard: there is none, so it never shows.</summary>
@@ -151,7 +148,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; dirty = true; }
         public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; dirty = true; }
         public static void SetString(string key, string value) { Remove(key); S.strings[key] = value; dirty = true; }
-        public static void DeleteKey(string key) { Remove(key); dirty = true; }
         static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
         public static void Save() { dirty = true; Flush(); }
         internal static void Flush()
@@ -168,7 +164,6 @@ namespace UnityEngine
         public static string Root => Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH") ?? Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             if (type == typeof(GameObject) || type == typeof(Object))
