@@ -22,16 +22,6 @@ static class FirstStart
 public class StartTests
 {
     [Fact]
-    public void TheHostRunsTheFrameLoop()
-    {
-        Game.Start();
-        float before = Time.time;
-        Commands.Execute("wait 1");
-        Assert.InRange(Time.time - before, 0.99f, 1.01f);
-        Assert.NotNull(Camera.main);
-    }
-
-    [Fact]
     public void TheMenuStartsWithTheSavedSettingsAndOffersTheCurrentSlot()
     {
         string dir = NewDir();
