@@ -63,23 +63,20 @@ namespace UnityEngine
         }
 
         /// <summary>PNG bytes, rows from the top as PNG keeps them (Unity's rows start at the bottom).</summary>
-        public byte[] EncodeToPNG()
+        public byte[] EncodeToPNG() => Encode((w, ms) => w.WritePng(TopDownRGBA(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms));
+
+        /// <summary>JPEG bytes at the given quality (1 to 100), rows from the top.</summary>
+        public byte[] EncodeToJPG(int quality = 75) =>
+            Encode((w, ms) => w.WriteJpg(TopDownRGBA(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality));
+
+        static byte[] Encode(Action<ImageWriter, MemoryStream> write)
         {
-            var rgba = new byte[width * height * 4];
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                {
-                    Color32 c = pixels[(height - 1 - y) * width + x];
-                    int i = (y * width + x) * 4;
-                    rgba[i] = c.r; rgba[i + 1] = c.g; rgba[i + 2] = c.b; rgba[i + 3] = c.a;
-                }
             using var ms = new MemoryStream();
-            new ImageWriter().WritePng(rgba, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms);
+            write(new ImageWriter(), ms);
             return ms.ToArray();
         }
 
-        /// <summary>JPEG bytes at the given quality (1 to 100), rows from the top.</summary>
-        public byte[] EncodeToJPG(int quality = 75)
+        byte[] TopDownRGBA()
         {
             var rgba = new byte[width * height * 4];
             for (int y = 0; y < height; y++)
@@ -89,9 +86,7 @@ namespace UnityEngine
                     int i = (y * width + x) * 4;
                     rgba[i] = c.r; rgba[i + 1] = c.g; rgba[i + 2] = c.b; rgba[i + 3] = c.a;
                 }
-            using var ms = new MemoryStream();
-            new ImageWriter().WriteJpg(rgba, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
-            return ms.ToArray();
+            return rgba;
         }
 
         public bool LoadImage(byte[] data)
