@@ -78,6 +78,15 @@ public class WorldTests
 
         Assert.NotNull(Shown(1004));
         Assert.Null(Shown(1001));
+
+        // Back at the start the unloaded trees come out of the pool again: no new copies are made,
+        // and each keeps its prefab's name.
+        var trees = Scene.All().Where(g => g.name.StartsWith("NormTrees")).ToList();
+        MoveTo(GetSpawnPoint.GetPoint());
+        Do("wait 2");
+        Assert.NotNull(Shown(1001));
+        Assert.Equal(trees, Scene.All().Where(g => g.name.StartsWith("NormTrees")));
+        Assert.All(trees, g => Assert.Equal("NormTrees", g.name));
     }
 
     [Fact]
