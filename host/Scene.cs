@@ -34,6 +34,7 @@ namespace Host
             BuildServices();
             var canvas = BuildCanvas(camera, player);
 
+            BeforeWiring();
             EngineHost.WireAll();
             AfterWiring();
             foreach (var top in tops) top.SetActive(true);
@@ -258,14 +259,20 @@ namespace Host
         /// <summary>An object of the scene by name, active or not.</summary>
         public static GameObject Named(string name) => All().First(g => g.name == name);
 
-        /// <summary>What the scene sets after the references are in: the objects that fields point at, placeholder clips.</summary>
-        static void AfterWiring()
+        /// <summary>References between parts of the scene that are built apart.</summary>
+        static void BeforeWiring()
         {
             var tc = All().Select(g => g.GetComponent<Survival.Interface.Game.Tutorial.TutorialController>()).First(c => c != null);
             All().Select(g => g.GetComponent<Survival.Interface.Game.Inventory.PanelInventoryFast>()).First(c => c != null).fastInventoryslot = FastHudSlots;
             tc.resources = All().Select(g => g.GetComponent<SpawnResourceController>()).First(c => c != null);
             tc.btnOpenOffer = Named("btnOpenOffer");
             All().Select(g => g.GetComponent<PanelMap>()).First(c => c != null).RealPlayer = Named("Player").transform;
+            All().Select(g => g.GetComponent<SkillsController>()).First(c => c != null).FirebollObject = FirebollObject;
+        }
+
+        /// <summary>What the scene sets after the references are in: the objects that fields point at, placeholder clips.</summary>
+        static void AfterWiring()
+        {
             foreach (var ev in All().SelectMany(g => g.GetComponents<Component>())
                 .SelectMany(c => c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
                     .Where(f => typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(f.FieldType))
@@ -278,7 +285,6 @@ namespace Host
             }
             foreach (var source in All().SelectMany(g => g.GetComponents<AudioSource>()))
                 if (source.clip == null) source.clip = new AudioClip { name = source.name, length = 2f };
-            All().Select(g => g.GetComponent<SkillsController>()).First(c => c != null).FirebollObject = FirebollObject;
             EmptySlotControls();
             // The share panel has no picture of its own: the days survived go out as text.
             All().Select(g => g.GetComponent<PanelShare>()).First(c => c != null).shareTexture = null;
