@@ -5,7 +5,7 @@ using BelnoFen.Game.Utility.WorldCell;
 using Host;
 using UnityEngine;
 using Xunit;
-using static QuestsTests;
+using static Typed;
 
 // The level designer's tools, run from their context menus on the host's island scene.
 public class EditorTests

@@ -12,6 +12,7 @@ using Survival.Interface.Game.Inventory;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Typed;
 
 // The craft tab, building placement from the quick slots and the house-ad banner, through the
 // game's own classes. Where the host's scene does not hold a panel yet, it is put together here
@@ -21,10 +22,7 @@ public class PanelsTests
     [Fact]
     public void TheCraftTabMakesTheSelectedRecipesProductFromTheBag()
     {
-        Game.Start();
-        foreach (var line in new[] { "click btnNew", "click PanelNewGame/Slot0", "click btnEasy", "click TutorialWindow/btnNo", "wait 2.5" })
-            Commands.Execute(line);
-        MyPlayer player = MyPlayer.instance;
+        MyPlayer player = NewGame();
         player.AddItem(3, 1);
 
         // The tools page opens on the stone axe, whose stones are short, and the list says so.

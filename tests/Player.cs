@@ -13,6 +13,7 @@ using Survival.Interface.Game.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Typed;
 
 // The player's jobs through the host's scene, as the player does them: the bag, what is worn, the
 // bars and the stats that run down, the skills and the altars, death and what follows; then the
@@ -21,27 +22,6 @@ using Xunit;
 public class PlayerTests
 {
     #region through the scene
-
-    /// <summary>A typed input line; a line the host cannot carry out fails the test.</summary>
-    static string Do(string line)
-    {
-        string result = Commands.Execute(line);
-        Assert.DoesNotContain("error:", result);
-        return result;
-    }
-
-    /// <summary>A new game in the first slot, as the menu leads to it, and the camera's move into play.</summary>
-    static MyPlayer NewGame(string difficulty = "btnEasy")
-    {
-        Game.Start();
-        foreach (var line in new[] { "click btnNew", "click PanelNewGame/Slot0", "click " + difficulty, "click TutorialWindow/btnNo", "wait 2.5" })
-            Do(line);
-        // The first offer of a run may open over the game; it is closed as the player would.
-        if (Commands.Find("PanelOfferBuy").activeSelf)
-            Do("click PanelOfferBuy/btnClose");
-        Assert.False(MyPlayer.instance.inMenu);
-        return MyPlayer.instance;
-    }
 
     static T Get<T>(string path) where T : Component => Commands.Find(path).GetComponent<T>();
 
@@ -291,7 +271,7 @@ public class PlayerTests
         Assert.False(Commands.Find("PanelDie").activeSelf);
         Assert.False(player.inMenu);
 
-        player = NewGame("btnHard");
+        player = NewGame(difficult: Difficult.HARD);
         player.EquipItem(player.items.Items[1], true);
         Vector3 grave = UserControlPerson.instance.position = new Vector3(-5000, 40, 3300);
         player.AddHP(-2000);

@@ -4,28 +4,11 @@ using Survival.Interface.Game.Quests;
 using Survival.Interface.Game.Tutorial;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 // Quests and the tutorial, played through the host's scene as the player does.
 public class QuestsTests
 {
-    internal static string Do(string line)
-    {
-        string output = Commands.Execute(line);
-        Assert.DoesNotContain("error:", output);
-        return output;
-    }
-
-    /// <summary>A new game in the first slot, from the main menu, with or without the tutorial.</summary>
-    internal static void NewGame(bool tutorial, string dataDir = null)
-    {
-        Game.Start(dataDir);
-        Do("click btnNew");
-        Do("click Slot0");
-        Do("click btnEasy");
-        Do("click TutorialWindow/" + (tutorial ? "btnYes" : "btnNo"));
-        Do("wait 3");
-    }
-
     static QuestTemplate[] Rows() =>
         Object.FindObjectsOfType<QuestTemplate>().Where(r => r.name != "Template").ToArray();
 
@@ -40,7 +23,7 @@ public class QuestsTests
     [Fact]
     public void AQuestDoneRaisesItsMessageItsRewardIsClaimedAndItsFollowUpAppears()
     {
-        NewGame(false);
+        NewGame();
         Do("call MyPlayer.AddItem 3 5");
         Assert.Contains("Quest completed \"Collect 5 sticks\"", Do("screen"));
 
@@ -59,7 +42,7 @@ public class QuestsTests
     [Fact]
     public void EachKindOfQuestCountsOnlyWhatItAsksFor()
     {
-        NewGame(false);
+        NewGame();
         QuestsManager quests = MyPlayer.instance.quests;
         int messages = 0;
         Events.instance.AddListener<EventSystemMsg>(e => messages += e.msg.StartsWith("Quest completed") ? 1 : 0);
@@ -87,7 +70,7 @@ public class QuestsTests
     [Fact]
     public void AFollowUpAlreadyDoneIsShownOnceAndPaysOnce()
     {
-        NewGame(false);
+        NewGame();
         MyPlayer.instance.AddItem(3, 5);
         MyPlayer.instance.quests.AddProgress(QuestsType.NPC, 101, 1);
         OpenQuests();
@@ -109,7 +92,7 @@ public class QuestsTests
     [Fact]
     public void TheTutorialQuestPaysItsFixedRewardAndClosesTheMenu()
     {
-        NewGame(true);
+        NewGame(tutorial: true);
         OpenQuests();
         QuestTemplate tutorial = Row("Finish the tutorial");
         Assert.Equal("50", tutorial.RewardCount.text);
@@ -126,7 +109,7 @@ public class QuestsTests
     public void QuestProgressIsKeptWithTheSave()
     {
         string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "survival-" + System.Guid.NewGuid().ToString("N"));
-        NewGame(false, dir);
+        NewGame(dir);
         MyPlayer.instance.AddItem(3, 5);
         OpenQuests();
         Commands.Click(Row("Collect 5 sticks").GetRewardButton.gameObject);
@@ -149,7 +132,7 @@ public class QuestsTests
     public void TheTutorialShowsEachStepRevealsTheHudAndIsSkippedForGood()
     {
         string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "survival-" + System.Guid.NewGuid().ToString("N"));
-        NewGame(true, dir);
+        NewGame(dir, true);
         TutorialController tutorial = Tutorial();
         Assert.Equal("Welcome to the island! Tap Next to go on.", tutorial.Description.text);
         Assert.True(tutorial.Hand.gameObject.activeSelf);
@@ -193,7 +176,7 @@ public class QuestsTests
     [Fact]
     public void TheTutorialGoesThroughEveryStepAndEndsAtTheCameraSwitch()
     {
-        NewGame(true);
+        NewGame(tutorial: true);
         TutorialController tutorial = Tutorial();
         var seen = new System.Collections.Generic.List<int>();
         while (MyPlayer.instance.tutorial.tutorialStep < 20)
@@ -217,7 +200,7 @@ public class QuestsTests
     [Fact]
     public void TutorialStepsMoveOnlyForwardAndOnlyOnWhatTheyWaitFor()
     {
-        NewGame(true);
+        NewGame(tutorial: true);
         TutorialController tutorial = Tutorial();
         TutorialManager state = MyPlayer.instance.tutorial;
         Do("tap 960 540");

@@ -6,14 +6,12 @@ using Survival.Interface.Game.Settings;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static QuestsTests;
+using static Typed;
 
 // The settings tab, the sounds and music, the texts in two languages, the debug panel, and the
 // main-thread queue with the debug log, through the host's scene.
 public class SettingsTests
 {
-    static string NewDir() => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "survival-" + System.Guid.NewGuid().ToString("N"));
-
     static string Shown(string path) => Commands.Find(path).GetComponent<Text>().text;
 
     static int LogCount() { lock (Debug.Lines) return Debug.Lines.Count; }
@@ -109,7 +107,7 @@ public class SettingsTests
     [Fact]
     public void SoundsFollowTheirVolumePauseWithTheGameAndTheMusicTakesTurns()
     {
-        NewGame(false);
+        NewGame();
         // A track began as the game started; the next waits for its length and the pause after it.
         MusicEnterval music = Object.FindObjectOfType<MusicController>().musics[0];
         Assert.InRange(music.startTime, Time.time + music.interval - 3, Time.time + music.interval + 2);
@@ -135,7 +133,7 @@ public class SettingsTests
     [Fact]
     public void TheVideoNotLoadedPanelShowsItsMessage()
     {
-        NewGame(false);
+        NewGame();
         WorldEvents.VideoNotLoad();
         Do("frames 1");
         Assert.Equal("The video did not load", Shown("PanelRewardNotLoad/back/text"));
@@ -146,7 +144,7 @@ public class SettingsTests
     [Fact]
     public void TheDebugPanelStaysClosedInThisBuild()
     {
-        NewGame(false);
+        NewGame();
         Do("click BtnSettings");
         Do("click btnAdmin");
         Assert.False(Commands.Find("PanelAdmin/Back").activeInHierarchy);
@@ -156,7 +154,7 @@ public class SettingsTests
     [Fact]
     public void TheDebugPanelChangesTheGameInADebugBuild()
     {
-        NewGame(false);
+        NewGame();
         BuildSettings.isDebug = true;
         Do("click BtnSettings");
         Do("click btnAdmin");

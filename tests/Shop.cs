@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Typed;
 
 // The shop, gold packs, free gold and ads, offers, the daily reward and reminders, rate us and
 // share, the house-ad banner and network time, as a player reaches them in the host's scene.
@@ -98,7 +99,10 @@ public class ShopTests
     [Fact]
     public void TheOfferWindowBrowsesSellsForGoldAndKeepsItsState()
     {
-        string dir = NewGame();
+        string dir = NewDir();
+        NewGame(dir);
+        // A new game opens the offer window over the play.
+        Assert.True(OfferWasShown);
         Balance.golds = 120;
         // The offer button pulses its indicator while some offer has not been looked at.
         Assert.True(Commands.Find("btnOpenOffer/Indicator").activeSelf);
@@ -141,7 +145,7 @@ public class ShopTests
     [Fact]
     public void TheDailyRewardCountsUpTheDaysGoldAndATapSkipsTheCount()
     {
-        string dir = Dir();
+        string dir = NewDir();
         Do("log");
         Game.Start(dir);
         // The first run only sets the first reward an hour ahead; the reminders are set for the day.
@@ -244,7 +248,7 @@ public class ShopTests
         {
             Environment.SetEnvironmentVariable("NTP_SERVER", "127.0.0.1:" + FreeUdpPort());
             Assert.Equal(NISTDate.UTC_TIME, NISTDate.GetNetworkTime());
-            string dir = Dir();
+            string dir = NewDir();
             Game.Start(dir);
             Do("click btnNew", "click PanelNewGame/Slot0", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo", "wait 3");
             Assert.False(MyNetworkTime.Instance.isNetworkTime);
@@ -382,7 +386,7 @@ public class ShopTests
     [Fact]
     public void WithAdsBoughtOffTheOfferButtonStaysForTheOffersLeft()
     {
-        string dir = Dir();
+        string dir = NewDir();
         Game.Start(dir);
         Balance.noAds = true;
         Game.Start(dir);
@@ -394,7 +398,7 @@ public class ShopTests
     [Fact]
     public void TheDailyRewardIsLeftOutOnTheAppleStore()
     {
-        string dir = Dir();
+        string dir = NewDir();
         Game.Start(dir);
         RewardFallsDue();
         Game.Start(dir);
@@ -411,26 +415,6 @@ public class ShopTests
     #endregion
 
     #region helpers
-
-    static string Dir() => Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
-
-    /// <summary>A fresh start and a new game without the tutorial, with the offer window it opens closed.</summary>
-    static string NewGame()
-    {
-        string dir = Dir();
-        Game.Start(dir);
-        Do("click btnNew", "click PanelNewGame/Slot0", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo", "wait 3",
-           "click PanelOfferBuy/btnClose", "log");
-        return dir;
-    }
-
-    /// <summary>Runs input lines as the player types them; a line that fails fails the test.</summary>
-    static string Do(params string[] lines)
-    {
-        string output = string.Concat(lines.Select(Commands.Execute));
-        Assert.DoesNotContain("error: ", output);
-        return output;
-    }
 
     static string Text(string path) => Commands.Find(path).GetComponent<Text>().text;
 

@@ -6,6 +6,7 @@ using Survival.Interface.Menu;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Typed;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -32,12 +33,12 @@ public class StartTests
         // No ad key is in this build, so the ads stay off; the store answers through its stand-in.
         Assert.False(MyAppodeal.instance.isInit);
         Assert.True(MyIAP.instance.isInitialize);
-        Play("click PanelMenu/btnSettings", "slider sliderSound 0.25", "slider sliderMusic 0.5", "click btnLang", "click PanelOption/btnClose",
+        Do("click PanelMenu/btnSettings", "slider sliderSound 0.25", "slider sliderMusic 0.5", "click btnLang", "click PanelOption/btnClose",
             "click btnNew", "click PanelNewGame/Slot1", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
         Enter();
         Vector3 place = GetSpawnPoint.GetPoint() + new Vector3(10, 0, 10);
         UserControlPerson.instance.position = place;
-        Play("click BtnSettings", "click btnSaveAndExit");
+        Do("click BtnSettings", "click btnSaveAndExit");
         Game.Quit();
 
         Game.Start(dir);
@@ -49,7 +50,7 @@ public class StartTests
         Assert.True(menu.btnContinue.activeSelf);
         Assert.True(menu.btnLoad.interactable);
         Assert.Equal(place, UserControlPerson.instance.position);
-        Play("click btnLoad");
+        Do("click btnLoad");
         var slots = menu.GetComponentsInChildren<PanelLoadSlot>();
         Assert.Equal(SaveLoad.GetSaveTimeSlot(1), slots[1].textSaveTime.text);
         Assert.True(slots[1].iconSave.enabled);
@@ -63,7 +64,7 @@ public class StartTests
     public void ANewGameInASlotStartsAtTheSpawnPointWithTheStartItemsAndIsSaved()
     {
         Game.Start();
-        NewGame(0, Difficult.HARD);
+        ChooseNewGame(0, Difficult.HARD);
 
         var menu = (PanelMenu)Commands.Instance(typeof(PanelMenu));
         Assert.False(menu.gameObject.activeSelf);
@@ -84,7 +85,7 @@ public class StartTests
     {
         string dir = NewDir();
         Game.Start(dir);
-        NewGame(1, Difficult.HARD);
+        ChooseNewGame(1, Difficult.HARD);
         MyPlayer p = MyPlayer.instance;
         PlayerItemsTemplate axe = p.AddItem(1001000, 1).Last();
         p.EquipItem(axe, true);
@@ -107,13 +108,13 @@ public class StartTests
         TOD_Sky.Instance.Cycle.Hour = 21.5f;
         string before = Snapshot();
 
-        Play("click BtnSettings", "click btnSaveAndExit");
+        Do("click BtnSettings", "click btnSaveAndExit");
         Game.Quit();
         Game.Start(dir);
 
         // The current slot loads behind the menu; Continue then takes the player into it.
         Assert.Equal(before, Snapshot());
-        Play("click btnContinue");
+        Do("click btnContinue");
         Enter();
         Assert.False(MyPlayer.instance.inMenu);
         Assert.Equal(Difficult.HARD, MyPlayer.instance.difficult.difficult);
@@ -126,17 +127,17 @@ public class StartTests
     {
         string dir = NewDir();
         Game.Start(dir);
-        NewGame(0);
+        ChooseNewGame(0);
         Vector3 spot = GetSpawnPoint.GetPoint() + new Vector3(3, 0, 2);
         UserControlPerson.instance.position = spot;
         MyPlayer.instance.BuildingSpawn(4000006, 0, spot + new Vector3(0, 0, 3), 0);
-        Play("frames 1");
+        Do("frames 1");
         Vector2 bed = Camera.main.WorldToScreenPoint(Object.FindObjectsOfType<SavePoint>().Single().transform.position);
 
         // A tap picks the bed, the action button asks to keep the spot; closing keeps nothing.
-        Play(System.FormattableString.Invariant($"tap {bed.x} {bed.y}"), "click BtnAction", "click PanelSavePosition/btnClose");
+        Do(System.FormattableString.Invariant($"tap {bed.x} {bed.y}"), "click BtnAction", "click PanelSavePosition/btnClose");
         Assert.Equal(Vector3.zero, MyPlayer.instance.bedPosition);
-        Play("wait 2", "click BtnAction", "click PanelSavePosition/btnSave");
+        Do("wait 2", "click BtnAction", "click PanelSavePosition/btnSave");
         Assert.Equal(spot, MyPlayer.instance.bedPosition);
         Assert.False(Commands.Find("PanelSavePosition").activeSelf);
 
@@ -149,19 +150,19 @@ public class StartTests
     public void ThePauseMenuStopsTheGameAndItsSoundsUntilItCloses()
     {
         Game.Start();
-        NewGame(0);
+        ChooseNewGame(0);
         var option = (Survival.Interface.Game.PanelOption)Commands.Instance(typeof(Survival.Interface.Game.PanelOption));
         MySound sound = Object.FindObjectsOfType<MySound>().First();
         sound.play();
 
-        Play("click BtnInventory");
+        Do("click BtnInventory");
         Assert.Equal(0f, Time.timeScale);
         Assert.False(sound.isPlaying);
         Assert.True(option.panelGroup[1].activeSelf);
-        Play("click Tabs/ToggleCraft");
+        Do("click Tabs/ToggleCraft");
         Assert.True(option.panelGroup[2].activeSelf);
         Assert.False(option.panelGroup[1].activeSelf);
-        Play("click PanelOption/btnClose");
+        Do("click PanelOption/btnClose");
         Assert.Equal(1f, Time.timeScale);
         Assert.True(sound.isPlaying);
 
@@ -169,19 +170,19 @@ public class StartTests
         // game counts the ask as shown: the count starts again, and no ad is seen.
         for (int i = 2; i <= 5; i++)
         {
-            Play("click BtnSettings");
-            Assert.Equal(i == 5 ? "0" : i.ToString(), Play("click PanelOption/btnClose", "get PanelOption.hideCounter").Trim());
+            Do("click BtnSettings");
+            Assert.Equal(i == 5 ? "0" : i.ToString(), Do("click PanelOption/btnClose", "get PanelOption.hideCounter").Trim());
         }
-        Assert.DoesNotContain("Ads stand-in", Play("log"));
+        Assert.DoesNotContain("Ads stand-in", Do("log"));
     }
 
     [Fact]
     public void ASceneChangeGoesThroughTheLoadingSceneAndKeepsTheTarget()
     {
         Game.Start();
-        Play("log");
+        Do("log");
 
-        string output = Play("call MApplication.instance.LoadScene Game", "frames 2", "log");
+        string output = Do("call MApplication.instance.LoadScene Game", "frames 2", "log");
 
         Assert.Equal("LanchScreenInGame", EngineHost.ActiveScene);
         Assert.Equal("Game", MApplication.instance.newSceneName);
@@ -192,20 +193,20 @@ public class StartTests
     public void ANewGameOverASaveAsksFirstAndKeepsNothingOfTheOldGame()
     {
         Game.Start();
-        NewGame(0, Difficult.HARD);
+        ChooseNewGame(0, Difficult.HARD);
         MyPlayer old = MyPlayer.instance;
         old.AddItem(1001000, 1);
         old.dropBox.Add(GetSpawnPoint.GetPoint() + Vector3.right, PlayerItemsColection.ItemFoSave(6, 5));
         old.buildings.BuildingSpawn(4000007, 0, GetSpawnPoint.GetPoint() + Vector3.forward * 4, 90);
         UserControlPerson.instance.position += new Vector3(20, 0, 0);
         TOD_Sky.Instance.Cycle.Hour = 3f;
-        Play("click BtnSettings", "click btnSaveAndExit", "click btnNew", "click PanelNewGame/Slot0");
+        Do("click BtnSettings", "click btnSaveAndExit", "click btnNew", "click PanelNewGame/Slot0");
 
         // A slot holding a save asks before it is overwritten; No keeps the old game.
         Assert.True(Commands.Find("PanelNewGame/panelAccept").activeSelf);
-        Play("click panelAccept/btnNo");
+        Do("click panelAccept/btnNo");
         Assert.Same(old, MyPlayer.instance);
-        Play("click PanelNewGame/Slot0", "click panelAccept/btnYes", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
+        Do("click PanelNewGame/Slot0", "click panelAccept/btnYes", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
         Enter();
 
         MyPlayer p = MyPlayer.instance;
@@ -225,19 +226,19 @@ public class StartTests
     {
         string dir = NewDir();
         Game.Start(dir);
-        NewGame(2, Difficult.HARD, tutorial: true);
+        ChooseNewGame(2, Difficult.HARD, tutorial: true);
         // The app closes before any other save: the new game's own save holds the choices.
         Game.Quit();
         Game.Start(dir);
         Assert.Equal(Difficult.HARD, MyPlayer.instance.difficult.difficult);
         Assert.False(MyPlayer.instance.tutorial.tutorialQuest);
 
-        Play("click btnContinue");
+        Do("click btnContinue");
         Enter();
-        Play("toggle BtnSwitchCamera on", "click BtnSettings", "click btnSaveAndExit");
+        Do("toggle BtnSwitchCamera on", "click BtnSettings", "click btnSaveAndExit");
         Game.Quit();
         Game.Start(dir);
-        Play("click btnContinue");
+        Do("click btnContinue");
         Enter();
         Assert.True(UserControlPerson.instance.isFirst);
     }
@@ -246,22 +247,22 @@ public class StartTests
     public void AutoSaveKeepsANewGameOnItsTimerAndOnItsEvents()
     {
         Game.Start();
-        NewGame(0);
+        ChooseNewGame(0);
         string file = Saved(0, ".bin");
 
         // The timer looks every 30 s and saves once a minute has passed since the last save
         // ("set AutoSave.lastSave 0" stands for a minute of the clock going by).
         File.Delete(file);
-        Play("wait 31");
+        Do("wait 31");
         Assert.False(File.Exists(file));
-        Play("set AutoSave.lastSave 0", "wait 31");
+        Do("set AutoSave.lastSave 0", "wait 31");
         Assert.True(File.Exists(file));
 
         // An item change saves when 30 s have passed since the last save, a change of gold at once.
         File.Delete(file);
         MyPlayer.instance.AddItem(6, 1);
         Assert.False(File.Exists(file));
-        Play("set AutoSave.lastSave 0");
+        Do("set AutoSave.lastSave 0");
         MyPlayer.instance.AddItem(6, 1);
         Assert.True(File.Exists(file));
         File.Delete(file);
@@ -269,44 +270,14 @@ public class StartTests
         Assert.True(File.Exists(file));
 
         // Back in the menu item changes are not saved.
-        Play("click BtnSettings", "click btnSaveAndExit", "set AutoSave.lastSave 0");
+        Do("click BtnSettings", "click btnSaveAndExit", "set AutoSave.lastSave 0");
         File.Delete(file);
         MyPlayer.instance.AddItem(6, 1);
-        Play("wait 31");
+        Do("wait 31");
         Assert.False(File.Exists(file));
     }
 
     #region helpers
-
-    /// <summary>Typed input lines, each of which must go through without an error.</summary>
-    static string Play(params string[] lines)
-    {
-        string all = "";
-        foreach (var line in lines)
-        {
-            string output = Commands.Execute(line);
-            Assert.False(output.Contains("error:"), line + ": " + output);
-            all += output;
-        }
-        return all;
-    }
-
-    /// <summary>A new game from the menu in an empty slot, through the choices, into play.</summary>
-    static void NewGame(int slot, Difficult difficult = Difficult.EASY, bool tutorial = false)
-    {
-        Play("click btnNew", "click PanelNewGame/Slot" + slot, "click DiffWindow/" + (difficult == Difficult.HARD ? "btnHard" : "btnEasy"),
-            "click TutorialWindow/" + (tutorial ? "btnYes" : "btnNo"));
-        Enter();
-    }
-
-    /// <summary>The camera's move into play; the offer window that the game then opens is closed.</summary>
-    static void Enter()
-    {
-        Play("wait 3");
-        if (Commands.Find("PanelOfferBuy").activeInHierarchy) Play("click PanelOfferBuy/btnClose");
-    }
-
-    static string NewDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "survival-" + System.Guid.NewGuid().ToString("N"))).FullName;
 
     /// <summary>The saved parts of a game as text, to compare before and after.</summary>
     static string Snapshot()

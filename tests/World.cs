@@ -5,33 +5,18 @@ using BelnoFen.Game.Utility.WorldCell;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Typed;
 using static System.FormattableString;
 
 // The jobs in the world, played through the host's scene: the cells streamed around the player,
 // gathering, animals, chests and drop boxes, building, the map, the weather and the time of day.
 public class WorldTests
 {
-    static string Do(string line)
-    {
-        string result = Commands.Execute(line);
-        Assert.DoesNotContain("error:", result);
-        return result;
-    }
-
     /// <summary>A new game in slot 0, easy, without the tutorial, once the camera has come round.</summary>
     static MyPlayer NewGame(string dir = null, int seed = 1)
     {
         UnityEngine.Random.InitState(seed);
-        Game.Start(dir);
-        Do("click btnNew");
-        Do("click PanelNewGame/Slot0");
-        Do("click btnEasy");
-        Do("click TutorialWindow/btnNo");
-        Do("wait 3");
-        // The first offer of a run may open over the game; it is closed as the player would.
-        if (Commands.Find("PanelOfferBuy").activeSelf)
-            Do("click PanelOfferBuy/btnClose");
-        return MyPlayer.instance;
+        return Typed.NewGame(dir);
     }
 
     /// <summary>A touch on the screen where a point of the world is seen.</summary>
