@@ -19,6 +19,8 @@ namespace Host
             Services();
             EngineHost.Reset();
             Statics.Restore();
+            // The build has no ad key; the ads stand-in takes the one that the setting gives, else its own.
+            BuildSettings.AppodealAppKey = Environment.GetEnvironmentVariable("APPODEAL_APP_KEY") ?? "stand-in";
             Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "survival-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.Reload();
             EngineHost.RegisterScene("Game", Scene.Build);

@@ -1,7 +1,8 @@
 /*
  * Settings of this build: a free (ad-supported) build for the Google store, not a debug build. The
  * ad key, the store's licence key and the product id prefixes are not part of this code, so they
- * are empty: ads stay off and the store products carry bare names.
+ * are empty: ads stay off unless the start program gives an ad key, and the store products carry
+ * bare names.
  */
 public static class BuildSettings
 {

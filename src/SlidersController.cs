@@ -114,10 +114,10 @@ public class SlidersController : MonoBehaviour
 
     public void BtnAddStatYes()
     {
-        // The reward is granted only when this condition holds and showRewardedVideo returns true
-        // for the selected stat. In every other case VideoNotLoad is raised and the panel stays
-        // open.
-        if (Balance.noAds || !MyAppodeal.instance.isInit)
+        // The reward is granted only when the ads are set up (or bought off) and showRewardedVideo
+        // returns true for the selected stat. In every other case VideoNotLoad is raised and the
+        // panel stays open.
+        if (Balance.noAds || MyAppodeal.instance.isInit)
         {
             if (selectSlider == StatEnum.HP && MyAppodeal.showRewardedVideo("Add HP"))
             {

@@ -183,8 +183,8 @@ public class PlayerTests
         Do("wait 2");
         Assert.Equal(hp - 2, Stat(StatEnum.HP), 1);
 
-        // The food bar's button eats the gel held; the energy bar's asks for a video, which with
-        // no ad key counts as watched at once, and fills the bar.
+        // The food bar's button eats the gel held; the energy bar's asks for a video, which
+        // fills the bar.
         Do("click FoodAddButton");
         Assert.Equal(23, player.items.GetItemCountByTemplateId(6));
         Do("click EnergyAddButton");
@@ -192,7 +192,7 @@ public class PlayerTests
         Assert.Equal(1000, Stat(StatEnum.ENERGY));
         Assert.False(Commands.Find("panelAddStat").activeSelf);
         Assert.False(Commands.Find("EnergyAddButton").activeSelf);
-        Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("Ads stand-in"));
+        Assert.Contains("Ads stand-in: showing rewarded video", UnityEngine.Debug.Lines);
     }
 
     [Fact]
@@ -266,7 +266,7 @@ public class PlayerTests
         Assert.True(Commands.Find("PanelDie").activeSelf);
         Assert.False(Commands.Find("PanelDie/HardLossNotice").activeSelf);
         Assert.Equal(1, player.Deads);
-        Do("click btnResurrect");
+        Assert.Contains("Ads stand-in: showing rewarded video", Do("click btnResurrect", "log"));
         Assert.Equal(1000, Stat(StatEnum.HP));
         Assert.False(Commands.Find("PanelDie").activeSelf);
         Assert.False(player.inMenu);

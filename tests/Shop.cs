@@ -71,29 +71,45 @@ public class ShopTests
     }
 
     [Fact]
-    public void AVideoGivesFiftyGoldAndWithoutAnAdKeyNoAdIsShown()
+    public void AVideoGivesFiftyGoldAndTheReturnFromItAnInterstitial()
     {
         NewGame();
-        // No ad key in this build: the ads are never set up, so a video counts as watched at once.
-        Assert.False(MyAppodeal.instance.isInit);
         Do("click BtnInventory", "click ToggleShop", "click ToggleGold", "click PanelShopGold/btnFree");
         Assert.Equal(50, Balance.golds);
         Assert.Equal("50", Text("PanelShopGold/textCountGold"));
+        // The video covers the app; back from it, the game shows an interstitial that pays its coins.
+        string log = Do("frames 8", "log");
+        Assert.Contains("AppMetrica event: Banner {\"Rewarded Video\":\"Get gold in shop\"}", log);
+        Assert.Contains("AppMetrica event: Banner {\"Interstitial\":\"After reward\"}", log);
+        Assert.Equal(60, Balance.golds);
 
         Do("call WorldEvents.RewardGold 30");
         Assert.Equal("+30", Text("PanelReward/panel/textCount"));
         Do("click PanelReward/panel/btnYes");
-        Assert.Equal(100, Balance.golds);
-        Do("click PanelReward/panel/btnNo");
+        Assert.Equal(110, Balance.golds);
+        Assert.Contains("Ads stand-in: showing rewarded video", Do("log"));
+    }
 
-        // The named places and a return to the app ask for an interstitial: none is shown and no
-        // gold is paid for it; the no-ads countdown never starts.
-        for (int i = 0; i < 5; i++) Do("click BtnInventory", "click PanelOption/btnClose");
-        Do("call DoOnMainThread.OnApplicationFocus false", "call DoOnMainThread.OnApplicationFocus true",
-           "call DoOnMainThread.OnApplicationFocus false", "call DoOnMainThread.OnApplicationFocus true", "wait 10");
-        Assert.Equal(100, Balance.golds);
-        Assert.DoesNotContain("Ads stand-in: showing", Do("log"));
+    [Fact]
+    public void InterstitialsShowOnTheFifthCloseOfThePauseMenuOnAReturnAndAfterTheNoAdsCountdown()
+    {
+        NewGame();
+        for (int i = 1; i <= 5; i++) Do("click BtnInventory", "click PanelOption/btnClose");
+        Assert.Equal(10, Balance.golds);
+        Assert.Equal("0", Do("get PanelOption.hideCounter").Trim());
+        Assert.Contains("Ads stand-in: interstitial shown", Do("frames 4", "log"));
+
+        // The return from that ad shows none; a later return to the app does.
+        Do("call DoOnMainThread.OnApplicationFocus false", "call DoOnMainThread.OnApplicationFocus true");
+        Assert.Equal(20, Balance.golds);
+
+        // Five minutes after the scene starts, a countdown of nine seconds, then an ad.
+        Do("wait 300");
+        Assert.True(Commands.Find("NoAdsOffer/panel").activeSelf);
+        Assert.StartsWith("An ad starts in ", Text("NoAdsOffer/panel/textTimer"));
+        Do("wait 10");
         Assert.False(Commands.Find("NoAdsOffer/panel").activeSelf);
+        Assert.Equal(30, Balance.golds);
     }
 
     [Fact]
@@ -360,6 +376,7 @@ public class ShopTests
         int stones = Count("Stone");
         Do("click InterfaceVariant3/WatchButton", "click btnClaim");
         Assert.Equal(stones + 30, Count("Stone"));
+        Assert.Contains("Ads stand-in: showing rewarded video", Do("log"));
         // One video fewer this hour and a minute's wait before the next; a watched offer closes
         // as a bought one does.
         Assert.Equal(2, active.AdsProperty.CurrentCount);

@@ -30,8 +30,8 @@ public class StartTests
         var menu = (PanelMenu)Commands.Instance(typeof(PanelMenu));
         Assert.False(menu.btnContinue.activeSelf);
         Assert.False(menu.btnLoad.interactable);
-        // No ad key is in this build, so the ads stay off; the store answers through its stand-in.
-        Assert.False(MyAppodeal.instance.isInit);
+        // The ads start with the start program's key; the store answers through its stand-in.
+        Assert.True(MyAppodeal.instance.isInit);
         Assert.True(MyIAP.instance.isInitialize);
         Do("click PanelMenu/btnSettings", "slider sliderSound 0.25", "slider sliderMusic 0.5", "click btnLang", "click PanelOption/btnClose",
             "click btnNew", "click PanelNewGame/Slot1", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
@@ -165,15 +165,6 @@ public class StartTests
         Do("click PanelOption/btnClose");
         Assert.Equal(1f, Time.timeScale);
         Assert.True(sound.isPlaying);
-
-        // The fifth close asks for an interstitial. With no ad key the ads never started, and the
-        // game counts the ask as shown: the count starts again, and no ad is seen.
-        for (int i = 2; i <= 5; i++)
-        {
-            Do("click BtnSettings");
-            Assert.Equal(i == 5 ? "0" : i.ToString(), Do("click PanelOption/btnClose", "get PanelOption.hideCounter").Trim());
-        }
-        Assert.DoesNotContain("Ads stand-in", Do("log"));
     }
 
     [Fact]

@@ -1,9 +1,11 @@
 // Stand-in for the Appodeal ads SDK (AppodealAds.Unity.Api, AppodealAds.Unity.Common): an ads
 // stand-in that shows nothing. Once initialized, its ad types count as loaded. A shown ad is told to
 // the game's listener on the next frames, as an SDK's calls come after show returns: shown, then
-// closed (a rewarded video is finished first). Every step is logged.
+// closed (a rewarded video is finished first). As on a device, the ad covers the app, which loses
+// focus while it shows and gets it back when it closes. Every step is logged.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using AppodealAds.Unity.Common;
 using UnityEngine;
 
@@ -62,6 +64,7 @@ namespace AppodealAds.Unity.Api
         {
             if (!isLoaded(adTypes)) { Log(Names(adTypes) + " not loaded"); return false; }
             Log("showing " + Names(adTypes));
+            AdPlayer.Later(() => AdPlayer.Focus(false));
             if ((adTypes & REWARDED_VIDEO) != 0)
             {
                 AdPlayer.Later(() => { Log("rewarded video shown"); rewardedListener?.onRewardedVideoShown(); });
@@ -77,6 +80,7 @@ namespace AppodealAds.Unity.Api
                 AdPlayer.Later(() => { Log("interstitial shown"); interstitialListener?.onInterstitialShown(); });
                 AdPlayer.Later(() => { Log("interstitial closed"); interstitialListener?.onInterstitialClosed(); });
             }
+            AdPlayer.Later(() => AdPlayer.Focus(true));
             return true;
         }
 
@@ -100,6 +104,13 @@ namespace AppodealAds.Unity.Api
                 current = go.AddComponent<AdPlayer>();
             }
             current.steps.Enqueue(step);
+        }
+
+        /// <summary>Tells the app's objects that it lost or got back its focus.</summary>
+        internal static void Focus(bool focus)
+        {
+            foreach (var go in FindObjectsOfType<MonoBehaviour>().Select(b => b.gameObject).Distinct().ToArray())
+                go.SendMessage("OnApplicationFocus", focus);
         }
 
         void Update()
