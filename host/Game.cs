@@ -41,10 +41,8 @@ namespace Host
         /// </summary>
         static void Services()
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(TimeServer.Setting)))
-                Environment.SetEnvironmentVariable(TimeServer.Setting, (timeServer ??= new TimeServer()).Address);
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(BannerServer.Setting)))
-                Environment.SetEnvironmentVariable(BannerServer.Setting, (bannerServer ??= new BannerServer()).Address);
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(TimeServer.Setting))) timeServer ??= new TimeServer();
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(BannerServer.Setting))) bannerServer ??= new BannerServer();
         }
 
         /// <summary>What the engine does when the app closes.</summary>

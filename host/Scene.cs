@@ -29,7 +29,7 @@ namespace Host
 
             var camera = BuildCamera();
             var player = BuildPlayer();
-            camera.transform.parent.gameObject.AddComponent<CameraFollow>().target = player.transform;
+            camera.transform.parent.GetComponent<CameraController>().target = player.transform;
             BuildWorld(player);
             BuildServices();
             var canvas = BuildCanvas(camera, player);
@@ -123,13 +123,6 @@ namespace Host
             camera.tag = "MainCamera";
             camera.transform.localPosition = new Vector3(0, 2, -4);
             return camera;
-        }
-
-        /// <summary>The camera rig keeps to the player, as the orbit camera's target setting does in the scene.</summary>
-        public class CameraFollow : MonoBehaviour
-        {
-            public Transform target;
-            void LateUpdate() => transform.position = target.position;
         }
 
         static GameObject BuildPlayer()

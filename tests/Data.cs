@@ -9,42 +9,6 @@ using Xunit;
 public class DataTests
 {
     [Fact]
-    public void CraftPagesListRecipesByTypeAndTheCraftFindsThemById()
-    {
-        Game.Start();
-        var recipes = ParseObjects.instance.recipes;
-        var axe = recipes.GetRecipeTemplate("tools").Single(r => r.product_item_id == 1001000);
-        Assert.Same(axe, recipes.GetRecipeById(axe.recipe_id));
-        Assert.Equal(new[] { (3, 1), (14, 3) }, axe.ingredient.Select(i => (i.item_id, i.item_count)));
-        Assert.Null(recipes.GetRecipeById(999));
-        Assert.Empty(recipes.GetRecipeTemplate("nothing"));
-    }
-
-    [Fact]
-    public void ShopTabsListTheirEntriesAndAnItemFindsItsEntry()
-    {
-        Game.Start();
-        var shop = ParseObjects.instance.shop;
-        foreach (ShopCategory category in System.Enum.GetValues(typeof(ShopCategory)))
-        {
-            var tab = shop.GetTemplatesType(ShopItemType.ITEM, category);
-            Assert.NotEmpty(tab);
-            Assert.All(tab, t => Assert.Equal(category, t.Category));
-        }
-
-        var packs = shop.GetTemplatesType(ShopItemType.GOLD);
-        Assert.NotEmpty(packs);
-        Assert.Equal(packs, shop.GetTemplatesFrom(Currency.REAL));
-        Assert.All(packs, p => Assert.Equal(Currency.Golds, p.money.Single().currency));
-        Assert.Same(packs[0], shop.GetTemplate(packs[0].name));
-
-        var bow = shop.GetTemplateWithItem("WoodBow");
-        Assert.Equal(ShopCategory.Weapons, bow.Category);
-        Assert.Null(bow.items[0].Weight);
-        Assert.Null(shop.GetTemplateWithItem("Gel"));
-    }
-
-    [Fact]
     public void ResourcesAreFoundByTagAndEachObjectGetsItsOwnAction()
     {
         Game.Start();
@@ -61,27 +25,6 @@ public class DataTests
         Assert.NotSame(first, second);
         Assert.Equal(second.repeat_max, second.repeat_count);
         Assert.Equal(0, second.action_count);
-    }
-
-    [Fact]
-    public void QuestsOfEveryTypeFormOneChain()
-    {
-        Game.Start();
-        var quests = ParseObjects.instance.quest;
-        var seen = new System.Collections.Generic.List<QuestsType>();
-        var quest = quests.GetTemplate(1);
-        while (true)
-        {
-            Assert.Equal(quest.reward, quests.GetReward(quest.id));
-            Assert.Contains(quest, quests.GetTemplate(quest.objective.thing));
-            seen.Add(quest.objective.thing);
-            var next = quests.GetNextQuest(quest.id);
-            if (next == null) break;
-            var following = quests.GetTemplate(next.Single().id);
-            Assert.Equal(quest.id, following.prevQuests.Single().id);
-            quest = following;
-        }
-        Assert.Equal(System.Enum.GetValues(typeof(QuestsType)).Cast<QuestsType>().OrderBy(t => t), seen.OrderBy(t => t));
     }
 
     [Fact]

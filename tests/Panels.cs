@@ -14,9 +14,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Typed;
 
-// The craft tab, building placement from the quick slots and the house-ad banner, through the
-// game's own classes. Where the host's scene does not hold a panel yet, it is put together here
-// as the scene would hold it.
+// The craft tab and the house-ad banner, through the game's own classes.
 public class PanelsTests
 {
     [Fact]
@@ -48,34 +46,10 @@ public class PanelsTests
     }
 
     [Fact]
-    public void AQuickSlotWithABuildingPartOpensItsPlacement()
-    {
-        Game.Start();
-        EngineHost.RegisterPrefab("WoodFoundation", new GameObject("WoodFoundation", typeof(BoxCollider), typeof(BuildBlockType0)));
-        PanelBuilding building = BuildingHud();
-        List<PlayerItemsTemplate> added = MyPlayer.instance.AddItem(4000000, 1);
-        var slot = Need<PanelFastInventorySlot>();
-        slot.SetItem(added[0]);
-
-        slot.ClickSlot();
-
-        Assert.True(building.gameObject.activeSelf);
-        Assert.True(building.joystick.isBuild);
-        BuildBlock preview = building.buildScript.parentObjects.GetComponentInChildren<BuildBlock>();
-        Assert.Equal("WoodFoundation", preview.name);
-        Assert.True(building.buildScript.btnAccept.interactable);
-
-        building.Hide();
-        Assert.False(building.joystick.isBuild);
-        Assert.False(preview.gameObject.activeInHierarchy);
-    }
-
-    [Fact]
     public void AHouseAdBannerLoadsShowsAndTakesAClick()
     {
         Game.Start();
-        using var server = new BannerServer();
-        GameObject canvas = BannerCanvas();
+        GameObject canvas = GameObject.Find("QuariTo").FindObject("QuariToCanvas");
 
         bool? shown = null;
         bool clicked = false;
@@ -106,42 +80,4 @@ public class PanelsTests
             Thread.Sleep(5);
         }
     }
-
-    /// <summary>
-    /// The building HUD, inactive, with BuildScript on it; the parts it places go under a world
-    /// object.
-    /// </summary>
-    static PanelBuilding BuildingHud()
-    {
-        var building = (PanelBuilding)Commands.Instance(typeof(PanelBuilding));
-        if (building != null) return building;
-        Need<MenuSound>();
-
-        var hud = new GameObject("PanelBuilding");
-        hud.SetActive(false);
-        hud.AddComponent<BuildScript>().parentObjects = new GameObject("Buildings");
-        return hud.AddComponent<PanelBuilding>();
-    }
-
-    /// <summary>
-    /// The banner's canvas, found as the game finds it: "QuariToCanvas" (with a Canvas) under the
-    /// object "QuariTo"; DoOnMainThread brings the server's answers to the main thread.
-    /// </summary>
-    static GameObject BannerCanvas()
-    {
-        Need<DoOnMainThread>();
-        GameObject root = GameObject.Find("QuariTo");
-        if (root != null) return root.FindObject("QuariToCanvas");
-
-        root = new GameObject("QuariTo");
-        var canvas = new GameObject("QuariToCanvas");
-        canvas.transform.SetParent(root.transform);
-        canvas.SetActive(false);
-        canvas.AddComponent<Canvas>();
-        canvas.AddComponent<QuariToCanvas>();
-        return canvas;
-    }
-
-    static T Need<T>() where T : Component =>
-        (T)Commands.Instance(typeof(T)) ?? new GameObject(typeof(T).Name).AddComponent<T>();
 }

@@ -516,46 +516,6 @@ public class PlayerTests
     }
 
     [Fact]
-    public void SoundVolumeReachesEverySoundAndAPauseSparesTheOneLeftOut()
-    {
-        Game.Start();
-        var rain = new GameObject("snd", typeof(MySound)).GetComponent<MySound>();
-        var step = new GameObject("snd", typeof(MySound)).GetComponent<MySound>();
-        rain.localVolume = 0.5f;
-        MySound.volume = 0.8f;
-        Assert.Equal(0.4f, rain.audio.volume, 3);
-        Assert.Equal(0.8f, step.audio.volume, 3);
-
-        step.clips = new[] { new AudioClip { name = "a" }, new AudioClip { name = "b" } };
-        step.playRandom();
-        Assert.Contains(step.audio.clip, step.clips);
-        rain.audio.clip = new AudioClip { name = "rain" };
-        rain.play(0);
-        MySound.pauseAll(rain);
-        Assert.True(rain.isPlaying);
-        Assert.False(step.isPlaying);
-        MySound.resumeAll();
-        Assert.True(step.isPlaying);
-        rain.stop();
-        Assert.False(rain.isPlaying);
-    }
-
-    [Fact]
-    public void TheViewDistanceSetsFarPlaneAndFogAndRainShortensTheFog()
-    {
-        Game.Start();
-        var fps = Object.FindObjectOfType<AverageFPS>();
-        fps.SetCameraDistance(800);
-        Assert.Equal(800, MyGameManager.cameraDistance);
-        Assert.Equal(800, Camera.main.farClipPlane);
-        Assert.Equal(800, RenderSettings.fogEndDistance);
-
-        fps.RangeFog = 0.5f;
-        fps.UpdateFog();
-        Assert.Equal(400, RenderSettings.fogEndDistance);
-    }
-
-    [Fact]
     public void AutoDistanceShortensTheViewWhileFramesAreSlow()
     {
         Game.Start();

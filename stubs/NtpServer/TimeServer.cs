@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace NtpServer
 {
-    public sealed class TimeServer : IDisposable
+    public sealed class TimeServer
     {
         public const string Setting = "NTP_SERVER";
         static readonly DateTime Epoch = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
@@ -18,9 +18,6 @@ namespace NtpServer
 
         /// <summary>The server's address as the setting holds it: "127.0.0.1:port".</summary>
         public string Address { get; }
-
-        /// <summary>Requests answered so far.</summary>
-        public int Answered { get; private set; }
 
         public TimeServer()
         {
@@ -44,7 +41,6 @@ namespace NtpServer
                 Write(answer, 40, DateTime.UtcNow);
                 try { await socket.SendAsync(answer, answer.Length, request.RemoteEndPoint); }
                 catch (Exception) { return; }
-                Answered++;
             }
         }
 
@@ -59,12 +55,6 @@ namespace NtpServer
                 data[at + i] = (byte)(seconds >> (24 - 8 * i));
                 data[at + 4 + i] = (byte)(fraction >> (24 - 8 * i));
             }
-        }
-
-        public void Dispose()
-        {
-            socket.Close();
-            if (Environment.GetEnvironmentVariable(Setting) == Address) Environment.SetEnvironmentVariable(Setting, null);
         }
     }
 }

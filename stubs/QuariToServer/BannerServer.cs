@@ -16,7 +16,7 @@ using UnityEngine;
 
 namespace QuariToServer
 {
-    public sealed class BannerServer : IDisposable
+    public sealed class BannerServer
     {
         public const string Setting = "QUARITO_SERVER_URL";
         const string BannerKey = "blank";
@@ -107,11 +107,5 @@ namespace QuariToServer
         }
 
         static byte[] Json(string text) => Encoding.UTF8.GetBytes(text);
-
-        public void Dispose()
-        {
-            listener.Close();
-            if (Environment.GetEnvironmentVariable(Setting) == Address) Environment.SetEnvironmentVariable(Setting, null);
-        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for RootMotion's Final IK (RootMotion.FinalIK: Grounder, Grounding) and its camera
-// controller (RootMotion.CameraController): plain stand-ins that solve no IK and move no camera.
+// controller (RootMotion.CameraController): plain stand-ins that solve no IK; the camera keeps to its
+// target and does not turn on its own.
 // The grounder walks its two legs in turn by the distance its object moves over the ground, so each
 // leg's OnGrounded (1: foot down, 0: foot up) falls as that foot lifts.
 using System;
@@ -57,6 +58,14 @@ namespace RootMotion
     public class CameraController : MonoBehaviour
     {
         public float x, y;
+
+        /// <summary>What the camera keeps to.</summary>
+        public Transform target;
+
+        void LateUpdate()
+        {
+            if (target != null) transform.position = target.position;
+        }
 
         /// <summary>Takes the angles from where the camera now points.</summary>
         public void UpdateValue()

@@ -14,12 +14,11 @@ namespace UnityEngine
     {
         /// <summary>Every line logged, for the host's screen print and the tests.</summary>
         public static readonly List<string> Lines = new List<string>();
-        public static bool Quiet = Environment.GetEnvironmentVariable("UNITY_QUIET_LOG") == "1";
         static void Write(string kind, object message)
         {
             string line = kind + message;
             lock (Lines) Lines.Add(line);
-            if (!Quiet) Console.WriteLine(line);
+            Console.WriteLine(line);
         }
         public static void Log(object message) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
