@@ -133,7 +133,8 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger;
         internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.one);
-        public Bounds bounds
+        /// <summary>The scaled box at its world centre, along the collider's own (turned) axes.</summary>
+        Bounds Box
         {
             get
             {
@@ -143,9 +144,27 @@ namespace UnityEngine
                 return new Bounds(transform.TransformPoint(l.center), size);
             }
         }
+        /// <summary>As in Unity, the world box around the turned collider.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds b = Box;
+                Quaternion r = transform.rotation;
+                Vector3 x = r * new Vector3(b.extents.x, 0, 0), y = r * new Vector3(0, b.extents.y, 0), z = r * new Vector3(0, 0, b.extents.z);
+                b.extents = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
+                return b;
+            }
+        }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Moves => attachedRigidbody != null || this is CharacterController;
-        internal virtual bool Raycast(Ray ray, out float distance) => bounds.IntersectRay(ray, out distance);
+        /// <summary>The ray is met in the collider's own axes, so a turned box is hit where it stands.</summary>
+        internal virtual bool Raycast(Ray ray, out float distance)
+        {
+            Bounds b = Box;
+            Quaternion inv = Quaternion.Inverse(transform.rotation);
+            return b.IntersectRay(new Ray(b.center + inv * (ray.origin - b.center), inv * ray.direction), out distance);
+        }
     }
     public class BoxCollider : Collider
     {
