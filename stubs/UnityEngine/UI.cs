@@ -159,10 +159,16 @@ namespace UnityEngine.UI
         }
         /// <summary>Sets the value as a scene file does, without raising onValueChanged.</summary>
         public void SetIsOnWithoutNotify(bool value) => on = value;
+        /// <summary>As in Unity, a toggle that is on and enabled again in a group tells its group.</summary>
+        void OnEnable()
+        {
+            if (on && group) group.NotifyOn(this);
+        }
         public void OnPointerClick(PointerEventData eventData)
         {
             if (!isActiveAndEnabled || !interactable) return;
-            if (on && group && !group.allowSwitchOff) return;
+            // As in Unity, the group keeps a toggle on only when no other of the group is on.
+            if (on && group && !group.allowSwitchOff && !FindObjectsOfType<Toggle>().Any(x => x.group == group && x != this && x.on)) return;
             isOn = !isOn;
         }
     }
