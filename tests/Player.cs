@@ -155,6 +155,19 @@ public class PlayerTests
         Assert.StartsWith("Defense 3\n", Text("PanelPlayer/panelInfo/textInfo"));
     }
 
+    [Fact]
+    public void TheNothingChoiceTakesOffWhatIsWorn()
+    {
+        MyPlayer player = NewGame();
+        Do("click BtnInventory", "click Tabs/TogglePlayer", "click SlotLeftArm", "click PanelPlayer/panelList/Content/Item_0_0");
+        Assert.True(player.items.GetItemInSlotEqiped("LeftArm"));
+
+        // Back from another slot, the worn torch is the choice that is on.
+        Do("click SlotHead", "click SlotLeftArm", "click PanelPlayer/panelList/EmptySlot");
+        Assert.False(player.items.GetItemInSlotEqiped("LeftArm"));
+        Assert.False(Get<Toggle>("PanelPlayer/panelList/Content/Item_0_0").isOn);
+    }
+
     #endregion
 
     #region stats, skills, altars

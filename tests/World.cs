@@ -450,6 +450,20 @@ public class WorldTests
         Assert.Equal(3, MyPlayer.instance.Builds);
     }
 
+    [Fact]
+    public void ARoofIsPlacedOnATurnedWall()
+    {
+        NewGame();
+        Place(4000000, new Vector3(-5160, 39.46f, 3360));
+        var wall = Place(4000001, UserControlPerson.instance.position);
+        Assert.InRange(wall.transform.eulerAngles.y, 89, 90);
+
+        // Aimed from off the wall's middle, the roof meets the wall along its turned length.
+        var roof = Place(4000004, new Vector3(-5159, 39.46f, 3362));
+        Assert.Equal("WoodRoof", roof.name);
+        Assert.Same(wall, roof.clickObject);
+    }
+
     /// <summary>How much fog the map shows over a world point (its fog pixel's alpha).</summary>
     static float Fog(Vector3 world)
     {
