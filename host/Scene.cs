@@ -173,11 +173,13 @@ namespace Host
         static void BuildWorld(GameObject player)
         {
             var sky = Top("Sky", typeof(TOD_Sky), typeof(TOD_Weather), typeof(WeatherUpdateer), typeof(UpdateGameTime));
+            RenderSettings.fog = true; // the scene's lighting, as the game's fog setting starts
             var rain = Child(sky, "Rain", typeof(RainController));
             Child(rain, "Drops", typeof(ParticleSystem));
             var rc = rain.GetComponent<RainController>();
             rc.Player = player.transform;
             Own<MySound>(rc);
+            rc.sndRain.GetComponent<AudioSource>().loop = true;
             sky.GetComponent<TOD_Weather>().rainController = rc;
 
             // The lit torch's model; its light wears the torch down.
@@ -217,6 +219,7 @@ namespace Host
                 var altar = Child(world, "Altar" + altars[i], typeof(BoxCollider), typeof(AltarController));
                 altar.tag = "AltarController";
                 altar.GetComponent<BoxCollider>().size = new Vector3(2, 3, 2);
+                altar.GetComponent<BoxCollider>().isTrigger = true; // the altar switches it off once used
                 altar.GetComponent<AltarController>().skill = altars[i];
                 altar.transform.position = GetSpawnPoint.GetPoint() + new Vector3(30 + 10 * i, 0, 0);
             }

@@ -51,6 +51,9 @@ namespace Host
         {
             var go = Child(parent, name, typeof(Image), toggle ? typeof(Toggle) : typeof(Button), typeof(T));
             var slot = go.GetComponent<T>();
+            // The count stands inside its badge, which the slot hides when it has no count to show.
+            slot.imgCount = Child<Image>(go, "imgCount");
+            slot.textCount = Txt(slot.imgCount.gameObject, "textCount");
             if (toggle)
             {
                 slot._thisToogle = go.GetComponent<Toggle>();
@@ -122,7 +125,9 @@ namespace Host
             Btn(sliders.panelAddStat, "btnYes", sliders, "BtnAddStatYes");
             Btn(sliders.panelAddStat, "btnNo", sliders, "BtnAddStatNo");
 
-            var skills = Child(hud, "PanelSkills", typeof(SkillsController)).GetComponent<SkillsController>();
+            // The map and the skills lie with the settings button, which the tutorial shows at its end.
+            var settings = Btn(hud, "BtnSettings", option, "ShowGroup", 6).gameObject;
+            var skills = Child(settings, "PanelSkills", typeof(SkillsController)).GetComponent<SkillsController>();
             skills.ButtonSkill = Enumerable.Range(0, 3).Select(i =>
             {
                 var b = Btn(skills.gameObject, "ButtonSkill" + i, skills, "SkillButtonClick", i).gameObject;
@@ -141,10 +146,9 @@ namespace Host
             }).ToArray();
             FastHudSlots = fastSlots;
 
-            Btn(hud, "BtnSettings", option, "ShowGroup", 6);
-            Btn(hud, "BtnInventory", option, "ShowGroup", 1);
+            Btn(fast, "BtnInventory", option, "ShowGroup", 1);
             Btn(hud, "BtnBuild", option, "ShowGroup", 2);
-            Btn(hud, "btnMap", option, "ShowGroup", 5);
+            Btn(settings, "btnMap", option, "ShowGroup", 5);
 
             Child(hud, "TargetHP", typeof(TargetHP));
             Child(hud, "PanelLowHP", typeof(PanelLowHP));
@@ -279,6 +283,8 @@ namespace Host
             recipe.panelCraftPageTemplate = (RectTransform)Inactive(page).transform;
             var info = Child(go, "PanelCraftRecipeInfo", typeof(PanelCraftRecipeInfo)).GetComponent<PanelCraftRecipeInfo>();
             info.craftInfo = Inactive(Child(go, "PanelCraftInfo", typeof(PanelCraftInfo))).GetComponent<PanelCraftInfo>();
+            info.imgCount = Child<Image>(info.gameObject, "imgCount");
+            info.textCount = Txt(info.imgCount.gameObject, "textCount");
             Btn(info.gameObject, "btnInfo", info, "ShowInfo");
             Btn(info.craftInfo.gameObject, "btnClose", info, "HideInfo");
             craft.recipeTypes = new[] { "tools", "weapons", "clothes", "buildings" };
@@ -286,6 +292,8 @@ namespace Host
             var typeGroup = go.AddComponent<ToggleGroup>();
             foreach (var t in craft.toggleType) t.group = typeGroup;
             craft.toggleType[0].SetIsOnWithoutNotify(true);
+            // The tools hold the axe that the tutorial's step 8 asks for.
+            craft.toggleType[0].gameObject.AddComponent<EventTrigger>().onPointerClick.AddPersistentListener(option.GetComponent<PanelOption>(), "ToogleCraftWeaponClick");
             craft.btnPrev = Btn(go, "btnPrev", craft, "BtnPrevClick");
             craft.btnNext = Btn(go, "btnNext", craft, "BtnNextClick");
             craft.btnCraft = Btn(go, "btnCraft", craft, "BtnCraftClick");
@@ -450,6 +458,7 @@ namespace Host
             Btn(go, "btnNew", newGame, "Show");
             menu.btnLoad = Btn(go, "btnLoad", load, "Show");
             menu.btnOtherApp = Btn(go, "btnOtherApp", null, null);
+            menu.btnOtherApp.onClick.AddListener(MyOpenURL.OpenUrlMoreApps);
             Btn(go, "btnSettings", option, "ShowGroup", 6);
 
             for (int i = 0; i < 3; i++)
@@ -464,7 +473,7 @@ namespace Host
             Btn(newGame.gameObject, "btnBack", newGame, "Hide");
             Btn(load.gameObject, "btnBack", load, "Hide");
             newGame.panelAccept = Inactive(Child(newGame.gameObject, "panelAccept"));
-            Btn(newGame.panelAccept, "btnYes", newGame, "CreateNewGame");
+            On(Btn(newGame.panelAccept, "btnYes", newGame, "CreateNewGame"), newGame, "HidePanelAccept");
             Btn(newGame.panelAccept, "btnNo", newGame, "HidePanelAccept");
             newGame.DiffWindow = Inactive(Child(newGame.gameObject, "DiffWindow"));
             Btn(newGame.DiffWindow, "btnEasy", newGame, "SetDifficultEasy", (int)Difficult.EASY);
@@ -548,6 +557,8 @@ namespace Host
             Btn(rate.ThanksPanel, "btnThanks", rate, "ThanksButtonClick");
 
             var share = Inactive(Child(canvas, "PanelShare", typeof(PanelShare))).GetComponent<PanelShare>();
+            share.GameName = "Survival Game";
+            share.GameUrl = GameURL.urlReview(false);
             Btn(share.gameObject, "btnShare", share, "Buttonshare");
             Btn(share.gameObject, "btnClose", share, "CloseWindow");
             tc.btnShareScreen = Btn(Named("HUD"), "btnShareScreen", share, "StartShareScreenShot").gameObject;

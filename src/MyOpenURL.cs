@@ -35,6 +35,11 @@ public static class MyOpenURL
 		Open (GameURL.urlReview (true), GameURL.urlReview (false));
 	}
 
+	public static void OpenUrlMoreApps ()
+	{
+		Open (GameURL.urlMoreApps (true), GameURL.urlMoreApps (false));
+	}
+
 	public static void OnApplicationFocus (bool focusStatus)
 	{
 		if (!focusStatus) {

@@ -38,7 +38,7 @@ public class PanelsTests
         Assert.Equal(0, player.items.GetItemCountByTemplateId(3));
         Assert.Equal(0, player.items.GetItemCountByTemplateId(14));
         Assert.False(Commands.Find("btnCraft").GetComponent<Button>().interactable);
-        Assert.Equal("1", Commands.Find("PanelCraftRecipeInfo/textCount").GetComponent<Text>().text);
+        Assert.Equal("1", Commands.Find("PanelCraftRecipeInfo/imgCount/textCount").GetComponent<Text>().text);
 
         Commands.Execute("click Toggle_weapons");
         Commands.Execute("click btnInfo");

@@ -71,7 +71,7 @@ public class PlayerTests
         Do("click btnUse");
         Assert.Equal(650, Stat(StatEnum.FOOD), 0);
         Assert.Equal(0.65f, Get<SlidersController>("PanelSliders").FoodBar.fillAmount, 2);
-        Assert.Equal("23", Text("PanelInventory/Content/Item_0_0/textCount"));
+        Assert.Equal("23", Text("PanelInventory/Content/Item_0_0/imgCount/textCount"));
     }
 
     [Fact]
@@ -113,7 +113,9 @@ public class PlayerTests
 
         Do("click PanelFastInventory/FastSlot2");
         Assert.Equal(650, Stat(StatEnum.FOOD), 0);
-        Assert.Equal("23", Text("PanelFastInventory/FastSlot2/textCount"));
+        Assert.Equal("23", Text("PanelFastInventory/FastSlot2/imgCount/textCount"));
+        Do("click BtnInventory", "click PanelInventory/Content/Item_0_0", "click btnTrash", "click PanelOption/btnClose");
+        Assert.False(Get<PanelFastInventorySlot>("PanelFastInventory/FastSlot2").textCount.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -207,6 +209,9 @@ public class PlayerTests
         Do("click BtnAction");
         Assert.True(player.skills.GetSkillActive(SkillsEnum.Heal));
         Assert.False(Commands.Find("ButtonSkill1/Locked").activeSelf);
+        // A used altar takes no second use.
+        TapOn(altar.position);
+        Do("click BtnAction");
         Assert.Equal(1, player.quests.GetProgress(3).progress);
         Assert.False(altar.GetComponent<AltarController>().enabled);
 

@@ -93,6 +93,8 @@ public class QuestsTests
     public void TheTutorialQuestPaysItsFixedRewardAndClosesTheMenu()
     {
         NewGame(tutorial: true);
+        // The bag comes with the quick slots, which the tutorial shows at step 6.
+        Tutorial().SetStep(6);
         OpenQuests();
         QuestTemplate tutorial = Row("Finish the tutorial");
         Assert.Equal("50", tutorial.RewardCount.text);
@@ -141,6 +143,8 @@ public class QuestsTests
         Assert.False(Shown("Joystick"));
         Assert.False(Shown("BtnAction"));
         Assert.False(Shown("PanelSliders"));
+        foreach (string hud in new[] { "BtnInventory", "btnMap", "ButtonSkill0" })
+            Assert.False(Shown(hud), hud);
 
         Do("click TextBack/btnNext");
         Assert.Equal("Move with the joystick.", tutorial.Description.text);
@@ -206,10 +210,11 @@ public class QuestsTests
         Do("tap 960 540");
         Assert.Equal(0, state.tutorialStep);
 
-        // The craft tab moves the tutorial on once; the craft step waits for the axe, made of
-        // the stick and stones in the bag.
+        // The craft tab moves the tutorial on once, the tools category on to the craft step; the
+        // craft step waits for the axe, made of the stick and stones in the bag.
         MyPlayer.instance.AddItem(3, 1);
         MyPlayer.instance.AddItem(14, 3);
+        tutorial.SetStep(6);
         tutorial.SetStep(7);
         tutorial.SetStep(5);
         Assert.Equal(7, state.tutorialStep);
@@ -218,7 +223,7 @@ public class QuestsTests
         Assert.Equal(8, state.tutorialStep);
         Do("click ToggleCraft");
         Assert.Equal(8, state.tutorialStep);
-        Do("click TextBack/btnNext");
+        Do("click Toggle_tools");
         Assert.Equal(9, state.tutorialStep);
         Do("click btnCraft");
         Assert.Equal(10, state.tutorialStep);

@@ -59,6 +59,9 @@ public class SettingsTests
             LogSince(log).Where(l => l.StartsWith("OpenURL")));
 
         Game.Quit();
+        // A new player's first start has the fog on, as the setting's default says.
+        Game.Start();
+        Assert.True(RenderSettings.fog);
         Game.Start(dir);
         Assert.Equal(0.25f, Object.FindObjectOfType<ClickSound>().click1.audio.volume);
         Assert.Equal(0.5f, Object.FindObjectOfType<MyMusic>().audio.volume);

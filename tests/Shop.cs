@@ -206,7 +206,7 @@ public class ShopTests
         Do("click HUD/btnShare");
         Assert.Equal("You have survived 4 days!", Text("PanelShare/Main"));
         Assert.Equal(0f, Time.timeScale);
-        Assert.Contains("Share stand-in: would share \"Share\": I have survived 4 days in", Do("click PanelShare/btnShare", "log"));
+        Assert.Contains("Share stand-in: would share \"Share\": I have survived 4 days in Survival Game!\nhttps://play.google.com/store/apps/details?id=com.example.reviewgame", Do("click PanelShare/btnShare", "log"));
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Commands.Find("PanelShare").activeSelf);
 

@@ -33,6 +33,8 @@ public class StartTests
         // No ad key is in this build, so the ads stay off; the store answers through its stand-in.
         Assert.False(MyAppodeal.instance.isInit);
         Assert.True(MyIAP.instance.isInitialize);
+        Do("click btnOtherApp");
+        Assert.Equal("market://search?q=pub%3AExampleStudio&c=apps", Application.LastOpenedURL);
         Do("click PanelMenu/btnSettings", "slider sliderSound 0.25", "slider sliderMusic 0.5", "click btnLang", "click PanelOption/btnClose",
             "click btnNew", "click PanelNewGame/Slot1", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
         Enter();
@@ -206,7 +208,9 @@ public class StartTests
         Assert.True(Commands.Find("PanelNewGame/panelAccept").activeSelf);
         Do("click panelAccept/btnNo");
         Assert.Same(old, MyPlayer.instance);
-        Do("click PanelNewGame/Slot0", "click panelAccept/btnYes", "click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
+        Do("click PanelNewGame/Slot0", "click panelAccept/btnYes");
+        Assert.False(Commands.Find("PanelNewGame/panelAccept").activeSelf);
+        Do("click DiffWindow/btnEasy", "click TutorialWindow/btnNo");
         Enter();
 
         MyPlayer p = MyPlayer.instance;

@@ -519,6 +519,7 @@ public class WorldTests
         Assert.Equal(TOD_WeatherType.Storm, weather.Weather);
         RainController rain = weather.rainController;
         Assert.True(rain.intensity > 10);
+        Do("wait 3");
         Assert.True(rain.sndRain.audio.isPlaying);
         Assert.True(((AverageFPS)Commands.Instance(typeof(AverageFPS))).RangeFog < 1);
 
