@@ -95,6 +95,8 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
         StartCoroutine(CheckDistance());
         Events.instance.AddListener<EventResourceDespawn>(ActionResourceDespawn);
         Events.instance.AddListener<EventAnimalDespawn>(ActionAnimalDespawn);
+        Events.instance.AddListener<EventChestDespawn>(ActionChestDespawn);
+        Events.instance.AddListener<EventDropItemDestroy>(ActionDropboxDestroy);
         Events.instance.AddListener<EventNewSkill>(ActionNewSkill);
         Events.instance.AddListener<EventItemEqip>(ActionEqipItem);
     }
@@ -104,6 +106,8 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
         StopAllCoroutines();
         Events.instance.RemoveListener<EventResourceDespawn>(ActionResourceDespawn);
         Events.instance.RemoveListener<EventAnimalDespawn>(ActionAnimalDespawn);
+        Events.instance.RemoveListener<EventChestDespawn>(ActionChestDespawn);
+        Events.instance.RemoveListener<EventDropItemDestroy>(ActionDropboxDestroy);
         Events.instance.RemoveListener<EventNewSkill>(ActionNewSkill);
         Events.instance.RemoveListener<EventItemEqip>(ActionEqipItem);
     }
@@ -122,6 +126,24 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
     private void ActionAnimalDespawn(EventAnimalDespawn res)
     {
         if (!(_uniqueObject == null) && _uniqueObject.uniqueId == res.objectUniqueId)
+        {
+            autoTarget.RemoveResource(selectObject);
+            ClearSelectObject();
+        }
+    }
+
+    private void ActionChestDespawn(EventChestDespawn res)
+    {
+        if (!(lootChest == null) && lootChest.uniqueId == res.objectUniqueId)
+        {
+            autoTarget.RemoveResource(selectObject);
+            ClearSelectObject();
+        }
+    }
+
+    private void ActionDropboxDestroy(EventDropItemDestroy res)
+    {
+        if (!(dropboxController == null) && dropboxController.id == res.id)
         {
             autoTarget.RemoveResource(selectObject);
             ClearSelectObject();

@@ -98,6 +98,9 @@ public class PlayerTests
         Assert.Equal("StoneAxe", player.items.Items.Last().itemInfo.itemName);
         Assert.Empty(player.items.GetItemsTemplateId(2000701));
         Assert.Null(Object.FindObjectOfType<DropboxController>());
+        // The emptied box is no longer the target: the action button does not open it again.
+        Do("click BtnAction");
+        Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("Exception"));
     }
 
     [Fact]

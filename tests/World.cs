@@ -255,6 +255,9 @@ public class WorldTests
         Assert.All(loot, i => Assert.True(Count(i.itemTemplateId) >= i.itemCount));
         Do("wait 2");
         Assert.False(chest.gameObject.activeSelf);
+        // The emptied chest is no longer the target: the action button does not open it again.
+        Do("click BtnAction", "wait 1.5");
+        Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("Exception"));
         PassGameTime(301);
         Assert.True(chest.gameObject.activeSelf);
     }
