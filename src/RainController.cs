@@ -81,9 +81,7 @@ public class RainController : MonoBehaviour {
     {
         while (true)
         {
-            // The ray starts 15.5 above the player and runs 15.5 further up, so only cover between
-            // 15.5 and 31 units overhead counts.
-            roof = Physics.Raycast(Player.position + Vector3.up * ChechRoofDist , Vector3.up, ChechRoofDist);            
+            roof = Physics.Raycast(Player.position, Vector3.up, ChechRoofDist);
            yield return new WaitForSeconds(1);
         }
     }

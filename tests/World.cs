@@ -525,10 +525,12 @@ public class WorldTests
         Assert.True(rain.sndRain.audio.isPlaying);
         Assert.True(((AverageFPS)Commands.Instance(typeof(AverageFPS))).RangeFog < 1);
 
-        // A cliff overhead keeps the rain off.
-        var cliff = new GameObject("Cliff", typeof(BoxCollider));
-        cliff.GetComponent<BoxCollider>().size = new Vector3(30, 4, 30);
-        cliff.transform.position = UserControlPerson.instance.position + Vector3.up * 20;
+        // A roof built over the player keeps the rain off: a wall on the foundation's west edge
+        // (unturned), and a roof aimed at the wall's end, at its top over the ground before it.
+        Place(4000000, new Vector3(-5160, 39.46f, 3360));
+        Place(4000001, new Vector3(-5161.8f, 39.46f, 3360));
+        Place(4000004, new Vector3(-5162, 39.46f, 3360));
+        MoveTo(new Vector3(-5160, 39.46f, 3360));
         Do("wait 1.5");
         Assert.Equal(0, rain.intensity);
         MoveTo(UserControlPerson.instance.position + new Vector3(40, 0, 0));
