@@ -115,6 +115,9 @@ public class ShopTests
         Do("click BtnNext");
         Assert.Equal("noads", Selected());
         Assert.Equal("0.99 USD", Text("InterfaceVariant0/NotRewardedContainer/TextCost"));
+        // Its own tile, the 500 gold, and no old price.
+        Assert.Equal("x500", Text("InterfaceVariant0/OfferGoodBox0/GoodAmount"));
+        Assert.False(Commands.Find("InterfaceVariant0/OldCostContainer").activeSelf);
         Do("click BtnPrev");
         Assert.False(Commands.Find("btnOpenOffer/Indicator").activeSelf);
 
@@ -299,7 +302,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void OffersForGoldOrCrystalsChargeTheirPriceAndOnlyWhenItIsThere()
+    public void TheOfferChainChargesItsGoldAndOnlyWhenItIsThere()
     {
         NewGame();
         Balance.golds = 99;
@@ -313,7 +316,7 @@ public class ShopTests
         Assert.Equal(50, Balance.golds);
 
         // The builder's offer follows the starter's after a pause of one to two minutes, priced in
-        // crystal eggs, paid from the gems.
+        // gold; bought, it ends the chain.
         Assert.DoesNotContain(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_builder");
         NetworkTimePasses(121);
         Assert.Contains(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_builder");
@@ -321,12 +324,12 @@ public class ShopTests
         Assert.Equal("offer_builder", Selected());
         Do("click InterfaceVariant2/NotRewardedContainer/btnBuy");
         Assert.False(Commands.Find("RewardPanel").activeSelf);
-        Balance.gems = 5;
+        Balance.golds = 150;
         int walls = Count("WoodWall");
         Do("click InterfaceVariant2/NotRewardedContainer/btnBuy", "click btnClaim");
-        Assert.Equal(0, Balance.gems);
-        Assert.Equal(50, Balance.golds);
+        Assert.Equal(0, Balance.golds);
         Assert.Equal(walls + 5, Count("WoodWall"));
+        Assert.DoesNotContain(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_builder");
     }
 
     [Fact]
