@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Host;
+using PelteTra.Unity.Api;
 using Survival.Interface.Game.Offer;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -236,6 +237,28 @@ public class ShopTests
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "QuariTo", "banners", "blank.jpg")));
         Do("call QuariToExample.ShowAds");
         Until(() => Commands.Find("QuariTo/QuariToCanvas").activeSelf);
+    }
+
+    [Fact]
+    public void AShowWithNoBannerLoadedIsReportedAsFailed()
+    {
+        Game.Start();
+        string setting = Environment.GetEnvironmentVariable("QUARITO_SERVER_URL");
+        try
+        {
+            // Without the server a load fails and leaves no banner; a show then fails at once.
+            Environment.SetEnvironmentVariable("QUARITO_SERVER_URL", null);
+            Do("call QuariToExample.LoadAds");
+            Until(() => Logged("Banner load: False") > 0);
+            bool? shown = null;
+            QuariTo.Show().OnShow(s => shown = s);
+            Until(() => shown != null);
+            Assert.False(shown);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("QUARITO_SERVER_URL", setting);
+        }
     }
 
     [Fact]

@@ -40,7 +40,7 @@ namespace PelteTra.Unity.Api {
 		
 		public static BannerObject Show() {
 			if (!loadingAds.isInit) {
-				loadingAds.Show(false);
+				DoOnMainThread.AddAction (() => loadingAds.Show(false));
 				Load ();
 				return loadingAds;
 			}
