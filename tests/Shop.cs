@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Host;
+using PelteTra.Unity.Api;
 using Survival.Interface.Game.Offer;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -131,6 +132,9 @@ public class ShopTests
         Do("click BtnNext");
         Assert.Equal("noads", Selected());
         Assert.Equal("0.99 USD", Text("InterfaceVariant0/NotRewardedContainer/TextCost"));
+        // Its own tile, the 500 gold, and no old price.
+        Assert.Equal("x500", Text("InterfaceVariant0/OfferGoodBox0/GoodAmount"));
+        Assert.False(Commands.Find("InterfaceVariant0/OldCostContainer").activeSelf);
         Do("click BtnPrev");
         Assert.False(Commands.Find("btnOpenOffer/Indicator").activeSelf);
 
@@ -252,6 +256,28 @@ public class ShopTests
     }
 
     [Fact]
+    public void AShowWithNoBannerLoadedIsReportedAsFailed()
+    {
+        Game.Start();
+        string setting = Environment.GetEnvironmentVariable("QUARITO_SERVER_URL");
+        try
+        {
+            // Without the server a load fails and leaves no banner; a show then fails at once.
+            Environment.SetEnvironmentVariable("QUARITO_SERVER_URL", null);
+            Do("call QuariToExample.LoadAds");
+            Until(() => Logged("Banner load: False") > 0);
+            bool? shown = null;
+            QuariTo.Show().OnShow(s => shown = s);
+            Until(() => shown != null);
+            Assert.False(shown);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("QUARITO_SERVER_URL", setting);
+        }
+    }
+
+    [Fact]
     public void NetworkTimeComesFromTheLocalServerAndWithoutAnAnswerTheOffersWait()
     {
         Game.Start();
@@ -315,7 +341,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void OffersForGoldOrCrystalsChargeTheirPriceAndOnlyWhenItIsThere()
+    public void TheOfferChainChargesItsGoldAndOnlyWhenItIsThere()
     {
         NewGame();
         Balance.golds = 99;
@@ -329,7 +355,7 @@ public class ShopTests
         Assert.Equal(50, Balance.golds);
 
         // The builder's offer follows the starter's after a pause of one to two minutes, priced in
-        // crystal eggs, paid from the gems.
+        // gold; bought, it ends the chain.
         Assert.DoesNotContain(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_builder");
         NetworkTimePasses(121);
         Assert.Contains(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_builder");
@@ -337,12 +363,12 @@ public class ShopTests
         Assert.Equal("offer_builder", Selected());
         Do("click InterfaceVariant2/NotRewardedContainer/btnBuy");
         Assert.False(Commands.Find("RewardPanel").activeSelf);
-        Balance.gems = 5;
+        Balance.golds = 150;
         int walls = Count("WoodWall");
         Do("click InterfaceVariant2/NotRewardedContainer/btnBuy", "click btnClaim");
-        Assert.Equal(0, Balance.gems);
-        Assert.Equal(50, Balance.golds);
+        Assert.Equal(0, Balance.golds);
         Assert.Equal(walls + 5, Count("WoodWall"));
+        Assert.DoesNotContain(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_builder");
     }
 
     [Fact]
