@@ -148,10 +148,7 @@ namespace UniRx
         public static IObservable<T> First<T>(this IObservable<T> source) => Rx.FirstAsync(source);
     }
 
-    public interface IScheduler
-    {
-        DateTimeOffset Now { get; }
-    }
+    public interface IScheduler { }
 
     public static class Scheduler
     {
@@ -173,7 +170,6 @@ namespace UniRx
         }
 
         DateTimeOffset At() => origin + TimeSpan.FromSeconds(seconds());
-        public DateTimeOffset Now => clock.Now;
 
         /// <summary>Runs all the work that is due by the engine clock's time.</summary>
         internal void Advance()

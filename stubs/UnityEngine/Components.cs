@@ -33,8 +33,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1f;
-        public float range = 10f;
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
@@ -51,7 +49,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string currentState = "";
-        public float speed = 1f;
         public void Play(string stateName) => currentState = stateName;
         public void CrossFade(string stateName, float transitionDuration) => currentState = stateName;
     }

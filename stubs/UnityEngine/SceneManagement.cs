@@ -11,8 +11,5 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Serialization
 {
-    public sealed class FormerlySerializedAsAttribute : System.Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { }
-    }
+    public sealed class FormerlySerializedAsAttribute : System.Attribute { }
 }

@@ -61,7 +61,7 @@ namespace UnityEngine
         public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL: " + url); }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
+    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
     public static class Screen
     {
@@ -85,7 +85,7 @@ namespace UnityEngine
         public static int processorFrequency => 0;
         public static int systemMemorySize => 0;
     }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum DeviceType { Desktop }
 
     public static class QualitySettings
     {
