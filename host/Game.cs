@@ -48,8 +48,7 @@ namespace Host
         /// <summary>What the engine does when the app closes.</summary>
         public static void Quit()
         {
-            foreach (var mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-                mb.SendMessage("OnApplicationQuit");
+            EngineHost.SendToAll("OnApplicationQuit");
             PlayerPrefs.Save();
         }
     }

@@ -1,14 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.Threading;
 using Host;
 using PelteTra.Unity.Api;
-using QuariToServer;
-using Survival.Building;
-using Survival.Interface.Game.Building;
-using Survival.Interface.Game.Craft;
-using Survival.Interface.Game.Inventory;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -66,18 +57,5 @@ public class PanelsTests
         Until(() => clicked);
         Assert.False(canvas.activeSelf);
         Assert.Equal(1f, Time.timeScale);
-    }
-
-    /// <summary>
-    /// Runs frames until the answer of a real request has come back through DoOnMainThread.
-    /// </summary>
-    static void Until(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 10)
-        {
-            EngineHost.Frame();
-            Thread.Sleep(5);
-        }
     }
 }

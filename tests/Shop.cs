@@ -485,18 +485,6 @@ public class ShopTests
         lock (UnityEngine.Debug.Lines) return UnityEngine.Debug.Lines.Count(l => l.Contains(text));
     }
 
-    /// <summary>Lets frames pass until the answer of a request to a local server has come back.</summary>
-    static void Until(Func<bool> done)
-    {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed.TotalSeconds < 10, "no answer in 10 s");
-            EngineHost.Frame();
-            System.Threading.Thread.Sleep(5);
-        }
-    }
-
     static int FreeUdpPort()
     {
         using var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));

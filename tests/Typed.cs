@@ -50,4 +50,16 @@ static class Typed
         if (OfferWasShown) Do("click PanelOfferBuy/btnClose");
         Assert.False(MyPlayer.instance.inMenu);
     }
+
+    /// <summary>Lets frames pass until the answer of a request to a local server has come back.</summary>
+    public static void Until(System.Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 10, "no answer in 10 s");
+            UnityEngine.EngineHost.Frame();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
 }

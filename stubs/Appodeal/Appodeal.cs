@@ -5,7 +5,6 @@
 // focus while it shows and gets it back when it closes. Every step is logged.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using AppodealAds.Unity.Common;
 using UnityEngine;
 
@@ -64,7 +63,7 @@ namespace AppodealAds.Unity.Api
         {
             if (!isLoaded(adTypes)) { Log(Names(adTypes) + " not loaded"); return false; }
             Log("showing " + Names(adTypes));
-            AdPlayer.Later(() => AdPlayer.Focus(false));
+            AdPlayer.Later(() => EngineHost.SendToAll("OnApplicationFocus", false));
             if ((adTypes & REWARDED_VIDEO) != 0)
             {
                 AdPlayer.Later(() => { Log("rewarded video shown"); rewardedListener?.onRewardedVideoShown(); });
@@ -80,7 +79,7 @@ namespace AppodealAds.Unity.Api
                 AdPlayer.Later(() => { Log("interstitial shown"); interstitialListener?.onInterstitialShown(); });
                 AdPlayer.Later(() => { Log("interstitial closed"); interstitialListener?.onInterstitialClosed(); });
             }
-            AdPlayer.Later(() => AdPlayer.Focus(true));
+            AdPlayer.Later(() => EngineHost.SendToAll("OnApplicationFocus", true));
             return true;
         }
 
@@ -104,13 +103,6 @@ namespace AppodealAds.Unity.Api
                 current = go.AddComponent<AdPlayer>();
             }
             current.steps.Enqueue(step);
-        }
-
-        /// <summary>Tells the app's objects that it lost or got back its focus.</summary>
-        internal static void Focus(bool focus)
-        {
-            foreach (var go in FindObjectsOfType<MonoBehaviour>().Select(b => b.gameObject).Distinct().ToArray())
-                go.SendMessage("OnApplicationFocus", focus);
         }
 
         void Update()

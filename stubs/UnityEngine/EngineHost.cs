@@ -36,6 +36,12 @@ namespace UnityEngine
         /// <summary>Every object in the scene, active or not, in the order they were made.</summary>
         public static GameObject[] AllObjects() => SceneObjects(true).ToArray();
 
+        /// <summary>An application message (focus, quit) to every active object of the scene, once each.</summary>
+        public static void SendToAll(string method, object value = null)
+        {
+            foreach (var go in SceneObjects(false).ToArray()) Send(go, method, value);
+        }
+
         /// <summary>A touch at a screen point: the mouse button reads as pressed during the next frame.</summary>
         public static void Tap(Vector2 screenPoint)
         {
