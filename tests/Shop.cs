@@ -128,6 +128,10 @@ public class ShopTests
         Assert.Equal("offer_starter", Selected());
         Assert.Equal("Starter offer", Text("InterfaceVariant0/TextOffer"));
         Assert.Equal("100", Text("InterfaceVariant0/NotRewardedContainer/TextCost"));
+        // Prev is off on the first offer, so a tap there does nothing.
+        Assert.Equal((false, true), Scrolls());
+        Do("click BtnPrev");
+        Assert.Equal(0, OfferChecker.Instance.OfferIndex.Value);
 
         Do("click BtnNext");
         Assert.Equal("noads", Selected());
@@ -152,6 +156,8 @@ public class ShopTests
         Assert.Equal(axes + 1, Count("StoneAxe"));
         Assert.Equal("noads", Selected());
         Assert.DoesNotContain(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_starter");
+        // One offer is left: both scroll buttons are off.
+        Assert.Equal((false, false), Scrolls());
         Do("click PanelOfferBuy/btnClose");
         Assert.Equal(1f, Time.timeScale);
 
@@ -465,6 +471,7 @@ public class ShopTests
         MyPlayer.instance.items.GetItemCountByTemplateId(ParseObjects.instance.items.GetTemplate(item).itemId);
 
     static string Selected() => OfferChecker.Instance.SelectedOffer.Value?.Name;
+    static (bool, bool) Scrolls() => (PanelOfferBuy.Instance.BtnPrev.interactable, PanelOfferBuy.Instance.BtnNext.interactable);
 
     /// <summary>The network clock moves on, and the offers' five-second check runs.</summary>
     static void NetworkTimePasses(int seconds)

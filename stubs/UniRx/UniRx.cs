@@ -40,6 +40,13 @@ namespace UniRx
             }
         }
 
+        /// <summary>Sets the value and tells the subscribers even when it has not changed.</summary>
+        public void SetValueAndForceNotify(T value)
+        {
+            this.value = value;
+            changes.OnNext(value);
+        }
+
         public IDisposable Subscribe(IObserver<T> observer)
         {
             var subscription = changes.Subscribe(observer);

@@ -506,13 +506,13 @@ namespace Survival.Interface.Game.Offer
             });
 
             // If any previously presented offer is gone, the selection moves back to the first
-            // entry. Setting OfferIndex fires its subscriber only when the value changes, and that
-            // subscriber calls CheckOffers again.
+            // entry. The index's subscriber is told even when it already holds 0, so it switches the
+            // scroll buttons for the new list, and it calls CheckOffers again.
             var oldPre = PresentedOffers;
             PresentedOffers = ActiveOffers.Union(CurrentOffers).ToReactiveCollection();
             var test = oldPre.Except(PresentedOffers, new OfferComparer() );
             if (test.Any()) {
-                OfferIndex.Value = 0;
+                OfferIndex.SetValueAndForceNotify(0);
                 if (PresentedOffers.Count > 0)
                     SelectedOffer.Value = PresentedOffers[OfferIndex.Value];
             }

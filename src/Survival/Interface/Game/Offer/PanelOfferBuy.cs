@@ -817,11 +817,12 @@ namespace Survival.Interface.Game.Offer
 				OfferChecker.Instance.CheckOffers();
 			});
 
-			// Runs once, after ten frames, to select the requested offer and clear the highlight
+			// Runs once, after ten frames, to select the requested offer (its subscriber switching the
+			// scroll buttons even when the index is unchanged) and clear the highlight
 			// from every scroll box.
 			Observable.EveryUpdate().SampleFrame(10, FrameCountType.Update).First().Subscribe(x =>
 			{
-				OfferChecker.Instance.OfferIndex.Value = GetOfferIndex(offerName);
+				OfferChecker.Instance.OfferIndex.SetValueAndForceNotify(GetOfferIndex(offerName));
 				OfferChecker.Instance.SelectedOffer.Value = OfferChecker.Instance.PresentedOffers[OfferChecker.Instance.OfferIndex.Value];
 				foreach (var offerBox in OffersScroll.OfferBoxesList)
 				{
