@@ -35,8 +35,7 @@ namespace UniRx
             set
             {
                 if (EqualityComparer<T>.Default.Equals(this.value, value)) return;
-                this.value = value;
-                changes.OnNext(value);
+                SetValueAndForceNotify(value);
             }
         }
 
