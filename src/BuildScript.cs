@@ -121,7 +121,7 @@ public class BuildScript : MonoBehaviour
         moveObjects.MyInit(BuildType, selectItemName, Random.Range(0, System.Int32.MaxValue));
 
         // This also records whatever house part is under the aim as the anchor.
-        moveObjects.transform.position = FindPointOnMap(Camera.main.transform.forward);
+        moveObjects.transform.position = FindPointOnMap(MApplication.instance.ScreenCenter);
         moveObjects.isInvalidPos = true;
     }
 
@@ -227,8 +227,9 @@ public class BuildScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Substring match, so the check order decides the result. "WallDoor" and "WallInterior" both
-    /// match "Wall" first and become 1. Any unmatched name becomes 255, which is delete mode.
+    /// Substring match, so the check order decides the result. "WallDoor" matches "Wall" first and
+    /// becomes 1; "WallInterior" is kept out of the walls and becomes 6. Any unmatched name becomes
+    /// 255, which is delete mode.
     /// </summary>
     byte FindBuildType(string buildingName)
     {
@@ -241,7 +242,7 @@ public class BuildScript : MonoBehaviour
 
         typeToServer = 1;
         serchList = new string[] { "Wall", "WallDoor", "WallWindow", "HalfWall", "Fence" };
-        if (FindInStringArray(buildingName, serchList))
+        if (FindInStringArray(buildingName, serchList) && !buildingName.Contains("WallInterior"))
         {
             return typeToServer;
         }
@@ -348,7 +349,10 @@ public class BuildScript : MonoBehaviour
                     {
                         clickObject.Select(false);
                         clickObject = hit.collider.GetComponent<BuildBlock>();
-                        clickObject.Select(true);
+                        if (clickObject)
+                        {
+                            clickObject.Select(true);
+                        }
                     }
                 }
             }

@@ -358,6 +358,12 @@ public class WorldTests
         MoveTo(UserControlPerson.instance.position + new Vector3(3, 0, 0));
         TapOn(at + Vector3.up * 0.5f);
         Assert.Equal(Color.blue, Tint(placed));
+        // A house collider that is no part (as a part's step) takes no selection.
+        var step = new GameObject("Step", typeof(BoxCollider)) { tag = "House" };
+        step.transform.position = at + new Vector3(0, 0.5f, -2.5f);
+        TapOn(step.transform.position);
+        Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("Exception"));
+        TapOn(at + Vector3.up * 0.5f);
         TapOn(at + Vector3.up * 0.5f);
         Assert.Empty(SpawnBuildingController.instance.buildings);
         Assert.Empty(player.buildings.buildings);
@@ -457,7 +463,7 @@ public class WorldTests
     public void ARoofIsPlacedOnATurnedWall()
     {
         NewGame();
-        Place(4000000, new Vector3(-5160, 39.46f, 3360));
+        var floor = Place(4000000, new Vector3(-5160, 39.46f, 3360));
         var wall = Place(4000001, UserControlPerson.instance.position);
         Assert.InRange(wall.transform.eulerAngles.y, 89, 90);
 
@@ -465,6 +471,10 @@ public class WorldTests
         var roof = Place(4000004, new Vector3(-5159, 39.46f, 3362));
         Assert.Equal("WoodRoof", roof.name);
         Assert.Same(wall, roof.clickObject);
+
+        // Aimed at the foundation's top just past its middle, a roof lies on that foundation.
+        var low = Place(4000004, new Vector3(-5160, 39.46f, 3359));
+        Assert.Equal(floor.transform.position + Vector3.up, low.transform.position);
     }
 
     /// <summary>How much fog the map shows over a world point (its fog pixel's alpha).</summary>
