@@ -37,6 +37,7 @@ public class EditorTests
         Do("menu SwapOnPrefab Swap");
         var copy = Children("Fences").Single(t => t.name == "NewFence(Clone)" && t.position == new Vector3(10, 0, 20));
         Assert.Equal(Quaternion.Euler(0, 90, 0), copy.rotation);
+        Assert.DoesNotContain(Children("Fences"), t => t.name == "Fence");
         Do("menu SwapAndCorrectPrefab Swap");
         Assert.Equal(new Vector3(-60, 1, 30), Children("Huts").Single(t => t.name == "NewHut(Clone)").position);
 

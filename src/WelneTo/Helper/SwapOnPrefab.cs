@@ -13,13 +13,14 @@ namespace WelneTo.Helper
 			for (int i = count - 1; i >= 0; i--)
 			{
 				Transform child = transform.GetChild(i);
-				// Each child gets a copy of Template with the same parent, position, rotation and
-				// scale. The child itself stays in place.
+				// Each child is replaced by a copy of Template with the same parent, position,
+				// rotation and scale.
 				GameObject obj = Instantiate(Template) as GameObject;
 				obj.transform.parent = child.transform.parent;
 				obj.transform.position = child.transform.position;
 				obj.transform.rotation = child.transform.rotation;
 				obj.transform.localScale = child.transform.localScale;
+				DestroyImmediate(child.gameObject);
 			}
 		}
 	}
