@@ -287,14 +287,14 @@ public class PanelAdmin : MonoBehaviour {
 
     public void BtnSetTime()
     {
-        // Accepts a comma as decimal mark; float.Parse uses the current culture, so "13,5" becomes
-        // "13.5" first.
+        // Accepts a comma as decimal mark: "13,5" becomes "13.5" first, which is read in the
+        // invariant culture.
         string val = timeInputField.text;
         if(val.Contains(","))
         {
             val = val.Replace(",", ".");
         }
-        float num = float.Parse(val);
+        float num = float.Parse(val, System.Globalization.CultureInfo.InvariantCulture);
         TOD_Sky.Instance.Cycle.Hour = num;
     }
 

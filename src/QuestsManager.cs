@@ -74,7 +74,7 @@ public class QuestsManager
         QuestProgress p = GetProgress(id);
         if (p == null)
             return;
-        p.completed = true;
+        p.completed = value;
     }
 
     /// <summary>

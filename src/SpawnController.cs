@@ -132,7 +132,7 @@ public class SpawnController : MonoBehaviour {
 		var list = new List<Vector3> ();
 
 		for (int i = 0; i < objects.Count; i++) {
-			if (objects [i].tag.CompareTo (tag) == 0)
+			if (objects [i] != null && objects [i].tag.CompareTo (tag) == 0)
 				list.Add (objects [i].transform.position);
 		}
 

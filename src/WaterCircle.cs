@@ -19,13 +19,13 @@ public class WaterCircle : MonoBehaviour {
     void FixedUpdate()
     {
         tr.position = new Vector3(player.position.x, 35, player.position.z);
-        // Plays when the height is 39 or lower and stops above it. It only calls Play or Stop when
-        // the state changes, so the effect does not restart every step.
-        if (tr.position.y <= 39 && !ps.isPlaying)
+        // Plays when the player's height is 39 or lower and stops above it. It only calls Play or
+        // Stop when the state changes, so the effect does not restart every step.
+        if (player.position.y <= 39 && !ps.isPlaying)
         {
             ps.Play();
         }
-        else if (tr.position.y > 39 && ps.isPlaying)
+        else if (player.position.y > 39 && ps.isPlaying)
         {
             ps.Stop();
         }

@@ -72,6 +72,9 @@ namespace BelnoFen.Game.Utility.WorldCell
 			this.distDestroy = this.cameraDistance * 1.75f;
 			this.distLoad = this.distLoad * this.distLoad;
 			this.distDestroy = this.distDestroy * this.distDestroy;
+			// No cell equals NaN, so UpdateCells checks every cell against the new limits, also at
+			// the start in cell 0,0.
+			this.oldPlayerPos.x = float.NaN;
 			this.UpdateCells();
 		}
 

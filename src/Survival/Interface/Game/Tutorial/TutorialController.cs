@@ -430,6 +430,9 @@ namespace Survival.Interface.Game.Tutorial
             // After this the object's Update stops, so tap-to-skip ends too.
             gameObject.SetActive(false);
             MyPlayer.instance.tutorial.neadItem = null;
+            // A skipped step's listener goes too, so a later event does not move the tutorial on.
+            Events.instance.RemoveListener<EventTutorialNextStep>(ListenerTutorialNextStep);
+            Events.instance.RemoveListener<EventTargetFind>(ListenerTargetFind);
 
             SceneOffer.Instance.PanelOffer.Show(string.Empty);
         }
