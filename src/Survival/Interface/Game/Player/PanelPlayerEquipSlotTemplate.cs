@@ -13,8 +13,8 @@ namespace Survival.Interface.Game.Player {
 		private PlayerItemsTemplate myItem;
 
 		public void SetTemplate (PlayerItemsTemplate val) {
-			// A slot whose previous item lost its info is cleared, even if a new item is passed.
-			if (val == null || (myItem != null && myItem.itemInfo == null)) {
+			// An item with no template shows as an empty slot.
+			if (val == null || val.itemInfo == null) {
 			  HideIcon ();
 			  return;
 			}

@@ -12,7 +12,7 @@ namespace Survival.Interface.Game.PlayerChest {
 		private PlayerItemsTemplate myItem;
 
 		public void SetTemplate (PlayerItemsTemplate val) {
-			if (val == null || (myItem != null && myItem.itemInfo == null)) {
+			if (val == null || val.itemInfo == null) {
 				HideIcon ();
 				return;
 			}
