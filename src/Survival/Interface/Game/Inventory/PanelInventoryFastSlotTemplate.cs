@@ -29,8 +29,8 @@ namespace Survival.Interface.Game.Inventory
             SetBtnInteractable(true);
             SetToogleInteractable(true);
 
-            // Listeners are added on every SetItem; refilling a slot without HideIcon adds them
-            // again.
+            // Listeners are added on every SetItem (the hub takes each once); HideIcon and OnDestroy
+            // remove them.
             Events.instance.AddListener<EventItemUpdateCount>(ActionItemUpdateCount);
             Events.instance.AddListener<EventItemUpdateDurability>(ActionItemUpdateDurability);
             Events.instance.AddListener<EventItemDelete>(ActionItemDelete);
@@ -61,6 +61,13 @@ namespace Survival.Interface.Game.Inventory
 
             MyPlayer.instance.fastItems[slotId] = 0;
 
+            Events.instance.RemoveListener<EventItemUpdateCount>(ActionItemUpdateCount);
+            Events.instance.RemoveListener<EventItemUpdateDurability>(ActionItemUpdateDurability);
+            Events.instance.RemoveListener<EventItemDelete>(ActionItemDelete);
+        }
+
+        void OnDestroy()
+        {
             Events.instance.RemoveListener<EventItemUpdateCount>(ActionItemUpdateCount);
             Events.instance.RemoveListener<EventItemUpdateDurability>(ActionItemUpdateDurability);
             Events.instance.RemoveListener<EventItemDelete>(ActionItemDelete);
