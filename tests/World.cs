@@ -294,7 +294,7 @@ public class WorldTests
         Assert.Equal(0, Count(14));
         Assert.Single(player.dropBox.boxs.Values.Single().items);
 
-        // An opened chest's two new kinds do not fit in the cell its key leaves.
+        // An opened chest's two new kinds fill one row and do not fit in the cell its key leaves.
         player.AddItem(1000, 1);
         player.bag.size = player.items.Items.Count;
         UniqueObject chest = Shown(2001);
@@ -304,6 +304,7 @@ public class WorldTests
         Do("wait 1.5");
         Do("click BtnOpenCheset");
         Do("click btnGold");
+        Assert.Equal(100, ((RectTransform)Commands.Find("PanelLoot/Content").transform).sizeDelta.y);
         Assert.Contains("FreeSlotsCount] Free slots: 1", Do("screen"));
         Assert.False(Commands.Find("TakeAllButton").GetComponent<UnityEngine.UI.Button>().interactable);
     }
