@@ -50,6 +50,8 @@ public class PanelsTests
         Assert.True(shown);
         Assert.True(canvas.activeSelf);
         Assert.Equal(0f, Time.timeScale);
+        // The banner's canvas goes above the game's, which has the same order to begin with.
+        Assert.True(canvas.GetComponent<Canvas>().sortingOrder > GameObject.Find("Canvas").GetComponent<Canvas>().sortingOrder);
         QuariToCanvasBanner banner = canvas.GetComponent<QuariToCanvas>().panelBanner;
         Assert.Equal(Color.white, banner.image.sprite.texture.GetPixel(0, 0));
 

@@ -3,7 +3,7 @@
  * shown. Show and Hide choose the visible child panel and toggle this object; enabling it stores
  * Time.timeScale and sets it to zero, and disabling restores it. A realtime coroutine re-runs the
  * sorting check every 0.1 s, because scaled waits would stall at zero, and moves this canvas one
- * above the highest other order, so 5 becomes 6.
+ * above the highest other order at or over its own, so 5 becomes 6, and a tie at 0 makes it 1.
  */
 using UnityEngine;
 using System.Collections;
@@ -82,7 +82,7 @@ namespace PelteTra.Unity.Api {
 			bool needset = false;
 			int sortingOrder = myCanvas.sortingOrder;
 			foreach (Canvas test in otherCanvases) {
-				if (!test.Equals(myCanvas) && test.sortingOrder > sortingOrder)  {
+				if (!test.Equals(myCanvas) && test.sortingOrder >= sortingOrder)  {
 					needset = true;
 					sortingOrder = test.sortingOrder;
 				}
