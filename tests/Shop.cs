@@ -370,10 +370,13 @@ public class ShopTests
         Do("click InterfaceVariant2/NotRewardedContainer/btnBuy");
         Assert.False(Commands.Find("RewardPanel").activeSelf);
         Balance.golds = 150;
-        int walls = Count("WoodWall");
+        int walls = Count("WoodWall"), floors = Count("WoodFloor");
+        // The floors drawn by weight after the walls given outright: the walls are given once.
+        OfferChecker.Instance.SelectedOffer.Value.ValuableRewards.Items[1].Weight = 1;
         Do("click InterfaceVariant2/NotRewardedContainer/btnBuy", "click btnClaim");
         Assert.Equal(0, Balance.golds);
         Assert.Equal(walls + 5, Count("WoodWall"));
+        Assert.Equal(floors + 5, Count("WoodFloor"));
         Assert.DoesNotContain(OfferChecker.Instance.PresentedOffers, o => o.Name == "offer_builder");
     }
 

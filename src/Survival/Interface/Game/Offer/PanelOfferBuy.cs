@@ -440,9 +440,9 @@ namespace Survival.Interface.Game.Offer
 			else
 			{
 				OldCostText.text = OfferChecker.Instance.SelectedOffer.Value.OldCost.ToString();
-				// The old price reuses the sprite that UpdateCurrency set on the first variant's
-				// currency image.
-				OldCurrencyImage.sprite = CurrencyImages[0].sprite;
+				// The old price shows this offer's currency sprite (crystal eggs 0, gold 1), as
+				// UpdateCurrency sets it on the currency image only after this.
+				OldCurrencyImage.sprite = CurrencySprites[OfferChecker.Instance.SelectedOffer.Value.Currency == Currency.GOLD ? 1 : 0];
 				OldCostText.gameObject.SetActive(true);
 				OldCostContainer.SetActive(true);
 			}
@@ -636,6 +636,9 @@ namespace Survival.Interface.Game.Offer
 		{
 			Resources.UnloadUnusedAssets();
 			Events.instance.RemoveListener<EventBuyItemEnd>(BuyItemEndListener);
+			// The offer and ad countdowns stop with the panel; OnEnable's UpdateSelectOffer starts them again.
+			_timerDispose.Clear();
+			_rewardedTimer.Clear();
 		}
 
 		private void BuyItemEndListener(EventBuyItemEnd arg)
@@ -677,6 +680,7 @@ namespace Survival.Interface.Game.Offer
 
 			var summ = 0f;
 			var points = new List<float>();
+			var weighted = new List<T>();
 			foreach (var item in actions)
 			{
 				// Items without a weight are always granted and take no part in the draw; at most
@@ -689,6 +693,7 @@ namespace Survival.Interface.Game.Offer
 				{
 					var point = summ + item.Weight.Value;
 					points.Add(point);
+					weighted.Add(item);
 					summ = point;
 				}
 			}
@@ -708,9 +713,8 @@ namespace Survival.Interface.Game.Offer
 				}
 				
 				// The index counts positions in the bounds list, which skips items without a
-				// weight, so it lines up with the actions array only when no unweighted item comes
-				// before the chosen one.
-				result.Add(actions[itemPos]);
+				// weight, so the item is taken from the weighted items that the bounds were built from.
+				result.Add(weighted[itemPos]);
 			}
 
 			return result.ToArray();
