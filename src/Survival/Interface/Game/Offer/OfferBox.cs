@@ -69,9 +69,8 @@ namespace Survival.Interface.Game.Offer
                                                                          // identify offers uniquely.
                                                                          PanelOfferBuy.Instance.UpdateSelectedOffer(Name);
                                                                      });
-            // Sets the unchecked contour; Subscribe has already run with Selected's current value,
-            // so this overrides an initially selected box.
-            ContourImage.sprite = OfferChecker.Instance.BoxWithoutCheckSprite;
+            // Sets the contour for Selected's current value, as its subscription has just drawn it.
+            ContourImage.sprite = Selected.Value ? OfferChecker.Instance.BoxWithCheckSprite : OfferChecker.Instance.BoxWithoutCheckSprite;
             // Added in Start and removed in OnDestroy, so only started boxes appear in the scroll
             // list.
             Scroll.OfferBoxesList.Add(this);

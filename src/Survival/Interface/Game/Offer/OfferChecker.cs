@@ -83,6 +83,7 @@ namespace Survival.Interface.Game.Offer
         /// subscriber in Start shows and pulses the indicator.
         /// </summary>
         private BoolReactiveProperty _notLookedOffers;
+        private Tween _indicatorPulse;
 
         /// <summary>
         /// Set by CheckOffers from the auto and timed checks. Its subscriber shows or hides the
@@ -463,7 +464,7 @@ namespace Survival.Interface.Game.Offer
 
             foreach (var offer in CommonDateOffers) {
                 TimedOffer timeOff;
-                if (!CastHelper.Cast<TimedOffer>(offer, out timeOff)) return;
+                if (!CastHelper.Cast<TimedOffer>(offer, out timeOff)) continue;
                 if (timeOff.ChainParams == null) continue;
                 string nameToFind = timeOff.ChainParams.ChainName;
                 var got = from q in BuyedOffers select q;
@@ -540,10 +541,12 @@ namespace Survival.Interface.Game.Offer
                 OfferIndicatorObject.SetActive(x);
                 if (x) { 
                     var indicatorScale = OfferIndicatorObject.GetComponent<Transform>();
+                    // The pulse of an earlier show is stopped, so only one runs.
+                    _indicatorPulse.Kill();
                     indicatorScale.localScale = Vector3.one;
                     // Pulses the indicator between full and 0.8 scale forever. It runs on unscaled
                     // time, so it keeps moving while the game is paused.
-                    indicatorScale.DOScale(new Vector3(0.8f, 0.8f, -1)  , 0.35f)
+                    _indicatorPulse = indicatorScale.DOScale(new Vector3(0.8f, 0.8f, -1)  , 0.35f)
                             .SetLoops(-1, LoopType.Yoyo)
                             .SetUpdate(true)
                             .SetEase(Ease.InOutBounce);

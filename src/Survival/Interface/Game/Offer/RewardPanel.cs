@@ -147,7 +147,7 @@ namespace Survival.Interface.Game.Offer
 			// Reset the table and button to their start offsets so each Show replays the slide-in
 			// from the same place.
 			RewardTable.anchoredPosition = new Vector2(RewardTable.anchoredPosition.x,40f);
-			GetButton.anchoredPosition = new Vector2(RewardTable.anchoredPosition.x,-40f);
+			GetButton.anchoredPosition = new Vector2(GetButton.anchoredPosition.x,-40f);
             // Stops a reveal still running from a previous show before scales are zeroed.
             itemsSequence.Kill();
             foreach (var ri in RaysImage)
