@@ -59,7 +59,7 @@ public class NISTDate : MonoBehaviour
             int colon = ntpServer.LastIndexOf(':');
             IPAddress[] addresses = Dns.GetHostEntry(colon < 0 ? ntpServer : ntpServer.Substring(0, colon)).AddressList;
             IPEndPoint ipEndPoint = new IPEndPoint(addresses[0], colon < 0 ? 123 : int.Parse(ntpServer.Substring(colon + 1)));
-            Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            using Socket socket = new Socket(ipEndPoint.AddressFamily, SocketType.Dgram, ProtocolType.Udp);
             socket.Connect(ipEndPoint);
             // A receive waits at most 3000 ms; a timeout throws and ends in the catch below.
             socket.ReceiveTimeout = 3000;

@@ -69,7 +69,7 @@ namespace PelteTra.Unity.Api {
 
 			XmlSerializer serializer = new XmlSerializer(typeof(ImageCacheCollection), new XmlRootAttribute("cached_banners_collection"));
 			
-			XmlReader reader = XmlReader.Create(PersistentPathWithFileName);
+			using XmlReader reader = XmlReader.Create(PersistentPathWithFileName);
             ImageCacheCollection offers = serializer.Deserialize(reader) as ImageCacheCollection;
 			
             reader.Close();

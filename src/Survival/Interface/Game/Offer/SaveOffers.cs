@@ -164,7 +164,7 @@ namespace Survival.Interface.Game.Offer
 
             var serializer = new XmlSerializer(typeof (CurrentUserOffers),
                 new XmlRootAttribute("current_user_offers"));
-            XmlReader reader = XmlReader.Create(path + "/currentOffers.xml");
+            using XmlReader reader = XmlReader.Create(path + "/currentOffers.xml");
             var collection = serializer.Deserialize(reader) as CurrentUserOffers;
             reader.Close();
 
