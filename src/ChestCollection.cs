@@ -52,8 +52,8 @@ public class ChestCollection
 	/// <returns></returns>
 	public ChestTemplate GetTemplate(int type)
 	{
-		// Returns the first template with that id, or null when none matches; GetItem and GetMoney
-		// return null in that case.
+		// Returns the first template with that id, or null when none matches; GetItem then gives no
+		// items and GetMoney no money.
 		return Array.Find (Templates, r => r.id == type);
 	}
 
@@ -61,10 +61,13 @@ public class ChestCollection
 	{
 		ChestTemplate template = GetTemplate (type);
 		if(template == null){
-			return null;
+			return new List<ResourceAddItem> ();
 		}
 		List<ResourceAddItem> items = new List<ResourceAddItem> ();
 		foreach(ChestTemplateAction action in template.actions){
+			if(action.items == null || action.items.Length <= 0){
+				continue;
+			}
 
 			// Integer Random.Range excludes its upper bound, so with three items the index is 0, 1
 			// or 2, each equally likely.
@@ -105,7 +108,7 @@ public class ChestCollection
 	{
 		ChestTemplate template = GetTemplate (type);
 		if(template == null){
-			return null;
+			return new ChestTemplateMoney ();
 		}
 		// The +1 makes the maximum inclusive: with min 5 and max 10 the roll is any whole number
 		// from 5 to 10.

@@ -260,6 +260,11 @@ public class WorldTests
         Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("Exception"));
         PassGameTime(301);
         Assert.True(chest.gameObject.activeSelf);
+
+        // A chest type with no template, or an action with no items, gives nothing.
+        Assert.Empty(ParseObjects.instance.chest.GetItemSave(2));
+        Assert.Equal(0, ParseObjects.instance.chest.GetMoney(2).count);
+        Assert.Empty(ChestCollection.LoadFromText("<chest_templates><chest_template id=\"2\"><actions/></chest_template></chest_templates>").GetItem(2));
     }
 
     /// <summary>Steps back and to the side of a box at the player's feet and taps it, then the action button.</summary>
