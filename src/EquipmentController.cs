@@ -377,10 +377,12 @@ using System.Collections.Generic;
                 material = "hitin_arm_diffuse";
                 skins = СhitinCoat;
                 break;
+            default:
+                return;
         }
 
-        // The path is built from the name in the switch. An unlisted item leaves skins null, which
-        // SetMaterial cannot loop over.
+        // The path is built from the name in the switch; an unlisted item has returned there with
+        // every coat cleared.
         Material mat = MyLoad.material("prefab/Weapon/Materials/" + material, true);
         SetMaterial(skins, mat);
     }
@@ -464,6 +466,8 @@ using System.Collections.Generic;
                 material = "hitin_arm_diffuse";
                 skins = СhitinShoes;
                 break;
+            default:
+                return;
         }
 
         Material mat = MyLoad.material("prefab/Weapon/Materials/" + material, true);

@@ -72,6 +72,10 @@ public class PlayerTests
         Assert.Equal(650, Stat(StatEnum.FOOD), 0);
         Assert.Equal(0.65f, Get<SlidersController>("PanelSliders").FoodBar.fillAmount, 2);
         Assert.Equal("23", Text("PanelInventory/Content/Item_0_0/imgCount/textCount"));
+
+        // A coat or shoes that the model has no mesh for are drawn as nothing.
+        Get<EquipmentController>("Player").SetTorso("FurCoat");
+        Get<EquipmentController>("Player").SetFoots("FurShoes");
     }
 
     [Fact]
