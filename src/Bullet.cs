@@ -44,9 +44,8 @@ public class Bullet : MonoBehaviour
 	{
 		if (!isMove) return;
 		timer -= Time.deltaTime;
-		// Update goes on after Disable this frame, so the bullet still moves and can still hit
-		// once more.
-		if (timer <= 0) Disable();
+		// A bullet whose life has run out goes back to the pool and neither moves nor hits again.
+		if (timer <= 0) { Disable(); return; }
 		transform.Translate(transform.forward * Time.deltaTime * speed, Space.World);
 		// The probe reaches two frames of travel ahead with a radius of 1, e.g. speed 10 at 0.02 s
 		// looks 0.4 units ahead, so a fast bullet does not pass through thin targets between

@@ -233,7 +233,7 @@ public class MyPlayer
         {
             int itemId = ParseObjects.instance.items.GetTemplate(add_item[i].name).itemId;
             int itemCount = add_item[i].amount;
-            AddItem(itemId, itemCount);
+            AddItem(itemId, itemCount, ignoreProgress);
         }
     }
 
@@ -318,7 +318,7 @@ public class MyPlayer
         itemCount--;
         items.UpdateItemCount(item, itemCount);
         if (itemCount <= 0)
-            items.DeleteItem(item);
+            DeleteItem(item);
 
         PlayerSound.EatItem();
     }
@@ -616,7 +616,7 @@ public class MyPlayer
             {
                 int itemId = item.itemInfo.itemId;
                 EquipItem(item, false);
-                items.DeleteItem(item);
+                DeleteItem(item);
                 PlayerItemsTemplate newItem = items.GetItemTemplateId(itemId);
                 if (newItem != null)
                     EquipItem(newItem, true);
@@ -638,7 +638,7 @@ public class MyPlayer
                 {
                     int itemId = item.itemInfo.itemId;
                     EquipItem(item, false);
-                    items.DeleteItem(item);
+                    DeleteItem(item);
                     PlayerItemsTemplate newItem = items.GetItemTemplateId(itemId);
                     if (newItem != null)
                         EquipItem(newItem, true);
@@ -661,7 +661,7 @@ public class MyPlayer
                 {
                     int itemId = item.itemInfo.itemId;
                     EquipItem(item, false);
-                    items.DeleteItem(item);
+                    DeleteItem(item);
                     PlayerItemsTemplate newItem = items.GetItemTemplateId(itemId);
                     if (newItem != null)
                         EquipItem(newItem, true);
