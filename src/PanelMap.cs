@@ -148,54 +148,54 @@ public class PanelMap : MonoBehaviour
 
     private void UpdateFogOfWarPlayer()
     {
-        Vector2 vector = realToMap(RealPlayer.position);
-        MapPlayer.anchoredPosition = vector;
-        UpdateFogOfWar(vector);
+        Vector2 mapPosition = realToMap(RealPlayer.position);
+        MapPlayer.anchoredPosition = mapPosition;
+        UpdateFogOfWar(mapPosition);
     }
 
     public void UpdateFogOfWarAltar()
     {
-        Vector2 vector = realToMap(RealPlayer.position);
-        MapPlayer.anchoredPosition = vector;
+        Vector2 mapPosition = realToMap(RealPlayer.position);
+        MapPlayer.anchoredPosition = mapPosition;
         // Scale 4 reveals a radius four times larger, used when the OpenMap skill is gained.
-        UpdateFogOfWar(vector, 4);
+        UpdateFogOfWar(mapPosition, 4);
     }
 
     private void UpdateFogOfWar(Vector3 anchoredPosition, byte scale = 1)
     {
         // Map units become fog pixels; y is shifted by 140 before scaling. Example: map point (10,
         // 0) gives pixel (3.66, 51.2).
-        Vector2 a = new Vector2(anchoredPosition.x * mapPixelScale, (anchoredPosition.y + 140f) * mapPixelScale);
+        Vector2 fogCenter = new Vector2(anchoredPosition.x * mapPixelScale, (anchoredPosition.y + 140f) * mapPixelScale);
         // Inside radius 6 px fog is cleared; between 6 and 7 px it is halved unless already
         // lighter, so visited areas never darken again.
-        short num = (short)(6 * scale);
-        short num2 = (short)(7 * scale);
-        short num3 = (short)(num * num);
-        short num4 = (short)(num2 * num2);
+        short clearRadius = (short)(6 * scale);
+        short halfRadius = (short)(7 * scale);
+        short clearRadiusSqr = (short)(clearRadius * clearRadius);
+        short halfRadiusSqr = (short)(halfRadius * halfRadius);
         // The box is clamped to 0..128, so the fog texture is assumed to be 128 px square.
-        short num5 = (short)Mathf.Clamp(a.x - (float)(int)num2, 0f, 128f);
-        short num6 = (short)Mathf.Clamp(a.x + (float)(int)num2, 0f, 128f);
-        short num7 = (short)Mathf.Clamp(a.y - (float)(int)num2, 0f, 128f);
-        short num8 = (short)Mathf.Clamp(a.y + (float)(int)num2, 0f, 128f);
-        for (short num9 = num5; num9 < num6; num9 = (short)(num9 + 1))
+        short minX = (short)Mathf.Clamp(fogCenter.x - halfRadius, 0f, 128f);
+        short maxX = (short)Mathf.Clamp(fogCenter.x + halfRadius, 0f, 128f);
+        short minY = (short)Mathf.Clamp(fogCenter.y - halfRadius, 0f, 128f);
+        short maxY = (short)Mathf.Clamp(fogCenter.y + halfRadius, 0f, 128f);
+        for (short x = minX; x < maxX; x = (short)(x + 1))
         {
-            for (short num10 = num7; num10 < num8; num10 = (short)(num10 + 1))
+            for (short y = minY; y < maxY; y = (short)(y + 1))
             {
-                float sqrMagnitude = (a - new Vector2(num9, num10)).sqrMagnitude;
-                if (!(sqrMagnitude > (float)num4))
+                float sqrMagnitude = (fogCenter - new Vector2(x, y)).sqrMagnitude;
+                if (!(sqrMagnitude > halfRadiusSqr))
                 {
-                    Color pixel = FogOfWarCurrent.GetPixel(num9, num10);
-                    if (sqrMagnitude < (float)num3)
+                    Color pixel = FogOfWarCurrent.GetPixel(x, y);
+                    if (sqrMagnitude < clearRadiusSqr)
                     {
-                        FogOfWarSetPixel(num9, num10, pixel, clear);
+                        FogOfWarSetPixel(x, y, pixel, clear);
                     }
                     else if (pixel.a > half.a)
                     {
-                        FogOfWarSetPixel(num9, num10, pixel, half);
+                        FogOfWarSetPixel(x, y, pixel, half);
                     }
                     else
                     {
-                        FogOfWarSetPixel(num9, num10, pixel, clear);
+                        FogOfWarSetPixel(x, y, pixel, clear);
                     }
                 }
             }
