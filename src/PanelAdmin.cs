@@ -294,8 +294,8 @@ public class PanelAdmin : MonoBehaviour {
         {
             val = val.Replace(",", ".");
         }
-        float num = float.Parse(val, System.Globalization.CultureInfo.InvariantCulture);
-        TOD_Sky.Instance.Cycle.Hour = num;
+        float hour = float.Parse(val, System.Globalization.CultureInfo.InvariantCulture);
+        TOD_Sky.Instance.Cycle.Hour = hour;
     }
 
     #endregion
