@@ -134,10 +134,10 @@ namespace Survival.Building
             clickObjectId = clickObj.uniqueId;
             clickObject = clickObj;
         }
-        public void SetCanBuild(bool flag)
+        public void SetCanBuild(bool value)
         {
-            canBuild = flag;
-            if (flag)
+            canBuild = value;
+            if (value)
             {
                 SetMaterialColor(Color.green);
             }
@@ -151,9 +151,9 @@ namespace Survival.Building
         /// Deselecting clears the tint, re-enables colliders and, on a preview, finishes it like a
         /// loaded part.
         /// </summary>
-        public void Select(bool flag)
+        public void Select(bool selected)
         {
-            if (flag)
+            if (selected)
             {
                 if (isSelect)
                 {
@@ -282,26 +282,26 @@ namespace Survival.Building
         /// <summary>
         /// Toggles only solid colliders. Triggers keep their state.
         /// </summary>
-        public virtual void SetColliderEnable(bool flag)
+        public virtual void SetColliderEnable(bool enable)
         {
             Collider[] cols = GetComponentsInChildren<Collider>();
             foreach (Collider col in cols)
             {
                 if (!col.isTrigger)
                 {
-                    col.enabled = flag;
+                    col.enabled = enable;
                 }
             }
         }
 
-        public virtual void SetTriggerEnable(bool flag)
+        public virtual void SetTriggerEnable(bool enable)
         {
             Collider[] cols = GetComponentsInChildren<Collider>();
             foreach (Collider col in cols)
             {
                 if (col.isTrigger)
                 {
-                    col.enabled = flag;
+                    col.enabled = enable;
                 }
             }
         }
@@ -334,9 +334,9 @@ namespace Survival.Building
         /// </summary>
         public void ChecksCanBuild()
         {
-            bool flag = !isInvalidPos;
-            flag = flag && Checks();
-            SetCanBuild(flag);
+            bool passed = !isInvalidPos;
+            passed = passed && Checks();
+            SetCanBuild(passed);
         }
 
         /// <summary>
@@ -411,17 +411,17 @@ namespace Survival.Building
             float kBlock = 0.8f;
             Vector3 blockRot = transform.rotation * blockSize * kBlock;
             Vector3 offset = blockRot / 2;
-            int num = 5;
-            float deltax = blockRot.x / num;
-            float deltay = blockRot.y / num;
+            int rayCount = 5;
+            float deltax = blockRot.x / rayCount;
+            float deltay = blockRot.y / rayCount;
             Vector3 p1, p2;
             Vector3 center = transform.position;
             // The pivot sits at the bottom, so the box centre is half a height above it.
             center.y += blockSize.y / 2;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < rayCount; i++)
             {
                 p2.x = p1.x = center.x - offset.x + i * deltax;
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < rayCount; j++)
                 {
                     p2.y = p1.y = center.y - offset.y + j * deltay;
                     p1.z = center.z - offset.z;

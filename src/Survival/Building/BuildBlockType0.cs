@@ -17,12 +17,12 @@ namespace Survival.Building
         /// </summary>
         protected override bool Checks()
         {
-            bool flag = !CheckCollision();
+            bool passed = !CheckCollision();
 
             int buildHeight = CheckDown(NotBuildOn);
-            flag &= buildHeight > 0;
+            passed &= buildHeight > 0;
 
-            return flag;
+            return passed;
         }
 
         /// <summary>

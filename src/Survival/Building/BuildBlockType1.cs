@@ -124,17 +124,17 @@ namespace Survival.Building
         /// </summary>
         protected override bool Checks()
         {
-            bool flag = !CheckCollision();
+            bool passed = !CheckCollision();
 
             if (clickObject)
             {
                 if (clickObject.buildType == 4 || clickObject.name.Contains("Interior"))
                 {
-                    flag = false;
+                    passed = false;
                 }
             }
 
-            return flag;
+            return passed;
         }
     }
 }

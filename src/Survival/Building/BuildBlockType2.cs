@@ -15,7 +15,7 @@ namespace Survival.Building
         /// <summary>
         /// Left empty, so this type never toggles triggers.
         /// </summary>
-        public override void SetTriggerEnable(bool flag)
+        public override void SetTriggerEnable(bool enable)
         {
         }
 

@@ -21,12 +21,12 @@ namespace Survival.Building
 
         protected override bool Checks()
         {
-            bool flag = !CheckCollision();
+            bool passed = !CheckCollision();
             
             int buildHeight = CheckDown(NotBuildOn);
-            flag &= buildHeight > 0;
+            passed &= buildHeight > 0;
 
-            return flag;
+            return passed;
         }
     }
 }

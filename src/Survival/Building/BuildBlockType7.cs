@@ -21,13 +21,13 @@ namespace Survival.Building
 
         protected override bool Checks()
         {
-            bool flag = !CheckCollision();
+            bool passed = !CheckCollision();
 
             int buildHeight = CheckBack(NotBuildOn);
             // -1 means a "Wall" hit was found behind.
-            flag &= buildHeight < 0;
+            passed &= buildHeight < 0;
 
-            return flag;
+            return passed;
         }
     }
 }

@@ -23,17 +23,17 @@ namespace Survival.Building
             }
         }
 
-        public void SetFireActive(bool flag)
+        public void SetFireActive(bool active)
         {
-            isEnable = flag;
+            isEnable = active;
             SetArrayActive(isEnable);
         }
 
-        private void SetArrayActive(bool flag)
+        private void SetArrayActive(bool active)
         {
             foreach (GameObject g in fires)
             {
-                g.SetActive(flag);
+                g.SetActive(active);
             }
         }
 
