@@ -409,7 +409,7 @@ public class AnimalController : MonoBehaviour {
                 return path;
             }
         }
-        if ( MyUtils.getDistanceXZ ( SpawnPoint, thisTrans.position ) < stoppingDistanceSqrt && TargetObject != null ) {
+        if ( MyUtils.getSqrDistanceXZ ( SpawnPoint, thisTrans.position ) < stoppingDistanceSqrt && TargetObject != null ) {
             path = GetDestination( TargetObject.transform.position );
             if (path != null) {
                 return path;
@@ -425,7 +425,7 @@ public class AnimalController : MonoBehaviour {
 
     NavMeshPath GetDestination(Vector3 targetPos) {
         //Destination to close
-        if (MyUtils.getDistanceXZ(targetPos, thisTrans.position) < stoppingDistanceSqrt) {
+        if (MyUtils.getSqrDistanceXZ(targetPos, thisTrans.position) < stoppingDistanceSqrt) {
             return null;
         }
         

@@ -70,20 +70,17 @@ namespace BelnoFen.Utility
 		/// </summary>
 		public static long getTime()
 		{
-			long epochTicks = (long)(System.DateTime.UtcNow - epochStart).TotalMilliseconds;
-			return epochTicks;
+			return (long)(System.DateTime.UtcNow - epochStart).TotalMilliseconds;
 		}
 
 		public static long getTimeSec()
 		{
-			long epochTicks = (long)(System.DateTime.UtcNow - epochStart).TotalSeconds;
-			return epochTicks;
+			return (long)(System.DateTime.UtcNow - epochStart).TotalSeconds;
 		}
 		
 		public static long getDeltaTime(long time)
 		{
-			long epochTicks = getTime() - time;
-			return epochTicks;
+			return getTime() - time;
 		}
 
 		/// <summary>
@@ -95,19 +92,18 @@ namespace BelnoFen.Utility
 			System.DateTime now = System.DateTime.Now;
 			System.DateTime then = now.AddMilliseconds(time);
 			TimeSpan timeDelta = then - now;
-			string disp = timeDelta.Days + " " + timeDelta.Hours + " " + timeDelta.Minutes + " " + timeDelta.Seconds;
-			return disp;
+			return timeDelta.Days + " " + timeDelta.Hours + " " + timeDelta.Minutes + " " + timeDelta.Seconds;
 		}
 
-		public static float getDistanceXZ(Vector3 v1, Vector3 v2)
+		public static float getSqrDistanceXZ(Vector3 v1, Vector3 v2)
         {
-			return getDistanceXZ(v2 - v1);
+			return getSqrDistanceXZ(v2 - v1);
         }
 		/// <summary>
 		/// Returns the squared distance on the XZ plane with no square root; compare it with
 		/// squared values, for example 3 and 4 give 25.
 		/// </summary>
-		public static float getDistanceXZ(Vector3 V)
+		public static float getSqrDistanceXZ(Vector3 V)
         {
 			return V.x * V.x + V.z * V.z;
 		}

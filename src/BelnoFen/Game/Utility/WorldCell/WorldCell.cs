@@ -8,7 +8,7 @@ namespace BelnoFen.Game.Utility.WorldCell
 	public class WorldCell : MonoBehaviour
 	{
 		/// <summary>
-		/// Set by WorldToCellLoad from MyUtils.getDistanceXZ and compared with squared limits
+		/// Set by WorldToCellLoad from MyUtils.getSqrDistanceXZ and compared with squared limits
 		/// there.
 		/// </summary>
 		public float curDist;

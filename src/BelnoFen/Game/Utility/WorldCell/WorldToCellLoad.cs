@@ -64,7 +64,7 @@ namespace BelnoFen.Game.Utility.WorldCell
 		public void UpdateCameraDistance()
 		{
 			this.cameraDistance = MyGameManager.cameraDistance;
-			// The limits are kept squared, so getDistanceXZ is compared against them; e.g.
+			// The limits are kept squared, so getSqrDistanceXZ is compared against them; e.g.
 			// cameraDistance 500 gives load 750 squared and unload 875 squared.
 			this.distLoad = this.cameraDistance * 1.5f;
 			// The unload distance is larger than the load distance, so cells near the edge do not
@@ -183,7 +183,7 @@ namespace BelnoFen.Game.Utility.WorldCell
                         continue;
                     }
 
-                    wrc.curDist = MyUtils.getDistanceXZ(wrc.transform.position, TargetPoint.position);
+                    wrc.curDist = MyUtils.getSqrDistanceXZ(wrc.transform.position, TargetPoint.position);
                     // A cell in Loadind state can be queued again; Load adds it once more.
                     if (wrc.status != Status.Load && wrc.curDist <= this.distLoad)
                     {
