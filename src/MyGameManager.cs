@@ -224,9 +224,9 @@ public class MyGameManager
         {
             // Clamps to the range 300 to 1000 before caching and storing, so 250 becomes 300 and
             // 1200 becomes 1000.
-            int value2 = value < MinCameraDistance ? MinCameraDistance : value > MaxCameraDistance ? MaxCameraDistance : value;
-            instance._cameraDistance = value2;
-            PlayerPrefs.SetInt("cameraDistance", value2);
+            int clamped = value < MinCameraDistance ? MinCameraDistance : value > MaxCameraDistance ? MaxCameraDistance : value;
+            instance._cameraDistance = clamped;
+            PlayerPrefs.SetInt("cameraDistance", clamped);
             save();
         }
     }
