@@ -57,8 +57,7 @@ namespace WelneTo.Helper
         /// </summary>
         public static TerrainPoint GetPoint(Transform obj, Vector3 pos)
         {
-            List<RaycastHit> list = new List<RaycastHit>();
-            list = FindPointOnMap(obj, pos);
+            List<RaycastHit> list = FindPointOnMap(obj, pos);
 
             if (list.Count > 0)
             {
@@ -79,8 +78,8 @@ namespace WelneTo.Helper
             List<RaycastHit> list = new List<RaycastHit>();
             // Starts 1000 units above so objects that are buried still find the surface. The
             // object's own collider is skipped below.
-            RaycastHit[] a = Physics.RaycastAll(pos + Vector3.up * 1000, Vector3.down);
-            foreach (RaycastHit h in a)
+            RaycastHit[] hits = Physics.RaycastAll(pos + Vector3.up * 1000, Vector3.down);
+            foreach (RaycastHit h in hits)
             {
                 try
                 {

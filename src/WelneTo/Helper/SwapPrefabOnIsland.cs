@@ -129,8 +129,7 @@ namespace WelneTo.Helper
 		        // 512 wide map gives x 256.
 		        int x = (int)(alphaMaps.width * hit.textureCoord.x);
 		        int y = (int)(alphaMaps.height * hit.textureCoord.y);
-				Color c =  alphaMaps.GetPixel(x, y);
-				return c;
+				return alphaMaps.GetPixel(x, y);
 			}
 
 			return Color.clear;
