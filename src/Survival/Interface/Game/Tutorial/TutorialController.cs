@@ -459,8 +459,8 @@ namespace Survival.Interface.Game.Tutorial
             Vector3 targetPosition = Vector3.zero;
             while (true)
             {
-                List<Vector3> TargetTrazzle = resources.GetObject(TargetTag);
-                targetPosition = MyUtils.GetNear(Player.transform.position, TargetTrazzle);
+                List<Vector3> targetPositions = resources.GetObject(TargetTag);
+                targetPosition = MyUtils.GetNear(Player.transform.position, targetPositions);
                 break;
             }
             // The listener is added before the target is set, so a find reported at once is not
