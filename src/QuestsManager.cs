@@ -58,8 +58,8 @@ public class QuestsManager
             if (qp != null && !qp.completed && qp.progress >= qp.full)
             {
                 WorldEvents.QuestComplete(qp.id);
-                var tempQ = ParseObjects.instance.quest.GetTemplate(qp.id);
-                WorldEvents.SystemMsg(Localization.GetText("#QuestComplited") + " \"" + Localization.GetText(tempQ.text) + "\"");
+                var template = ParseObjects.instance.quest.GetTemplate(qp.id);
+                WorldEvents.SystemMsg(Localization.GetText("#QuestComplited") + " \"" + Localization.GetText(template.text) + "\"");
             }
         }
     }
@@ -82,14 +82,14 @@ public class QuestsManager
     /// </summary>
     public int GetNotCompletedCount()
     {
-        int tempC = 0;
+        int count = 0;
         foreach (var p in progress)
         {
             if (p.completed || p.progress < p.full)
                 continue;
-            tempC++;
+            count++;
         }
-        return tempC;
+        return count;
     }
     public bool GetNotCompleted()
     {

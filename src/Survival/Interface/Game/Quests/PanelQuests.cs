@@ -77,9 +77,9 @@ namespace Survival.Interface.Game.Quests
         {
             Template.SetActive(false);
             ClearTemplates();
-            for (int progress = 0; progress < MyPlayer.instance.quests.progress.Count; progress++)
+            for (int i = 0; i < MyPlayer.instance.quests.progress.Count; i++)
             {
-                UpdateQuestProgress(MyPlayer.instance.quests.progress [progress].id);
+                UpdateQuestProgress(MyPlayer.instance.quests.progress [i].id);
             }
             UpdateContentSizeDelta();
         }
