@@ -13,8 +13,8 @@ namespace SurvivalClient.EditorHelper
 		{
 			// Counters are rebuilt on every run, so numbering restarts from 1 for each type.
 			dicCount = new Dictionary<int, int>();
-			LootChest[] trs = FindObjectsOfType<LootChest>();
-			foreach (LootChest item in trs)
+			LootChest[] chests = FindObjectsOfType<LootChest>();
+			foreach (LootChest item in chests)
 			{
 				// Ids are numbered per typeId starting at 1, so each chest gets typeId * 1000000 +
 				// n; e.g. typeId 3 gives 3000001, 3000002. Order follows FindObjectsOfType, so

@@ -12,21 +12,21 @@ namespace SurvivalClient.EditorHelper
 		public void Set ()
 		{
 			dicCount = new Dictionary<int, int>();
-			UniqueIdGroupResources[] trs = FindObjectsOfType<UniqueIdGroupResources>();
-			foreach (UniqueIdGroupResources parent in trs) 
+			UniqueIdGroupResources[] groups = FindObjectsOfType<UniqueIdGroupResources>();
+			foreach (UniqueIdGroupResources parent in groups) 
 			{
 				// Counting continues across every group with the same Type, so ids stay distinct
 				// between groups that share a Type.
 				int count = DictGetValue(parent.Type);
-				ResourceObject[] rss = parent.gameObject.GetComponentsInChildren<ResourceObject>();
-				for (int i = 0; i < rss.Length; i++) 
+				ResourceObject[] resources = parent.gameObject.GetComponentsInChildren<ResourceObject>();
+				for (int i = 0; i < resources.Length; i++) 
 				{
 					// The group's Type overwrites each node's typeId, so the id prefix and typeId
 					// always match.
-					rss[i].typeId = parent.Type;
+					resources[i].typeId = parent.Type;
 					// Numbering starts at 0 here, so the first node of Type 2 gets 2000000 and the
 					// next gets 2000001.
-					rss[i].uniqueId = maxCount * parent.Type + count;
+					resources[i].uniqueId = maxCount * parent.Type + count;
 					count++;
 				}
 

@@ -19,7 +19,7 @@ namespace WelneTo.Helper
 				Transform child = transform.GetChild(i);
 				// The originals are left in place, so both old and new objects exist until the old
 				// ones are deleted by hand.
-				GameObject obj = Instantiate(newTemplate) as GameObject;
+				GameObject obj = Instantiate(newTemplate);
 				obj.transform.parent = child.transform.parent;
 				obj.transform.localScale = child.transform.localScale;
 				// For example, old at (0,0,0) and new at (1,0,0) gives delta (-1,0,0), so a child

@@ -15,7 +15,7 @@ namespace WelneTo.Helper
 				Transform child = transform.GetChild(i);
 				// Each child is replaced by a copy of Template with the same parent, position,
 				// rotation and scale.
-				GameObject obj = Instantiate(Template) as GameObject;
+				GameObject obj = Instantiate(Template);
 				obj.transform.parent = child.transform.parent;
 				obj.transform.position = child.transform.position;
 				obj.transform.rotation = child.transform.rotation;

@@ -100,7 +100,7 @@ namespace WelneTo.Helper
 							continue;
 						}
 
-						GameObject goObj = Instantiate(obj) as GameObject;
+						GameObject goObj = Instantiate(obj);
 						goObj.name = obj.name;
 						goObj.transform.parent = newTestParent;
 						goObj.transform.localScale = obj.transform.localScale;

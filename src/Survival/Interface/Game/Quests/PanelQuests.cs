@@ -140,7 +140,7 @@ namespace Survival.Interface.Game.Quests
                     return qt;
                 }
             }
-            GameObject go = GameObject.Instantiate(Template) as GameObject;
+            GameObject go = GameObject.Instantiate(Template);
             go.SetActive(true);
             Transform goT = go.transform;
             goT.SetParent(Content);
