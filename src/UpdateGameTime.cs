@@ -19,7 +19,7 @@ public class UpdateGameTime : MonoBehaviour {
     {
         while (true)
         {
-            MyPlayer.instance.time += 1;
+            MyPlayer.instance.time += TIME;
 			yield return new WaitForSeconds(1);
         }
 	}
