@@ -198,7 +198,7 @@ namespace Survival.Building
         {
             if (colorMesh != null)
             {
-                MeshRenderer mat = colorMesh.GetComponent<MeshRenderer>();
+                MeshRenderer meshRenderer = colorMesh.GetComponent<MeshRenderer>();
                 if (color == Color.white)
                 {
                     colorMesh.gameObject.SetActive(false);
@@ -206,14 +206,14 @@ namespace Survival.Building
                 else
                 {
                     colorMesh.gameObject.SetActive(true);
-                    color.a = mat.material.GetColor("_Color").a;
-                    mat.material.SetColor("_Color", color);
+                    color.a = meshRenderer.material.GetColor("_Color").a;
+                    meshRenderer.material.SetColor("_Color", color);
                 }
             }
             else
             {
-                MeshRenderer[] mat = transform.GetComponentsInChildren<MeshRenderer>();
-                foreach (MeshRenderer m in mat)
+                MeshRenderer[] meshRenderers = transform.GetComponentsInChildren<MeshRenderer>();
+                foreach (MeshRenderer m in meshRenderers)
                 {
                     color.a = m.material.GetColor("_Color").a;
                     m.material.SetColor("_Color", color);
@@ -348,8 +348,8 @@ namespace Survival.Building
             Vector3 StartPos = transform.position;
             StartPos.y += blockSize.y;
 
-            float lnght = blockSize.y * 1.5f;
-            return CheckSide(StartPos, -transform.up, lnght, nonColName);
+            float length = blockSize.y * 1.5f;
+            return CheckSide(StartPos, -transform.up, length, nonColName);
         }
 
         /// <summary>
@@ -358,12 +358,12 @@ namespace Survival.Building
         /// </summary>
         public int CheckBack(string[] nonColName)
         {
-            float lnght = blockSize.z;
+            float length = blockSize.z;
 
             Vector3 StartPos = transform.position;
-            StartPos += transform.forward * (lnght/2.0f);
+            StartPos += transform.forward * (length/2.0f);
 
-            return CheckSide(StartPos, -transform.forward, lnght, nonColName);
+            return CheckSide(StartPos, -transform.forward, length, nonColName);
         }
 
         /// <summary>
@@ -371,27 +371,27 @@ namespace Survival.Building
         /// only other things were hit, and 0 if nothing was hit. A listed hit wins regardless of
         /// hit order.
         /// </summary>
-        private int CheckSide(Vector3 StartPos, Vector3 StartDir, float lnght, string[] nonColName)
+        private int CheckSide(Vector3 StartPos, Vector3 StartDir, float length, string[] nonColName)
         {
             int isBuildStair = 0;
             Ray Ray = new Ray(StartPos, StartDir);
             RaycastHit[] hits;
-            hits = Physics.RaycastAll(Ray, lnght);
+            hits = Physics.RaycastAll(Ray, length);
             foreach (RaycastHit hit in hits)
             {
                 if (!hit.collider.gameObject.Equals(gameObject))
                 {
-                    bool _flag = false;
+                    bool onNonBuildable = false;
                     string nameCol = hit.collider.name;
                     foreach (string item in nonColName)
                     {
                         if (nameCol.Contains(item))
                         {
-                            _flag = true;
+                            onNonBuildable = true;
                             break;
                         }
                     }
-                    if (_flag)
+                    if (onNonBuildable)
                     {
                         return -1;
                     }
