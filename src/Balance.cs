@@ -22,12 +22,12 @@ public class Balance
             // Computed before the write so it holds the old value minus the new one: going from 50
             // to 60 gives -10, a spend from 60 to 50 gives 10. The fraction is cut off by the int
             // cast.
-            var golds = (int)(Balance.golds - value);
+            var delta = (int)(golds - value);
             PlayerPrefs.SetFloat(BALANCE_GOLD, value);
             PlayerPrefs.Save();
             // Raised only after the new value is saved, so listeners reading golds see the updated
             // amount.
-            WorldEvents.UpdateBalance(golds);
+            WorldEvents.UpdateBalance(delta);
         }
     }
 
