@@ -16,9 +16,9 @@ public class LanguageHelper
 	
 	}
 	
-	public static string Get2LetterISOCodeFrobelnoFenLanguage() 
+	public static string Get2LetterISOCodeFromSystemLanguage() 
 	{
-		// Trace: a device set to German gives DE and one set to Russian gives RU. Hebrew and
+		// A device set to German gives DE and one set to Russian gives RU. Hebrew and
 		// Indonesian give IW and IN, not HE and ID, and SerboCroatian gives SH, so any table keyed
 		// by this result must use those exact codes.
 		switch (Application.systemLanguage) {

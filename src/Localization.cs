@@ -66,7 +66,7 @@ public class Localization
 
 	static TypesLanguage DeviceLanguage()
 	{
-		switch (LanguageHelper.Get2LetterISOCodeFrobelnoFenLanguage())
+		switch (LanguageHelper.Get2LetterISOCodeFromSystemLanguage())
 		{
 			case "RU":
 				return TypesLanguage.Russian;
