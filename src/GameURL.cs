@@ -48,7 +48,7 @@ public class GameURL
 	private static string urlFBGroup = "http://fb.com/examplestudio.page";
 
 	/// <summary>
-	/// Trace: a Google build gives the market: search link with inApp true and the web search with
+	/// A Google build gives the market: search link with inApp true and the web search with
 	/// false; an Amazon build gets the same Amazon link whatever inApp is.
 	/// </summary>
 	public static string urlMoreApps(bool inApp){
