@@ -39,7 +39,7 @@ public class NISTDate : MonoBehaviour
         for (int i = 0; i < servers.Length; i++)
         {
             string server = servers[i];
-            DateTime t = GetNetworkTimeFromServer(servers[i]);
+            DateTime t = GetNetworkTimeFromServer(server);
             Debug.Log(server + " " + t);
             if (t != UTC_TIME)
             {
@@ -75,7 +75,7 @@ public class NISTDate : MonoBehaviour
             // The fraction becomes milliseconds by scaling by 1000 and dividing by 2^32, so
             // 0x80000000 gives 500 ms.
             ulong milliseconds = (intPart * 1000) + ((fractPart * 1000) / 0x100000000L);
-            var networkDateTime = (new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc)).AddMilliseconds((long)milliseconds);
+            var networkDateTime = UTC_TIME.AddMilliseconds((long)milliseconds);
             // The result is converted to local time before it is returned.
             return networkDateTime.ToLocalTime();
         }
@@ -97,8 +97,8 @@ public class NISTDate : MonoBehaviour
                        ((x & 0xff000000) >> 24));
     }
 
-    public static bool IsNetworkTime(DateTime data)
+    public static bool IsNetworkTime(DateTime time)
     {
-        return data != UTC_TIME;
+        return time != UTC_TIME;
     }
 }
