@@ -22,9 +22,9 @@ namespace PelteTra.Unity.Api {
 		public static QuariToCanvas instance { 
 			get {
 				if (_instance == null) {
-					GameObject m_QuariToTracker = GameObject.Find ("QuariTo");
-					GameObject _obj = Extention.FindObject (m_QuariToTracker, "QuariToCanvas");
-					_instance = _obj.GetComponent<QuariToCanvas> ();
+					GameObject root = GameObject.Find ("QuariTo");
+					GameObject canvasObject = Extention.FindObject (root, "QuariToCanvas");
+					_instance = canvasObject.GetComponent<QuariToCanvas> ();
 				}
 				return _instance; 
 			} 
@@ -34,14 +34,14 @@ namespace PelteTra.Unity.Api {
 		}
 
 		public void Show(BannerObject banner) {
-			SetCanvasSortongOrder ();
+			SetCanvasSortingOrder ();
 			panelBanner.Show (banner);
 			panelException.Hide ();
 			gameObject.SetActive (true);
 		}
 
 		public void Show(QuariToExceptionType type) {
-			SetCanvasSortongOrder ();
+			SetCanvasSortingOrder ();
 			panelBanner.Hide ();
 			panelException.Show (type);
 			gameObject.SetActive (true);
@@ -70,24 +70,24 @@ namespace PelteTra.Unity.Api {
 		float timeScale;
 		IEnumerator RealTimeUpdate() {
 			while(true) {
-				SetCanvasSortongOrder ();
+				SetCanvasSortingOrder ();
 				yield return new WaitForSecondsRealtime (0.1f);
 			}
 		}
 
-		void SetCanvasSortongOrder() {
+		void SetCanvasSortingOrder() {
 			Canvas myCanvas = gameObject.GetComponent<Canvas>();
 			Canvas[] otherCanvases = (Canvas[])FindObjectsOfType(typeof(Canvas));
 
-			bool needset = false;
+			bool needSet = false;
 			int sortingOrder = myCanvas.sortingOrder;
-			foreach (Canvas test in otherCanvases) {
-				if (!test.Equals(myCanvas) && test.sortingOrder >= sortingOrder)  {
-					needset = true;
-					sortingOrder = test.sortingOrder;
+			foreach (Canvas other in otherCanvases) {
+				if (!other.Equals(myCanvas) && other.sortingOrder >= sortingOrder)  {
+					needSet = true;
+					sortingOrder = other.sortingOrder;
 				}
 			}
-			if (needset) {
+			if (needSet) {
 				myCanvas.sortingOrder = sortingOrder+1;
 			}
 		}
