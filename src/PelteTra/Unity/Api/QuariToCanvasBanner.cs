@@ -24,7 +24,7 @@ namespace PelteTra.Unity.Api {
 		/// Inset of the button from its anchored corner; the signs used in ShowSprite push it
 		/// inward.
 		/// </summary>
-		private float anchorOfSet = 50f;
+		private float anchorOffset = 50f;
 
 
 		public void Show(BannerObject banner) {
@@ -76,7 +76,7 @@ namespace PelteTra.Unity.Api {
 			}
 		}
 
-		void ShowSprite(Sprite sp) {
+		void ShowSprite(Sprite sprite) {
 			Sprite newSprite = null;
 
 			screenOrientationLast = GetScreenOrientation ();
@@ -85,26 +85,26 @@ namespace PelteTra.Unity.Api {
 			// Square images count as vertical. A 1080x1920 image in LandscapeLeft is rotated and
 			// the button goes top-left; in Portrait it is used as is and the button goes
 			// top-right.
-			bool vertical = sp.textureRect.width > sp.textureRect.height ? false : true;
+			bool vertical = sprite.textureRect.width <= sprite.textureRect.height;
 			if (vertical) {
 				switch (screenOrientationLast) {
 				case ScreenOrientation.LandscapeLeft:
 					btnTransform.anchorMin = new Vector2 (0, 1);
 					btnTransform.anchorMax = new Vector2 (0, 1);
-					btnTransform.anchoredPosition = new Vector2 (anchorOfSet, -anchorOfSet);
-					newSprite = QuariToUtils.RotateSprite (sp, true);
+					btnTransform.anchoredPosition = new Vector2 (anchorOffset, -anchorOffset);
+					newSprite = QuariToUtils.RotateSprite (sprite, true);
 					break;
 				case ScreenOrientation.LandscapeRight:
 					btnTransform.anchorMin = new Vector2 (1, 0);
 					btnTransform.anchorMax = new Vector2 (1, 0);
-					btnTransform.anchoredPosition = new Vector2 (-anchorOfSet, anchorOfSet);
-					newSprite = QuariToUtils.RotateSprite (sp, false);
+					btnTransform.anchoredPosition = new Vector2 (-anchorOffset, anchorOffset);
+					newSprite = QuariToUtils.RotateSprite (sprite, false);
 					break;
 				default:
 					btnTransform.anchorMin = new Vector2 (1, 1);
 					btnTransform.anchorMax = new Vector2 (1, 1);
-					btnTransform.anchoredPosition = new Vector2 (-anchorOfSet, -anchorOfSet);
-					newSprite = sp;
+					btnTransform.anchoredPosition = new Vector2 (-anchorOffset, -anchorOffset);
+					newSprite = sprite;
 					break;
 				}
 			} else {
@@ -114,20 +114,20 @@ namespace PelteTra.Unity.Api {
 				case ScreenOrientation.Portrait:
 					btnTransform.anchorMin = new Vector2 (0, 1);
 					btnTransform.anchorMax = new Vector2 (0, 1);
-					btnTransform.anchoredPosition = new Vector2 (anchorOfSet, -anchorOfSet);
-					newSprite = QuariToUtils.RotateSprite (sp, true);
+					btnTransform.anchoredPosition = new Vector2 (anchorOffset, -anchorOffset);
+					newSprite = QuariToUtils.RotateSprite (sprite, true);
 					break;
 				case ScreenOrientation.PortraitUpsideDown:
 					btnTransform.anchorMin = new Vector2 (1, 0);
 					btnTransform.anchorMax = new Vector2 (1, 0);
-					btnTransform.anchoredPosition = new Vector2 (-anchorOfSet, anchorOfSet);
-					newSprite = QuariToUtils.RotateSprite (sp, false);
+					btnTransform.anchoredPosition = new Vector2 (-anchorOffset, anchorOffset);
+					newSprite = QuariToUtils.RotateSprite (sprite, false);
 					break;
 				default:
 					btnTransform.anchorMin = new Vector2 (1, 1);
 					btnTransform.anchorMax = new Vector2 (1, 1);
-					btnTransform.anchoredPosition = new Vector2 (-anchorOfSet, -anchorOfSet);
-					newSprite = sp;
+					btnTransform.anchoredPosition = new Vector2 (-anchorOffset, -anchorOffset);
+					newSprite = sprite;
 					break;
 				}
 			}
