@@ -70,14 +70,14 @@ namespace PelteTra.Unity.Api {
 			XmlSerializer serializer = new XmlSerializer(typeof(ImageCacheCollection), new XmlRootAttribute("cached_banners_collection"));
 			
 			using XmlReader reader = XmlReader.Create(PersistentPathWithFileName);
-            ImageCacheCollection offers = serializer.Deserialize(reader) as ImageCacheCollection;
+            ImageCacheCollection collection = serializer.Deserialize(reader) as ImageCacheCollection;
 			
             reader.Close();
 			
-            return offers;
+            return collection;
         }
 		
-        public static void SaveToPersistentData(ImageCacheCollection offers) 
+        public static void SaveToPersistentData(ImageCacheCollection collection) 
         {
 
 			XmlSerializer serializer = new XmlSerializer(typeof(ImageCacheCollection), new XmlRootAttribute("cached_banners_collection"));
@@ -85,7 +85,7 @@ namespace PelteTra.Unity.Api {
             // whole file.
             TextWriter textWriter = new StreamWriter(PersistentPathWithFileName);
             
-            serializer.Serialize(textWriter, offers);
+            serializer.Serialize(textWriter, collection);
             textWriter.Close();
         }
 		
