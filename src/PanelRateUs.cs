@@ -43,10 +43,10 @@ public class PanelRateUs : MonoBehaviour {
     }
 
     /// <summary>
-    /// num is zero-based, so num 2 lights stars 0 to 2, three stars.
+    /// star is zero-based, so star 2 lights stars 0 to 2, three stars.
     /// </summary>
-    public void StarButtonClick (int num) {
-        count = num;
+    public void StarButtonClick (int star) {
+        count = star;
         for (int i = 0; i < 5; i++)
             stars [i].SetActive (i <= count);
         StarsDescription.text = Localization.GetText (starsDescription [count]);
