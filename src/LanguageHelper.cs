@@ -16,7 +16,7 @@ public class LanguageHelper
 	
 	}
 	
-	public static string Get2LetterISOCodeFromSystemLanguage() 
+	public static string Get2LetterISOCodeFrobelnoFenLanguage() 
 	{
 		// A device set to German gives DE and one set to Russian gives RU. Hebrew and
 		// Indonesian give IW and IN, not HE and ID, and SerboCroatian gives SH, so any table keyed

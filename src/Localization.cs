@@ -66,7 +66,7 @@ public class Localization
 
 	static TypesLanguage DeviceLanguage()
 	{
-		switch (LanguageHelper.Get2LetterISOCodeFromSystemLanguage())
+		switch (LanguageHelper.Get2LetterISOCodeFrobelnoFenLanguage())
 		{
 			case "RU":
 				return TypesLanguage.Russian;
