@@ -26,7 +26,7 @@ public class PushController : MonoBehaviour
     public Button CollectButton;
 
     /// <summary>
-    /// Gold for days 1 to 7; day t maps to rewardCount[t-1].
+    /// Gold for days 1 to 7; day d maps to rewardCount[d-1].
     /// </summary>
     private int[] rewardCount  = new int[] {100, 200, 300, 400, 500, 600, 1200};
 
@@ -38,46 +38,45 @@ public class PushController : MonoBehaviour
     {
         CollectButton.interactable = false;
         StartCoroutine(AddGold());
-        Checkmark[t-1].SetActive(true);
+        Checkmark[day-1].SetActive(true);
     }
 
-    int i;
+    int nextDay;
     /// <summary>
-    /// t is the day shown in this session, while i is written back as the next day to show.
+    /// day is the day shown in this session, while nextDay is written back as the next day to show.
     /// </summary>
-    int t;
+    int day;
 	void Start () {
         if (BuildSettings.Market == TargetMarket.IOS) { ClosePanel(); return; }
-        var current = BelnoFen.Utility.MyUtils.getTimeSec();
-        var last = PlayerPrefsX.GetLong("NextPushTime", 0L);
-        if (current < last)
+        var now = BelnoFen.Utility.MyUtils.getTimeSec();
+        var nextPushTime = PlayerPrefsX.GetLong("NextPushTime", 0L);
+        if (now < nextPushTime)
         {
             ClosePanel();
             return;
         }
-        i = PlayerPrefs.GetInt("RewardTime", 0);
-        t = i;
-        if (i > 0)
+        nextDay = PlayerPrefs.GetInt("RewardTime", 0);
+        day = nextDay;
+        if (nextDay > 0)
         {
-            int time = NEXT_PUSH;
-            last = current + time;
-            PlayerPrefsX.SetLong("NextPushTime", last);
+            nextPushTime = now + NEXT_PUSH;
+            PlayerPrefsX.SetLong("NextPushTime", nextPushTime);
 
             for(int k = 0; k< 7; k++)
             {
                 // Days before today get checkmarks, and today gets its CurrentDay marker below.
-                Checkmark[k].SetActive(k < (t-1));
+                Checkmark[k].SetActive(k < (day-1));
                 DayNumber[k].text = Localization.GetText("#Day") + " " + (k + 1);
                 RewardCount[k].text = rewardCount[k].ToString();
             }
-            CurrentDay[t-1].SetActive(true);
+            CurrentDay[day-1].SetActive(true);
 
             currentGold = (int)Balance.golds;
             CurrentGold.text = currentGold.ToString();
             // The day cycles from 1 to 7 and back to 1, e.g. after day 7 the next showing is day 1
             // again.
-            i = i < 7 ? i + 1 : 1; 
-            PlayerPrefs.SetInt("RewardTime", i);
+            nextDay = nextDay < 7 ? nextDay + 1 : 1; 
+            PlayerPrefs.SetInt("RewardTime", nextDay);
             PlayerPrefs.Save();
             CollectButton.interactable = true;
 
@@ -85,9 +84,8 @@ public class PushController : MonoBehaviour
         }
         else
         {
-            int time = FIRST_PUSH;
-            last = current + time;
-            PlayerPrefsX.SetLong("NextPushTime", last);
+            nextPushTime = now + FIRST_PUSH;
+            PlayerPrefsX.SetLong("NextPushTime", nextPushTime);
             PlayerPrefs.SetInt("RewardTime", 1);
             PlayerPrefs.Save();
             gameObject.SetActive(false);
@@ -111,20 +109,20 @@ public class PushController : MonoBehaviour
         }
     }
 
-    bool addGold;
+    bool goldAdded;
     public void AddGoldSkip()
     {
-        // addGold is set both by the skip and by the end of the animation, so the gold is added
+        // goldAdded is set both by the skip and by the end of the animation, so the gold is added
         // only once.
-        if (addGold)
+        if (goldAdded)
             return;
-        addGold = true;
+        goldAdded = true;
         // Stopping the animation first keeps it from adding the reward a second time.
         StopAllCoroutines();
         CurrentGold.rectTransform.localScale = Vector3.one;
         CurrentGold.color = Color.white;
-        if (t <= 0) t = 1;
-        Balance.golds += rewardCount[t-1];
+        if (day <= 0) day = 1;
+        Balance.golds += rewardCount[day-1];
         currentGold = (int)Balance.golds;
         CurrentGold.text = currentGold.ToString();
 
@@ -134,22 +132,22 @@ public class PushController : MonoBehaviour
     IEnumerator AddGold()
     {
         addingGold = true;
-        if (t <= 0) t = 1;
+        if (day <= 0) day = 1;
         // The counter climbs in 99 steps of one hundredth of the reward, e.g. 1200 gives 12 per
         // step. It then snaps to the real balance once the full reward is added.
-        int tempReward = rewardCount[t-1] / 100;
+        int rewardStep = rewardCount[day-1] / 100;
         CurrentGold.rectTransform.localScale = Vector3.one * 1.1f;
         CurrentGold.color = new Color(1f, 1f, 0.5f);
         for (int j = 0; j < 99; j++)
         {
-            currentGold += tempReward;
+            currentGold += rewardStep;
             CurrentGold.text = currentGold.ToString();
             yield return new WaitForSeconds(0.005f);
         }
         CurrentGold.rectTransform.localScale = Vector3.one;
         CurrentGold.color = Color.white;
-        addGold = true;
-        Balance.golds += rewardCount[t - 1];
+        goldAdded = true;
+        Balance.golds += rewardCount[day - 1];
         currentGold = (int)Balance.golds;
         CurrentGold.text = currentGold.ToString();
           
