@@ -58,13 +58,13 @@ public class RewardItemInfo : MonoBehaviour {
 		if (string.IsNullOrEmpty (itemName) || !Enum.IsDefined (typeof(Currency), itemName)) {
 			return false;
 		}
-		Currency currecncy = (Currency)Enum.Parse(typeof(Currency), itemName);
-		if (!Enum.IsDefined (typeof(Currency), currecncy)) {
+		Currency currency = (Currency)Enum.Parse(typeof(Currency), itemName);
+		if (!Enum.IsDefined (typeof(Currency), currency)) {
 			return false;
 		} else {
-			info.name = Balance.GetNameLocalization (currecncy);
-			info.description = Balance.GetDescriptionLocalization (currecncy);
-			info.icon = MyLoad.GetIcon (currecncy);
+			info.name = Balance.GetNameLocalization (currency);
+			info.description = Balance.GetDescriptionLocalization (currency);
+			info.icon = MyLoad.GetIcon (currency);
 
 			return true;
 		}

@@ -75,9 +75,7 @@ public class ShopTemplate
 			// description.
 			if (template.properties.is_for_equip)
 			{
-				string text = string.Empty;
-				text += template.GetStatsLocalization();
-				return text + template.GetDurabilityLocalization();
+				return template.GetStatsLocalization() + template.GetDurabilityLocalization();
 			}
 			return template.GetDescriptionLocalization();
 		}

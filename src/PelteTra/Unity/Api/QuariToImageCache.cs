@@ -9,8 +9,7 @@ namespace PelteTra.Unity.Api {
 	public static class QuariToImageCache {
 		public static ImageCacheDataModel GetCache(string key) {
 			ImageCacheCollection collection = ImageCacheCollection.LoadFromPersistentData ();
-			ImageCacheDataModel cache = collection.CachedBanners.Find (x => x.key.CompareTo(key)==0);
-			return cache;
+			return collection.CachedBanners.Find (x => x.key.CompareTo(key)==0);
 		}
 		
 		public static Texture2D LoadCachedImage(string key) {
