@@ -45,8 +45,7 @@ namespace Survival.Interface.Game.Offer
 			{
 				return 0;
 			}
-			int IndividualOffersCollection_Name = coll.Name == null ? 0 : coll.Name.GetHashCode();
-			return IndividualOffersCollection_Name;
+			return coll.Name == null ? 0 : coll.Name.GetHashCode();
 		}
 	}
 }

@@ -44,9 +44,7 @@ namespace Survival.Interface.Game.Offer
                 
                 if (System.Object.ReferenceEquals(offer, null)) return 0;
 
-                int hashName = offer.Name == null ? 0 : offer.Name.GetHashCode();
-
-                return hashName;
+                return offer.Name == null ? 0 : offer.Name.GetHashCode();
 
             }
         }
@@ -71,9 +69,7 @@ namespace Survival.Interface.Game.Offer
                 
                 if (System.Object.ReferenceEquals(offer, null)) return 0;
 
-                int hashName = offer.Name == null ? 0 : offer.Name.GetHashCode();
-
-                return hashName;
+                return offer.Name == null ? 0 : offer.Name.GetHashCode();
 
             }
         }
@@ -159,8 +155,8 @@ namespace Survival.Interface.Game.Offer
         /// </summary>
         private bool TimedOffersCheck () {
 
-            Offer[] CommonDateOffers = ParseObjects.instance.Offers.CommonDateOffers;
-            bool HasOffers = false;
+            Offer[] commonDateOffers = ParseObjects.instance.Offers.CommonDateOffers;
+            bool hasOffers = false;
 
 
 
@@ -168,31 +164,30 @@ namespace Survival.Interface.Game.Offer
             // when its time window is closed, when Balance.noAds is set and the offer is flagged
             // IsNoAds, or when it is one-time and already in BuyedOffers by name.
             for (int i = CurrentOffers.Count - 1; i > -1 ;i--) {
-                TimedOffer nTimeOff;
-                if (!CastHelper.Cast<TimedOffer>(CurrentOffers[i], out nTimeOff)) continue;
-                if (!CheckTime(nTimeOff)) { 
+                TimedOffer timeOff;
+                if (!CastHelper.Cast<TimedOffer>(CurrentOffers[i], out timeOff)) continue;
+                if (!CheckTime(timeOff)) { 
                     CurrentOffers.RemoveAt(i);
                     continue;
                 }
-                if (Balance.noAds && nTimeOff.IsNoAds) {
+                if (Balance.noAds && timeOff.IsNoAds) {
                     CurrentOffers.RemoveAt(i);
                     continue;
                 }
-                if (nTimeOff.OneBuy ) { 
-                    TimedOffer thOffer = nTimeOff;
+                if (timeOff.OneBuy ) { 
                     var got = from q in BuyedOffers select q;
-                    got = got.Where(q => q.Name == thOffer.Name);
+                    got = got.Where(q => q.Name == timeOff.Name);
                     if (got.Any()) { 
                         CurrentOffers.RemoveAt(i);
                         continue;
                     }
                 }
             }
-            if (CurrentOffers.Count > 0) HasOffers = true;
+            if (CurrentOffers.Count > 0) hasOffers = true;
             // A candidate is skipped if it is a real-money product whose store entry isn't
             // initialised, is not a TimedOffer, is a no-ads offer while noAds is set, is a bought
             // one-time offer, or is a one-view offer already expired.
-            foreach (var offer in CommonDateOffers) { 
+            foreach (var offer in commonDateOffers) { 
                 if (offer.Currency == Currency.REAL)
                     if (!MyIAP.instance.GetProductIsInit(offer.Name))
                         continue;
@@ -201,16 +196,14 @@ namespace Survival.Interface.Game.Offer
 
                 if (Balance.noAds && timeOff.IsNoAds) continue;
                 if (timeOff.OneBuy ) { 
-                    TimedOffer thOffer = timeOff;
                     var got = from q in BuyedOffers select q;
-                    got = got.Where(q => q.Name == thOffer.Name);
+                    got = got.Where(q => q.Name == timeOff.Name);
                     if (got.Any()) continue;
                 }
 
                 if (timeOff.OneVision) {
-                    TimedOffer thOffer = timeOff;
                     var got = from q in ExpiredOffers select q;
-                    got = got.Where(q => q.Name == thOffer.Name);
+                    got = got.Where(q => q.Name == timeOff.Name);
                     if (got.Any()) continue;
                 }
 
@@ -220,22 +213,21 @@ namespace Survival.Interface.Game.Offer
                     timeOff.TimeParams.CurrentStartTime = MyNetworkTime.Instance.GetTimeUTC();
                     // An offer already in CurrentOffers by name is not added again.
                     if (CurrentOffers.Contains(timeOff, new OfferChecker.OfferComparer()) ) {
-                        TimedOffer offf = timeOff;
                         var got = from q in CurrentOffers select q;
-                        got = got.Where(q => q.Name == offf.Name);
+                        got = got.Where(q => q.Name == timeOff.Name);
                         if (got.Any()) continue;
                     }
                     // A chained offer is added only once the offer named by ChainParams.ChainName
                     // has been bought. CheckChain delays it after that purchase.
                     if (timeOff.ChainParams == null) { 
                         CurrentOffers.Add(timeOff);
-                        HasOffers = true;
+                        hasOffers = true;
                     } else {
                         var got = from q in BuyedOffers select q;
                         got = got.Where(q => q.Name == timeOff.ChainParams.ChainName);
                         if (got.Any()) {
                             if (CheckTime(timeOff)) {
-                                HasOffers = true;
+                                hasOffers = true;
                                 CurrentOffers.Add(timeOff);
                             }
                         }
@@ -243,7 +235,7 @@ namespace Survival.Interface.Game.Offer
                 }
             }
             
-            return HasOffers;
+            return hasOffers;
 
         }
 
@@ -336,14 +328,14 @@ namespace Survival.Interface.Game.Offer
 
 
             foreach (var aoList in AutoOfferLists){
-                Offer[] CurrentListOffers = aoList.IndividualAutoOffers;
+                Offer[] listOffers = aoList.IndividualAutoOffers;
 
                 // A list with an offer still running gets no new one.
-                if (  CurrentListOffers.Intersect(ActiveOffers.ToList(), new OfferComparer()).Any()) continue;
+                if (  listOffers.Intersect(ActiveOffers.ToList(), new OfferComparer()).Any()) continue;
 
                 // A list whose offer has just expired waits a random DownTimeMin to DownTimeMax
                 // seconds before it rolls again. NextStart is kept in saved state.
-                if (CurrentListOffers.Intersect(oldActiveOffers, new OfferComparer()).Any()) { 
+                if (listOffers.Intersect(oldActiveOffers, new OfferComparer()).Any()) { 
                     float downtime = UnityEngine.Random.Range(aoList.DownTimeMin, aoList.DownTimeMax);
                     aoList.NextStart = MyNetworkTime.Instance.GetTimeUTC().AddSeconds(downtime);
                 }
@@ -353,15 +345,15 @@ namespace Survival.Interface.Game.Offer
 
 
                 
-                // parseArr holds running weight totals for the eligible offers in exOffer.
+                // weightTotals holds running weight totals for the eligible offers in eligibleOffers.
                 // Example: weights 2, 3 and 5 give 2, 5 and 10. A roll of 6.3 passes 2 and 5 and
                 // stops at index 2. The roll cannot exceed the last total, so the index stays in
                 // range.
-                float randomWeigth = 0;
-                List<float> parseArr = new List<float>();
-                IEnumerable<Offer> myOffer = CurrentListOffers.Except(ActiveOffers);
-                List<Offer> exOffer = new List<Offer>();
-                foreach (Offer offer in myOffer) {
+                float totalWeight = 0;
+                List<float> weightTotals = new List<float>();
+                IEnumerable<Offer> candidates = listOffers.Except(ActiveOffers);
+                List<Offer> eligibleOffers = new List<Offer>();
+                foreach (Offer offer in candidates) {
                     // To be eligible, a real-money offer needs an initialised store product, a
                     // one-view offer must not be expired, and a one-time offer must not be bought.
                     if (offer.Currency == Currency.REAL)
@@ -372,34 +364,34 @@ namespace Survival.Interface.Game.Offer
                         if (ExpiredOffers.Contains(offer, new OfferChecker.OfferComparer()))
                             continue;
 
-                    float newRand = randomWeigth + offer.Weight;
+                    float runningTotal = totalWeight + offer.Weight;
                     if (offer.OneBuy) {
                         if (!BuyedOffers.Contains(offer, new OfferComparer())) {
-                            exOffer.Add(offer);
-                            parseArr.Add(newRand);
-                            randomWeigth = newRand;
+                            eligibleOffers.Add(offer);
+                            weightTotals.Add(runningTotal);
+                            totalWeight = runningTotal;
                         }
                     } else {
-                        exOffer.Add(offer);
-                        parseArr.Add(newRand);
-                        randomWeigth = newRand;
+                        eligibleOffers.Add(offer);
+                        weightTotals.Add(runningTotal);
+                        totalWeight = runningTotal;
                     }
                 }
 
-                float myRand = UnityEngine.Random.Range(0, randomWeigth);    
-                if (parseArr.Count < 1) continue;
+                float roll = UnityEngine.Random.Range(0, totalWeight);    
+                if (weightTotals.Count < 1) continue;
                 int indexOffer = 0;
-                while (myRand > parseArr[indexOffer]) {
+                while (roll > weightTotals[indexOffer]) {
                     indexOffer++;
                 }
 
                AutoOffer autoOff;
-               CastHelper.Cast<AutoOffer>(exOffer[indexOffer], out autoOff);
+               CastHelper.Cast<AutoOffer>(eligibleOffers[indexOffer], out autoOff);
                // The chosen offer is marked active, with its window starting now.
                autoOff.ActiveNow = true;
                autoOff.TimeParams.CurrentStartTime = MyNetworkTime.Instance.GetTimeUTC();
-               exOffer[indexOffer] = autoOff;
-               ActiveOffers.Add(exOffer[indexOffer]);
+               eligibleOffers[indexOffer] = autoOff;
+               ActiveOffers.Add(eligibleOffers[indexOffer]);
             }
             if (ActiveOffers.Any()) return true;
             return false;
@@ -460,9 +452,9 @@ namespace Survival.Interface.Game.Offer
         /// Max keeps a configured delay that is already later.
         /// </summary>
         private void CheckChain(DateTime now) {
-            Offer[] CommonDateOffers = ParseObjects.instance.Offers.CommonDateOffers;
+            Offer[] commonDateOffers = ParseObjects.instance.Offers.CommonDateOffers;
 
-            foreach (var offer in CommonDateOffers) {
+            foreach (var offer in commonDateOffers) {
                 TimedOffer timeOff;
                 if (!CastHelper.Cast<TimedOffer>(offer, out timeOff)) continue;
                 if (timeOff.ChainParams == null) continue;
@@ -489,8 +481,8 @@ namespace Survival.Interface.Game.Offer
 
             DateTime now = MyNetworkTime.Instance.GetTimeUTC();
 
-            var hes = CurrentOffers.Union(ActiveOffers).Except(LookedOffers, new OfferComparer() );
-            if ( hes.Any()) _notLookedOffers.Value = true;
+            var notLooked = CurrentOffers.Union(ActiveOffers).Except(LookedOffers, new OfferComparer() );
+            if ( notLooked.Any()) _notLookedOffers.Value = true;
             else              _notLookedOffers.Value = false;
 
             foreach (var offer in ActiveOffers)
@@ -509,17 +501,15 @@ namespace Survival.Interface.Game.Offer
             // If any previously presented offer is gone, the selection moves back to the first
             // entry. The index's subscriber is told even when it already holds 0, so it switches the
             // scroll buttons for the new list, and it calls CheckOffers again.
-            var oldPre = PresentedOffers;
+            var oldPresented = PresentedOffers;
             PresentedOffers = ActiveOffers.Union(CurrentOffers).ToReactiveCollection();
-            var test = oldPre.Except(PresentedOffers, new OfferComparer() );
-            if (test.Any()) {
+            var removed = oldPresented.Except(PresentedOffers, new OfferComparer() );
+            if (removed.Any()) {
                 OfferIndex.SetValueAndForceNotify(0);
                 if (PresentedOffers.Count > 0)
                     SelectedOffer.Value = PresentedOffers[OfferIndex.Value];
             }
             OfferPanel.UpdateOfferScroll();
-
-            return;
         }
 
         /// <summary>
@@ -540,13 +530,13 @@ namespace Survival.Interface.Game.Offer
             _notLookedOffers.Subscribe( x => { 
                 OfferIndicatorObject.SetActive(x);
                 if (x) { 
-                    var indicatorScale = OfferIndicatorObject.GetComponent<Transform>();
+                    var indicatorTransform = OfferIndicatorObject.GetComponent<Transform>();
                     // The pulse of an earlier show is stopped, so only one runs.
                     _indicatorPulse.Kill();
-                    indicatorScale.localScale = Vector3.one;
+                    indicatorTransform.localScale = Vector3.one;
                     // Pulses the indicator between full and 0.8 scale forever. It runs on unscaled
                     // time, so it keeps moving while the game is paused.
-                    _indicatorPulse = indicatorScale.DOScale(new Vector3(0.8f, 0.8f, -1)  , 0.35f)
+                    _indicatorPulse = indicatorTransform.DOScale(new Vector3(0.8f, 0.8f, -1)  , 0.35f)
                             .SetLoops(-1, LoopType.Yoyo)
                             .SetUpdate(true)
                             .SetEase(Ease.InOutBounce);
@@ -583,8 +573,8 @@ namespace Survival.Interface.Game.Offer
                 if (x == 0)
                     OfferPanel.ScrollPrevButtonSwitch(false);
                 SelectedOffer.Value = PresentedOffers[x];
-                foreach (var bx in OfferPanel.OffersScroll.OfferBoxesList) {
-                    bx.Selected.Value = false;
+                foreach (var box in OfferPanel.OffersScroll.OfferBoxesList) {
+                    box.Selected.Value = false;
                 }
                 // Boxes are matched by their Index. The chosen box is marked selected and looked.
                 OfferBox selBox = OfferPanel.OffersScroll.OfferBoxesList.Find(y => y.Index == x);
@@ -613,62 +603,61 @@ namespace Survival.Interface.Game.Offer
 
         /// <summary>
         /// Builds a new CurrentUserOffers from array copies of every list plus FirstTimeLaunch, and
-        /// stores it in ParseObjects. The arrays are new but hold the same offer objects. The local
-        /// CurrentOffers hides the field, hence this.CurrentOffers below.
+        /// stores it in ParseObjects. The arrays are new but hold the same offer objects.
         /// </summary>
         public void SaveAllOffers() {
-            CurrentUserOffers CurrentOffers = new CurrentUserOffers();
+            CurrentUserOffers savedOffers = new CurrentUserOffers();
 
-            List<Offer> parse = new List<Offer> (BuyedOffers.Count);
+            List<Offer> offers = new List<Offer> (BuyedOffers.Count);
             for (int j = 0; j < BuyedOffers.Count; j++) { 
-                parse.Add(BuyedOffers[j]);
+                offers.Add(BuyedOffers[j]);
             }
 
 
-            CurrentOffers.BuyedOffers = parse.ToArray();
-            parse = new List<Offer> (LookedOffers.Count);
+            savedOffers.BuyedOffers = offers.ToArray();
+            offers = new List<Offer> (LookedOffers.Count);
             for (int j = 0; j < LookedOffers.Count; j++) { 
-                parse.Add(LookedOffers[j]);
+                offers.Add(LookedOffers[j]);
             }
 
-            CurrentOffers.LookedOffers = parse.ToArray();
+            savedOffers.LookedOffers = offers.ToArray();
 
-            parse = new List<Offer> (ActiveOffers.Count);
+            offers = new List<Offer> (ActiveOffers.Count);
             for (int j = 0; j < ActiveOffers.Count; j++) { 
-                parse.Add(ActiveOffers[j]);
+                offers.Add(ActiveOffers[j]);
             }
             
-            CurrentOffers.ActiveAutoOffers = parse.ToArray();
+            savedOffers.ActiveAutoOffers = offers.ToArray();
 
-            parse = new List<Offer> (ExpiredOffers.Count);
+            offers = new List<Offer> (ExpiredOffers.Count);
             for (int j = 0; j < ExpiredOffers.Count; j++) { 
-                parse.Add(ExpiredOffers[j]);
+                offers.Add(ExpiredOffers[j]);
             }
             
-            CurrentOffers.ExpiredOffers = parse.ToArray();
+            savedOffers.ExpiredOffers = offers.ToArray();
 
-            parse = new List<Offer> (this.CurrentOffers.Count);
-            for (int j = 0; j < this.CurrentOffers.Count; j++) { 
-                parse.Add(this.CurrentOffers[j]);
+            offers = new List<Offer> (CurrentOffers.Count);
+            for (int j = 0; j < CurrentOffers.Count; j++) { 
+                offers.Add(CurrentOffers[j]);
             }
             
-            CurrentOffers.CurrentOffers = parse.ToArray();
+            savedOffers.CurrentOffers = offers.ToArray();
 
 
 
-            List<IndividualOffersCollection> parse2 = new List<IndividualOffersCollection>(AutoOfferLists.Count);
+            List<IndividualOffersCollection> offerLists = new List<IndividualOffersCollection>(AutoOfferLists.Count);
             for (int j = 0; j < AutoOfferLists.Count; j++) {
-                parse2.Add(AutoOfferLists[j]);
+                offerLists.Add(AutoOfferLists[j]);
             }
 
-            CurrentOffers.AutoOfferLists = parse2.ToArray();
+            savedOffers.AutoOfferLists = offerLists.ToArray();
             
             
             
-            CurrentOffers.FirstLaunch = FirstTimeLaunch;
+            savedOffers.FirstLaunch = FirstTimeLaunch;
 
 
-            ParseObjects.instance.CurrentUserOffers = CurrentOffers;
+            ParseObjects.instance.CurrentUserOffers = savedOffers;
         }
 
         void OnApplicationQuit() {
