@@ -164,9 +164,9 @@ namespace Survival.Interface.Game.Offer
 		{
 			WatchButton[varNum].interactable = !isOnDelay;
 			NewRewardedWatchTimer[varNum].gameObject.SetActive(true);
-			var cuurentTime = GetRewardedVideoSpan();
+			var timeLeft = GetRewardedVideoSpan();
 
-			if (cuurentTime < TimeSpan.FromSeconds(1))
+			if (timeLeft < TimeSpan.FromSeconds(1))
 			{
 				// The ad-only variant shows no label when ready; the others show the localized
 				// "#Watch" text.
@@ -181,7 +181,7 @@ namespace Survival.Interface.Game.Offer
 			}
 			else
 			{
-				NewRewardedWatchTimer[varNum].text = TimerFormat(cuurentTime);
+				NewRewardedWatchTimer[varNum].text = TimerFormat(timeLeft);
 			}
 
 			// Every call adds another one-second ticker; callers clear _rewardedTimer first so
@@ -193,20 +193,20 @@ namespace Survival.Interface.Game.Offer
 
 		private TimeSpan GetRewardedVideoSpan()
 		{
-			TimeSpan cuurentTime;
+			TimeSpan timeLeft;
 			// Shows time until the view count resets when none remain, otherwise time until the
 			// per-view cooldown ends.
 			if (OfferChecker.Instance.SelectedOffer.Value.AdsProperty.CurrentCount < 1f)
 			{
-				cuurentTime = OfferChecker.Instance.SelectedOffer.Value.AdsProperty.ResetTime -
+				timeLeft = OfferChecker.Instance.SelectedOffer.Value.AdsProperty.ResetTime -
 				              MyNetworkTime.Instance.GetTimeUTC();
 			}
 			else
 			{
-				cuurentTime = OfferChecker.Instance.SelectedOffer.Value.AdsProperty.DelayStop -
+				timeLeft = OfferChecker.Instance.SelectedOffer.Value.AdsProperty.DelayStop -
 				              MyNetworkTime.Instance.GetTimeUTC();
 			}
-			return cuurentTime;
+			return timeLeft;
 		}
 
 		private void UpdateDelayRewardedTimer(int varNum)
@@ -216,11 +216,11 @@ namespace Survival.Interface.Game.Offer
 				return;
 			}
 
-			var cuurentTime = GetRewardedVideoSpan();
+			var timeLeft = GetRewardedVideoSpan();
 
 			// When the countdown ends, the interval is cleared before SetWatchVideoButton starts a
 			// new one, so only one ticker runs per variant.
-			if (cuurentTime < TimeSpan.FromSeconds(1))
+			if (timeLeft < TimeSpan.FromSeconds(1))
 			{
 				_rewardedTimer.Clear();
 				SetWatchVideoButton(CheckRewardedVideoDuration(), varNum);
@@ -236,84 +236,84 @@ namespace Survival.Interface.Game.Offer
 				return;
 			}
 
-			NewRewardedWatchTimer[varNum].text = TimerFormat(cuurentTime);
+			NewRewardedWatchTimer[varNum].text = TimerFormat(timeLeft);
 		}
 
-		private void InsideCurrencyProcesser(int interVar)
+		private void InsideCurrencyProcesser(int variant)
 		{
-			WatchButton[interVar].gameObject.SetActive(false);
+			WatchButton[variant].gameObject.SetActive(false);
 			if (OfferChecker.Instance.SelectedOffer.Value.Cost == 0)
 			{
-				TextsCost[interVar].text = Localization.GetText("#Claim");
-				CurrencyImages[interVar].gameObject.SetActive(false);
+				TextsCost[variant].text = Localization.GetText("#Claim");
+				CurrencyImages[variant].gameObject.SetActive(false);
 				OldCostContainer.SetActive(false);
 			}
 			else
 			{
-				TextsCost[interVar].text = OfferChecker.Instance.SelectedOffer.Value.Cost.ToString();
-				CurrencyImages[interVar].gameObject.SetActive(true);
+				TextsCost[variant].text = OfferChecker.Instance.SelectedOffer.Value.Cost.ToString();
+				CurrencyImages[variant].gameObject.SetActive(true);
 				OldCostContainer.SetActive(true);
 			}
 
-			NotRewardedContainer[interVar].SetActive(true);
+			NotRewardedContainer[variant].SetActive(true);
 		}
 
-		private void UpdateCurrency(int interVar)
+		private void UpdateCurrency(int variant)
 		{
 			// Clears any ad cooldown ticker left by the previously selected offer.
 			_rewardedTimer.Clear();
-			var curId = OfferChecker.Instance.SelectedOffer.Value.Name;
+			var productId = OfferChecker.Instance.SelectedOffer.Value.Name;
 			switch (OfferChecker.Instance.SelectedOffer.Value.Currency)
 			{
 				case Currency.REAL:
-					if (WatchButton[interVar] != null)
+					if (WatchButton[variant] != null)
 					{
-						WatchButton[interVar].gameObject.SetActive(false);
+						WatchButton[variant].gameObject.SetActive(false);
 					}
 
-					var price = MyIAP.instance.GetLocalizedPriceString(curId);
+					var price = MyIAP.instance.GetLocalizedPriceString(productId);
 					// An empty localized price falls back to showing the product id.
 					if (price == string.Empty)
-						TextsCost[interVar].text = curId;
+						TextsCost[variant].text = productId;
 					else
-						TextsCost[interVar].text = price;
+						TextsCost[variant].text = price;
 
 					if (OfferChecker.Instance.SelectedOffer.Value.AdsProperty != null)
 					{
-						SetWatchVideoButton(CheckRewardedVideoDuration(), interVar);
+						SetWatchVideoButton(CheckRewardedVideoDuration(), variant);
 					}
 
-					if (CurrencyImages[interVar] != null)
+					if (CurrencyImages[variant] != null)
 					{
-						CurrencyImages[interVar].gameObject.SetActive(false);
+						CurrencyImages[variant].gameObject.SetActive(false);
 					}
 
-					if (NotRewardedContainer[interVar] != null)
+					if (NotRewardedContainer[variant] != null)
 					{
-						NotRewardedContainer[interVar].SetActive(true);
+						NotRewardedContainer[variant].SetActive(true);
 					}
 					break;
 
 				case Currency.CRYSTAL_EGG:
-					CurrencyImages[interVar].sprite = CurrencySprites[0];
-					InsideCurrencyProcesser(interVar);
+					CurrencyImages[variant].sprite = CurrencySprites[0];
+					InsideCurrencyProcesser(variant);
 					break;
 
 				case Currency.GOLD:
-					CurrencyImages[interVar].sprite = CurrencySprites[1];
-					InsideCurrencyProcesser(interVar);
+					CurrencyImages[variant].sprite = CurrencySprites[1];
+					InsideCurrencyProcesser(variant);
 					break;
 
 				case Currency.ADS:
-					SetWatchVideoButton(CheckRewardedVideoDuration(), interVar);
-					if (NotRewardedContainer[interVar] != null)
+					SetWatchVideoButton(CheckRewardedVideoDuration(), variant);
+					if (NotRewardedContainer[variant] != null)
 					{
-						NotRewardedContainer[interVar].SetActive(false);
+						NotRewardedContainer[variant].SetActive(false);
 					}
 
-					if (WatchButton[interVar] != null)
+					if (WatchButton[variant] != null)
 					{
-						WatchButton[interVar].gameObject.SetActive(true);
+						WatchButton[variant].gameObject.SetActive(true);
 					}
 
 					break;
@@ -357,8 +357,7 @@ namespace Survival.Interface.Game.Offer
 			var actionsMoney =
 				new List<ShopTemplateAction>(OfferChecker.Instance.SelectedOffer.Value.ValuableRewards.Money).Union(
 					OfferChecker.Instance.SelectedOffer.Value.SimpleRewards.Money).Distinct().ToList();
-			var offerGoods = actionsMoney.Union(actionsItems).ToList();
-			return offerGoods;
+			return actionsMoney.Union(actionsItems).ToList();
 		}
 
 		private bool SetItemBox(List<ShopTemplateAction> offerGoods, OfferGoodBox offerBox, int i)
@@ -383,9 +382,9 @@ namespace Survival.Interface.Game.Offer
 			}
 
 			SetItemBox(offerGoods, OfferGoodBoxes[0], 0);
-			for (int outVar = 1; outVar < 6; outVar++)
+			for (int boxIndex = 1; boxIndex < 6; boxIndex++)
 			{
-				OfferGoodBoxes[outVar].gameObject.SetActive(false);
+				OfferGoodBoxes[boxIndex].gameObject.SetActive(false);
 			}
 		}
 
@@ -474,18 +473,18 @@ namespace Survival.Interface.Game.Offer
 			}
 
 			// Interface variant names outside the table in Awake throw KeyNotFoundException.
-			var curInterVar = _offerVariantsNameToPos[OfferChecker.Instance.SelectedOffer.Value.InterfaceParams.InterfaceVariant];
-			_offerVariantsDictionary[curInterVar]();
-			TextsOffer[curInterVar].text = Localization.GetText(OfferChecker.Instance.SelectedOffer.Value.InterfaceParams.OfferText);
+			var variant = _offerVariantsNameToPos[OfferChecker.Instance.SelectedOffer.Value.InterfaceParams.InterfaceVariant];
+			_offerVariantsDictionary[variant]();
+			TextsOffer[variant].text = Localization.GetText(OfferChecker.Instance.SelectedOffer.Value.InterfaceParams.OfferText);
 
-			UpdateTimer(curInterVar);
-			UpdateCurrency(curInterVar);
+			UpdateTimer(variant);
+			UpdateCurrency(variant);
 			// The previous offer's countdown is disposed before a new one starts, so only one
 			// ticker updates the time text.
 			_timerDispose.Clear();
 
 			Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale)
-				.Subscribe(x => UpdateTimer(curInterVar))
+				.Subscribe(x => UpdateTimer(variant))
 				.AddTo(_timerDispose);
 
 			Resources.UnloadUnusedAssets();
@@ -583,12 +582,12 @@ namespace Survival.Interface.Game.Offer
 			Instance = this;
 			_offerVariantsDictionary = new Dictionary<int, Action>();
 
-			var curVar = 0;
+			var variantIndex = 0;
 			// Index 0 always uses the common layout and every other index its own special layout,
 			// so the handler keys follow the order of InterfaceVariants.
 			foreach (var interfaceVariant in InterfaceVariants)
 			{
-				var j = curVar;
+				var j = variantIndex;
 				switch (j)
 				{
 					case 0:
@@ -599,7 +598,7 @@ namespace Survival.Interface.Game.Offer
 						break;
 				}
 
-				curVar++;
+				variantIndex++;
 			}
 			
 			_offerVariantsNameToPos = new Dictionary<string, int>()
@@ -678,7 +677,7 @@ namespace Survival.Interface.Game.Offer
 				return result.ToArray();
 			}
 
-			var summ = 0f;
+			var totalWeight = 0f;
 			var points = new List<float>();
 			var weighted = new List<T>();
 			foreach (var item in actions)
@@ -691,10 +690,10 @@ namespace Survival.Interface.Game.Offer
 				}
 				else
 				{
-					var point = summ + item.Weight.Value;
+					var point = totalWeight + item.Weight.Value;
 					points.Add(point);
 					weighted.Add(item);
-					summ = point;
+					totalWeight = point;
 				}
 			}
 
@@ -702,12 +701,12 @@ namespace Survival.Interface.Game.Offer
 			// or nothing for a null or empty array.
 			if (points.Count > 0)
 			{
-				var curPoint = UnityEngine.Random.Range(0f, summ);
+				var roll = UnityEngine.Random.Range(0f, totalWeight);
 				var itemPos = 0;
 				// Walks the cumulative weights until the first bound at or above the roll.
 				// Example: weights 2, 3, 5 give bounds 2, 5, 10; a roll of 4.2 stops at index 1.
 				// The roll is at most the sum, so the walk stays inside the list.
-				for (; curPoint > points[itemPos]; itemPos++)
+				for (; roll > points[itemPos]; itemPos++)
 				{
 					
 				}
@@ -869,8 +868,8 @@ namespace Survival.Interface.Game.Offer
 		public int GetOfferIndex(string offerName)
 		{
 			var offerList = OfferChecker.Instance.PresentedOffers.ToList();
-			var offerFind = offerList.Find(x => x.Name == offerName);
-			return offerFind == null ? 0 : OfferChecker.Instance.PresentedOffers.ToList().IndexOf(offerFind);
+			var offer = offerList.Find(x => x.Name == offerName);
+			return offer == null ? 0 : OfferChecker.Instance.PresentedOffers.ToList().IndexOf(offer);
 		}
 
 		private static string GetLang()
