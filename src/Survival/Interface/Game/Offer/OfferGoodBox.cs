@@ -23,25 +23,25 @@ namespace Survival.Interface.Game.Offer
         public BoolReactiveProperty AmountBoxVisible;
 
 		/// <summary>
-		/// True when some reward in actArr has the same name as shopAct.
+		/// True when some reward in rewards has the same name as good.
 		/// </summary>
-		bool CheckSimpleReward <T> (T[] actArr, T shopAct) where T : ShopTemplateAction {
-            var tAddAct = from q in actArr select q;
-            tAddAct = tAddAct.Where(q => q.name == shopAct.name);
-            if (tAddAct.Any() ) return true;
+		bool CheckSimpleReward <T> (T[] rewards, T good) where T : ShopTemplateAction {
+            var matches = from q in rewards select q;
+            matches = matches.Where(q => q.name == good.name);
+            if (matches.Any() ) return true;
             return false;
 		}
 
 		public void SetBox (Offer selectedOffer, List<ShopTemplateAction> offerGoods, int i) {
 			gameObject.SetActive(true);
 			
-            ShopTemplateActionsItems Item;
-            ShopTemplateActionsMoney Money;
+            ShopTemplateActionsItems item;
+            ShopTemplateActionsMoney money;
             // The amount badge is hidden when the good matches, by name, one of the offer's simple
             // rewards of the same kind. It is shown otherwise, including for goods that are
             // neither money nor items.
-            if (CastHelper.Cast <ShopTemplateActionsMoney>(offerGoods[i], out Money)) {
-                if (CheckSimpleReward<ShopTemplateActionsMoney>(selectedOffer.SimpleRewards.Money, Money) ) {
+            if (CastHelper.Cast <ShopTemplateActionsMoney>(offerGoods[i], out money)) {
+                if (CheckSimpleReward<ShopTemplateActionsMoney>(selectedOffer.SimpleRewards.Money, money) ) {
                     
                     AmountBoxVisible.Value = false;
                 } else {
@@ -49,8 +49,8 @@ namespace Survival.Interface.Game.Offer
                 }
 
                 
-            } else if (CastHelper.Cast <ShopTemplateActionsItems>(offerGoods[i], out Item)) {
-                if (CheckSimpleReward<ShopTemplateActionsItems>(selectedOffer.SimpleRewards.Items, Item) ) {
+            } else if (CastHelper.Cast <ShopTemplateActionsItems>(offerGoods[i], out item)) {
+                if (CheckSimpleReward<ShopTemplateActionsItems>(selectedOffer.SimpleRewards.Items, item) ) {
                    
                     AmountBoxVisible.Value = false;
                 } else {
@@ -63,18 +63,18 @@ namespace Survival.Interface.Game.Offer
             
 			// Money goods use their currency name as the icon key and items use their name. Start
 			// prefixes the key with icon/.
-			if (CastHelper.Cast <ShopTemplateActionsMoney>(offerGoods[i], out Money)) {
-				ImagePath.Value = Money.currency.ToString();
-			} else if (CastHelper.Cast <ShopTemplateActionsItems> (offerGoods[i], out Item)) {
-				ImagePath.Value = Item.name;
+			if (CastHelper.Cast <ShopTemplateActionsMoney>(offerGoods[i], out money)) {
+				ImagePath.Value = money.currency.ToString();
+			} else if (CastHelper.Cast <ShopTemplateActionsItems> (offerGoods[i], out item)) {
+				ImagePath.Value = item.name;
 			}
 
 			if (offerGoods[i] is ShopTemplateActionsItems) {
-				ShopTemplateActionsItems put = (ShopTemplateActionsItems)offerGoods[i];
-				Amount.Value = put.amount;
+				ShopTemplateActionsItems itemGood = (ShopTemplateActionsItems)offerGoods[i];
+				Amount.Value = itemGood.amount;
 			} else if (offerGoods[i] is ShopTemplateActionsMoney) {
-				ShopTemplateActionsMoney mp = (ShopTemplateActionsMoney)offerGoods[i];
-				Amount.Value = mp.amount;
+				ShopTemplateActionsMoney moneyGood = (ShopTemplateActionsMoney)offerGoods[i];
+				Amount.Value = moneyGood.amount;
 			}
 		}
 
@@ -90,9 +90,9 @@ namespace Survival.Interface.Game.Offer
             });
             AmountBoxVisible.Subscribe(x => {GoodAmountTableGameObject.SetActive(x);});
             // Every button under the box opens the same info popup.
-            var button = GetComponentsInChildren<Button>();
-            foreach(var bt in button) {
-                bt.onClick.AddListener(() => ClickInfo());
+            var buttons = GetComponentsInChildren<Button>();
+            foreach(var button in buttons) {
+                button.onClick.AddListener(() => ClickInfo());
             }
         }
 

@@ -38,10 +38,10 @@ namespace Survival.Interface.Game.Offer
           
             for (int i = 0; i < RaysImage.Count(); i++)
             {
-                itemsSequence.Append(RaysImage[i].rectTransform.DOScale(Vector3.one, Survival.Interface.Game.Offer.RewardPanel.SCALE_TIME).SetEase(Ease.OutBack));
+                itemsSequence.Append(RaysImage[i].rectTransform.DOScale(Vector3.one, SCALE_TIME).SetEase(Ease.OutBack));
                 // Boxes disabled by UpdateReward get no tween and play no prize sound; RaysImage
                 // and OfferRewardBoxes must be the same length or indexing fails.
-                if (OfferRewardBoxes[i].isActiveAndEnabled) itemsSequence.Insert(i * Survival.Interface.Game.Offer.RewardPanel.SCALE_TIME,OfferRewardBoxes[i].GetComponent<RectTransform>().DOScale(Vector3.one, Survival.Interface.Game.Offer.RewardPanel.SCALE_TIME).OnStart(()=>
+                if (OfferRewardBoxes[i].isActiveAndEnabled) itemsSequence.Insert(i * SCALE_TIME,OfferRewardBoxes[i].GetComponent<RectTransform>().DOScale(Vector3.one, SCALE_TIME).OnStart(()=>
                 {
                     MenuSound.instance.PrizePlay();
                 }).SetEase(Ease.OutBack));
@@ -80,18 +80,18 @@ namespace Survival.Interface.Game.Offer
                 rb.gameObject.SetActive(true);
             }
 
-            var goods = items != null ? new List<ShopTemplateAction>(items) : new List<ShopTemplateAction>();
-            var balance = moneys != null ? new List<ShopTemplateAction>(moneys) : new List<ShopTemplateAction>();
-            foreach (var market in balance)
+            var itemTemplates = items != null ? new List<ShopTemplateAction>(items) : new List<ShopTemplateAction>();
+            var moneyTemplates = moneys != null ? new List<ShopTemplateAction>(moneys) : new List<ShopTemplateAction>();
+            foreach (var moneyTemplate in moneyTemplates)
             {
                 // Money entries take their currency name as display name so the box can look up
                 // the icon by it; this writes into the passed template objects.
-                market.name = ((ShopTemplateActionsMoney) market).currency.ToString();
+                moneyTemplate.name = ((ShopTemplateActionsMoney) moneyTemplate).currency.ToString();
             }
 
             // Money entries come first; Union also drops duplicate references, so the same
             // template passed twice fills one box.
-            var allTemplates = balance.Union(goods).ToList();
+            var allTemplates = moneyTemplates.Union(itemTemplates).ToList();
 
             // More rewards than boxes is rejected before any box is filled.
             if (allTemplates.Count > OfferRewardBoxes.Length)
@@ -130,11 +130,11 @@ namespace Survival.Interface.Game.Offer
             }
 
             // Up to 4 rewards fit one grid row or column; 5 or more use two.
-            var countOfContraint = allTemplates.Count <= 4 ? 1 : 2;
+            var constraintCount = allTemplates.Count <= 4 ? 1 : 2;
 
             foreach (var grid in grids)
             {
-                grid.constraintCount = countOfContraint;
+                grid.constraintCount = constraintCount;
             }
 
             Resources.UnloadUnusedAssets();
