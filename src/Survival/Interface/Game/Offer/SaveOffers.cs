@@ -124,21 +124,21 @@ namespace Survival.Interface.Game.Offer
         /// </summary>
         static void NewTestCollections(string path)
         {
-            var c = new CurrentUserOffers();
+            var offers = new CurrentUserOffers();
 
-            c.BuyedOffers = new Offer[0];
-            c.LookedOffers = new Offer[0];
-            c.ActiveAutoOffers = new Offer[0];
-            c.ExpiredOffers = new Offer[0];
+            offers.BuyedOffers = new Offer[0];
+            offers.LookedOffers = new Offer[0];
+            offers.ActiveAutoOffers = new Offer[0];
+            offers.ExpiredOffers = new Offer[0];
             var xmlSerializer = new XmlSerializer(typeof(CurrentUserOffers),
                 new XmlRootAttribute("current_user_offers"));
 
             // The false argument overwrites any existing file at that path.
-            TextWriter tekstWriter =
+            TextWriter textWriter =
                 new StreamWriter(path + "/currentOffers.xml", false);
 
-            xmlSerializer.Serialize(tekstWriter, c);
-            tekstWriter.Close();
+            xmlSerializer.Serialize(textWriter, offers);
+            textWriter.Close();
         }
 
         /// <summary>
@@ -148,11 +148,11 @@ namespace Survival.Interface.Game.Offer
         /// </summary>
         public static CurrentUserOffers LoadFromPersistentData(string path)
         {
-            var di = new DirectoryInfo(path);
+            var directory = new DirectoryInfo(path);
 
-            if (!di.Exists)
+            if (!directory.Exists)
             {
-                di.Create();
+                directory.Create();
             }
 
             // The seed file has to exist before XmlReader.Create opens it, which is why it is
@@ -177,12 +177,12 @@ namespace Survival.Interface.Game.Offer
 
             // The single-argument StreamWriter replaces the whole file; the /data folder must
             // already exist, which LoadFromPersistentData ensures when it is given that folder.
-            TextWriter tekstWriter =
+            TextWriter textWriter =
                 new StreamWriter(Application.persistentDataPath + "/data/currentOffers.xml");
 
-            xmlSerializer.Serialize(tekstWriter, offers);
+            xmlSerializer.Serialize(textWriter, offers);
 
-            tekstWriter.Close();
+            textWriter.Close();
         }
 
 
@@ -297,14 +297,14 @@ namespace Survival.Interface.Game.Offer
 
         static void NewTestCollections(string path)
         {
-            var c = new OffersCollections();
-            c.AfterStart = 700f;
+            var collections = new OffersCollections();
+            collections.AfterStart = 700f;
 
-            c.AutoOfferLists = new IndividualOffersCollection[2];
-            c.AutoOfferLists[0] = new IndividualOffersCollection();
+            collections.AutoOfferLists = new IndividualOffersCollection[2];
+            collections.AutoOfferLists[0] = new IndividualOffersCollection();
             // Each of the two lists gets one AutoOffer paid with Currency.ADS; the two offers are
             // equal in content but separate objects, both named Offer1.
-            c.AutoOfferLists[0].IndividualAutoOffers = new Offer[1]
+            collections.AutoOfferLists[0].IndividualAutoOffers = new Offer[1]
             {
                 new AutoOffer()
                 {
@@ -336,8 +336,8 @@ namespace Survival.Interface.Game.Offer
                     Name = "Offer1"
                 }
             };
-            c.AutoOfferLists[1] = new IndividualOffersCollection();
-            c.AutoOfferLists[1].IndividualAutoOffers = new Offer[1]
+            collections.AutoOfferLists[1] = new IndividualOffersCollection();
+            collections.AutoOfferLists[1].IndividualAutoOffers = new Offer[1]
             {
                 new AutoOffer()
                 {
@@ -371,7 +371,7 @@ namespace Survival.Interface.Game.Offer
             };
             // The common list holds one TimedOffer paid in gold; its start time is parsed from
             // text using the current culture.
-            c.CommonDateOffers = new Offer[1]
+            collections.CommonDateOffers = new Offer[1]
             {
                 new TimedOffer()
                 {
@@ -408,16 +408,16 @@ namespace Survival.Interface.Game.Offer
             // The folder created is persistentDataPath + "sdata", and the writer prepends
             // persistentDataPath + "s", so a path such as "data/offers.xml" places the file inside
             // that folder.
-            var di = new DirectoryInfo(Application.persistentDataPath + "sdata");
-            if (!di.Exists)
+            var directory = new DirectoryInfo(Application.persistentDataPath + "sdata");
+            if (!directory.Exists)
             {
-                di.Create();
+                directory.Create();
             }
-            TextWriter tekstWriter =
+            TextWriter textWriter =
                 new StreamWriter(Application.persistentDataPath + "s" + path, false);
 
-            xmlSerializer.Serialize(tekstWriter, c);
-            tekstWriter.Close();
+            xmlSerializer.Serialize(textWriter, collections);
+            textWriter.Close();
         }
 
         /// <summary>
@@ -433,18 +433,18 @@ namespace Survival.Interface.Game.Offer
 
         public Offer GetOffer(string name)
         {
-            Offer[] commOffers = CommonDateOffers;
+            Offer[] offers = CommonDateOffers;
             // Union compares by reference because Offer does not override Equals, so same-named
             // offers from different lists are all kept; the order is common offers first, then
             // each list in turn.
             foreach (var collection in AutoOfferLists)
             {
-                commOffers = commOffers.Union(collection.IndividualAutoOffers).ToArray();
+                offers = offers.Union(collection.IndividualAutoOffers).ToArray();
             }
 
             // Returns the first offer with that name, or null; with the seed data, "Offer1"
             // resolves to the offer in the first auto list.
-            return Array.Find(commOffers, item => item.Name == name);
+            return Array.Find(offers, item => item.Name == name);
         }
     }
 }
