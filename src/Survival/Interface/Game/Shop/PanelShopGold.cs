@@ -166,10 +166,10 @@ namespace Survival.Interface.Game.Shop
         /// </summary>
         public void GetFree()
         {
-            int val = 50;
+            int freeGold = 50;
             if (MyAppodeal.showRewardedVideo("Get gold in shop"))
             {
-                Balance.golds += val;
+                Balance.golds += freeGold;
                 UpdateCount();
             } else
             {

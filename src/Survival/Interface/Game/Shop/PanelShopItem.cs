@@ -88,12 +88,12 @@ namespace Survival.Interface.Game.Shop
         /// </summary>
         public void Buy(ShopTemplate template, string place)
         {
-            float value = template.cost;
-            if (Balance.golds < value)
+            float cost = template.cost;
+            if (Balance.golds < cost)
             {
                 return;
             }
-            Balance.golds -= value;
+            Balance.golds -= cost;
             Analytics.ResourceEvent(template, place);
             RewardPanel.Instance.Show(template.items, template.money);
         }

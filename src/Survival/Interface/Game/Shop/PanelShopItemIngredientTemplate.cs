@@ -16,11 +16,11 @@ namespace Survival.Interface.Game.Shop
         public void SetIngredient(ShopTemplateActionsItems ingredient)
         {
             gameObject.SetActive(true);
-            ItemTemplate tmp = ParseObjects.instance.items.GetTemplate(ingredient.name);
-            if (tmp != null)
+            ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(ingredient.name);
+            if (itemTemplate != null)
             {
-                textName.text = tmp.GetNameLocalization();
-                imgIcon.sprite = tmp.GetIcon();
+                textName.text = itemTemplate.GetNameLocalization();
+                imgIcon.sprite = itemTemplate.GetIcon();
             }
             textCount.text = ingredient.amount.ToString();
         }
