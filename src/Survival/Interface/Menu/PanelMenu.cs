@@ -101,9 +101,9 @@ namespace Survival.Interface.Menu
             saveManager.SetPlayerCamera();
         }
 
-        public void NewGame(int i)
+        public void NewGame(int slot)
         {
-            SaveLoad.SetCurrentSlot(i);
+            SaveLoad.SetCurrentSlot(slot);
             saveManager.NewGame();
             StartGame();
         }
@@ -111,13 +111,13 @@ namespace Survival.Interface.Menu
         /// <summary>
         /// Reloads only for a different slot, since Show already loaded the current one.
         /// </summary>
-        public void Load(int i)
+        public void Load(int slot)
         {
             int currentSlot = SaveLoad.GetCurrentSlot();
 
-            if (currentSlot != i)
+            if (currentSlot != slot)
             {
-                SaveLoad.SetCurrentSlot(i);
+                SaveLoad.SetCurrentSlot(slot);
                 saveManager.LoadGame();
             }
             StartGame();

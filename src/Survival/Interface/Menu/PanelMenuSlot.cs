@@ -57,14 +57,14 @@ namespace Survival.Interface.Menu
 			iconSave.enabled = false;
 		}
 
-		public virtual void SetSprite(Sprite sp)
+		public virtual void SetSprite(Sprite sprite)
 		{
 			// A null sprite hides the icon instead of leaving the previous slot image visible.
-			iconSave.enabled = sp != null;
+			iconSave.enabled = sprite != null;
 			
-			if (sp != null)
+			if (sprite != null)
 			{
-				iconSave.sprite = sp;
+				iconSave.sprite = sprite;
 			}
 		}
 

@@ -78,12 +78,12 @@ namespace Survival.Interface.Menu
         }
 
         /// <summary>
-        /// dif is an int because it is passed from a UI button; it is cast straight to Difficult
-        /// without a range check.
+        /// difficulty is an int because it is passed from a UI button; it is cast straight to
+        /// Difficult without a range check.
         /// </summary>
-        public void SetDifficultEasy(int dif)
+        public void SetDifficultEasy(int difficulty)
 		{
-            difficult = (Difficult)dif;
+            difficult = (Difficult)difficulty;
             // Logs the player's current difficulty, not the one just chosen, which is only applied
             // on the tutorial choice.
             Debug.Log(MyPlayer.instance.difficult.difficult);
