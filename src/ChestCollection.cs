@@ -119,16 +119,16 @@ public class ChestCollection
 	public void PrintArray()
 	{		
 		foreach (ChestTemplate value in this.Templates) {
-			string htmlcode = string.Empty;
-			htmlcode += value.id + "\n";
-			htmlcode += value.actions.Length + "\n";
+			string text = string.Empty;
+			text += value.id + "\n";
+			text += value.actions.Length + "\n";
 			foreach(ChestTemplateAction action in value.actions){
-				htmlcode += action.items.Length + "\n";
+				text += action.items.Length + "\n";
 				foreach(ChestTemplateActionAddItem item in action.items){
-					htmlcode += item.item_id + " " + item.amount + "\n";
+					text += item.item_id + " " + item.amount + "\n";
 				}
 			}
-			Debug.Log (htmlcode);
+			Debug.Log (text);
 		}
 	}
 

@@ -10,13 +10,13 @@ public class ItemCollection
     public ItemTemplate[] Items;
 	
     /// <summary>
-    /// Returns null-reference failure if the resource path is missing, since xmlStream is used
+    /// Returns null-reference failure if the resource path is missing, since the asset is used
     /// unchecked.
     /// </summary>
     public static ItemCollection LoadFromTextAsset(string path)
     {
-        TextAsset xmlStream = Resources.Load<TextAsset>(path);
-        return LoadFromText(xmlStream.text);
+        TextAsset asset = Resources.Load<TextAsset>(path);
+        return LoadFromText(asset.text);
     }
 	
     public static ItemCollection LoadFromText(string text)
@@ -30,17 +30,15 @@ public class ItemCollection
 	public ItemTemplate GetTemplate( int id )
 	{
 		// Returns null when no template has this id; duplicates yield the first match.
-		ItemTemplate item = Array.Find<ItemTemplate>( Items, delegate( ItemTemplate r ) {
+		return Array.Find<ItemTemplate>( Items, delegate( ItemTemplate r ) {
 			return r.itemId == id;
 		});
-		return item;
 	}
 	public ItemTemplate GetTemplate( string name )
 	{
-		ItemTemplate item = Array.Find<ItemTemplate>( Items , delegate( ItemTemplate r) {
+		return Array.Find<ItemTemplate>( Items , delegate( ItemTemplate r) {
 			return r.itemName.CompareTo( name ) == 0;
 		} );
-		return item;
 	}
 	/// <summary>
 	/// Returns 0 when no name matches, so 0 must not be a real item id.

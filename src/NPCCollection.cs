@@ -44,27 +44,24 @@ public class NPCCollection
     public NPCTemplate GetTemplate(int id)
     {
         // Array.Find returns the first match, or null when no creature has that id.
-        NPCTemplate npc = Array.Find(this.NPCs, r => r.npc_id == id);        
-              
-        return npc;
+        return Array.Find(this.NPCs, r => r.npc_id == id);
     }
 
     public NPCTemplate GetTemplate(string name)
     {
         // CompareTo returns 0 when the names are equal; the first template with an equal name
         // wins.
-        NPCTemplate npc = Array.Find(this.NPCs, r => r.name.CompareTo(name) == 0);
-        return npc;
+        return Array.Find(this.NPCs, r => r.name.CompareTo(name) == 0);
     }
 
 	public void PrintArray()
 	{	
         Debug.Log("NPCCollection Count:" + NPCs.Length);
         foreach (NPCTemplate value in this.NPCs) {
-            string htmlcode = string.Empty;
-            htmlcode += " name " + value.name;
+            string text = string.Empty;
+            text += " name " + value.name;
             
-            Debug.Log(htmlcode);
+            Debug.Log(text);
 		}
 	}
 }
