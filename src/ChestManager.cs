@@ -24,13 +24,13 @@ public class ChestManager
         // A chest still waiting to respawn returns null, so it cannot be looted again.
         if (isNotDespawned(objectUniqueId))
         {
-            var obj = new ChestInteract();
-            obj.type = type;
-			obj.objectUniqueId = objectUniqueId;
-            obj.items = ParseObjects.instance.chest.GetItemSave(type);
-			obj.money = ParseObjects.instance.chest.GetMoney(type);
-			interactObject.Add(objectUniqueId, obj);
-            return obj;
+            var chest = new ChestInteract();
+            chest.type = type;
+			chest.objectUniqueId = objectUniqueId;
+            chest.items = ParseObjects.instance.chest.GetItemSave(type);
+			chest.money = ParseObjects.instance.chest.GetMoney(type);
+			interactObject.Add(objectUniqueId, chest);
+            return chest;
         }
 
         return null;
@@ -39,8 +39,7 @@ public class ChestManager
 	public bool isNotDespawned(int objectUniqueId)
 	{
         // Linear search over the despawn list, one entry per emptied chest.
-        var p = despawnObject.Find((r) => { return r.id == objectUniqueId; });
-        return p == null;
+        return despawnObject.Find((r) => { return r.id == objectUniqueId; }) == null;
 	}
 	
     public void CheckDestroy(ChestInteract chest)
@@ -64,10 +63,10 @@ public class ChestManager
         // Walks backwards so RemoveAt does not skip the next entry.
         for (var i = despawnObject.Count - 1; i >= 0; i--)
         {
-            var classTimeOut = time - despawnObject[i].time;
+            var elapsed = time - despawnObject[i].time;
             // Strictly greater, so a chest returns only once more than 300 seconds have passed,
             // never at exactly 300.
-            if (classTimeOut > DESPAWN_TIMEOUT)
+            if (elapsed > DESPAWN_TIMEOUT)
             {
                 EventSpawn(despawnObject[i].id);
                 despawnObject.RemoveAt(i);
