@@ -32,8 +32,8 @@ public class PlayerSkills {
     }
     
     public PlayerSkill GetSkill(SkillsEnum skill) {
-        var  indes = (int)skill;
-        return skills[indes];
+        var index = (int)skill;
+        return skills[index];
     }
 
     public bool GetSkillActive(SkillsEnum skill) {
@@ -95,13 +95,13 @@ public class PlayerSkills {
     /// Counts active skills, not enabled ones.
     /// </summary>
     public int GetSkillActive() {
-        var res = 0;
+        var count = 0;
         foreach (var skill in skills) {
             if(skill.active)
-                res++;
+                count++;
         }
 
-        return res;
+        return count;
     }
 }
 

@@ -58,24 +58,24 @@ public class PlayerStats {
 
     public float GetStatValue(StatEnum stat) {
         var index = (int)stat;
-        var res = stats[index];
+        var value = stats[index];
 
         // Combat and movement stats never read below their defaults: an attack stored as 2 reads
         // as 5.
         switch (stat) {
             case StatEnum.ATTACK:
-                return Math.Max(DEFAULT_ATTACK, res);
+                return Math.Max(DEFAULT_ATTACK, value);
             case StatEnum.ATTACK_ALT:
-                return Math.Max(DEFAULT_ATTACK_ALT, res);
+                return Math.Max(DEFAULT_ATTACK_ALT, value);
             case StatEnum.ATTACK_SPEED:
-                return Math.Max(DEFAULT_ATTACK_SPEED, res);
+                return Math.Max(DEFAULT_ATTACK_SPEED, value);
             case StatEnum.ATTACK_RANGE:
-                 return Math.Max(DEFAULT_ATTACK_RANGE, res);
+                 return Math.Max(DEFAULT_ATTACK_RANGE, value);
             case StatEnum.SPEED_WALK:
-                return Math.Max(DEFAULT_SPEED_WALK, res);
+                return Math.Max(DEFAULT_SPEED_WALK, value);
         }
 
-        return res;
+        return value;
     }
 
     public void SetStatValue(StatEnum stat, float value) {
