@@ -58,7 +58,7 @@ public static class PullObjects
             {
                 return null;
             }
-            obj = (GameObject)Object.Instantiate(prefab, Root);
+            obj = Object.Instantiate(prefab, Root);
             obj.name = name;
         }
 
