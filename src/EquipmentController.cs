@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
  /// <summary>
  /// Shows equipped items on the player model. Each slot has an F and a T anchor, and both get their
@@ -98,11 +97,6 @@ using System.Collections.Generic;
     public SkinnedMeshRenderer[] ClothShoes;
     public SkinnedMeshRenderer[] СhitinShoes;
 
-    /// <summary>
-    /// Not read or written anywhere in this class.
-    /// </summary>
-    private static Dictionary<string, int> ig;
-
     public void SetLeftHand(string itemName = "")
     {
         // Every slot clears its anchors first, so equipping always replaces what was shown before
@@ -111,23 +105,23 @@ using System.Collections.Generic;
         DeleteChild(TorchT);
         WoodBowF.SetActive(false);
         WoodBowT.SetActive(false);
-        // Torch is the only name handled here; any other name leaves pF and pT null, and SetChild
-        // then does nothing.
+        // Torch is the only name handled here; any other name leaves parentF and parentT null, and
+        // SetChild then does nothing.
         if (itemName.CompareTo(string.Empty) == 0) return;
 
-        GameObject pF = null;
-        GameObject pT = null;
+        GameObject parentF = null;
+        GameObject parentT = null;
         switch (itemName)
         {
             case "Torch":
-                pF = TorchF;
-                pT = TorchT;
+                parentF = TorchF;
+                parentT = TorchT;
                 break;
         }
         // Two separate pool objects are taken, one per anchor, because one object cannot have two
         // parents.
-        SetChild(pF, PullObjects.Get(itemName));
-        SetChild(pT, PullObjects.Get(itemName));
+        SetChild(parentF, PullObjects.Get(itemName));
+        SetChild(parentT, PullObjects.Get(itemName));
     }
 
     public void SetRightHand(string itemName = "")
@@ -176,81 +170,81 @@ using System.Collections.Generic;
         WoodBowT.SetActive(false);
         if (itemName.CompareTo(string.Empty) == 0) return;
 
-        GameObject pF = null;
-        GameObject pT = null;
+        GameObject parentF = null;
+        GameObject parentT = null;
         switch (itemName)
         {
             case "StonePike":
-                pF = StoneSpearF;
-                pT = StoneSpearT;
+                parentF = StoneSpearF;
+                parentT = StoneSpearT;
                 break;
             case "StoneHammer":
-                pF = StoneHammerF;
-                pT = StoneHammerT;
+                parentF = StoneHammerF;
+                parentT = StoneHammerT;
                 break;
             case "StoneKirk":
-                pF = StoneCircF;
-                pT = StoneCircT;
+                parentF = StoneCircF;
+                parentT = StoneCircT;
                 break;
             case "StoneAxe":
-                pF = StoneAxeF;
-                pT = StoneAxeT;
+                parentF = StoneAxeF;
+                parentT = StoneAxeT;
                 break;
             case "BonePike":
-                pF = BoneSpearF;
-                pT = BoneSpearT;
+                parentF = BoneSpearF;
+                parentT = BoneSpearT;
                 break;
             case "BoneHammer":
-                pF = BoneHammerF;
-                pT = BoneHammerT;
+                parentF = BoneHammerF;
+                parentT = BoneHammerT;
                 break;
             case "BoneKirk":
-                pF = BoneCircF;
-                pT = BoneCircT;
+                parentF = BoneCircF;
+                parentT = BoneCircT;
                 break;
             case "BoneAxe":
-                pF = BoneAxeF;
-                pT = BoneAxeT;
+                parentF = BoneAxeF;
+                parentT = BoneAxeT;
                 break;
             case "IronPike":
-                pF = IronSpearF;
-                pT = IronSpearT;
+                parentF = IronSpearF;
+                parentT = IronSpearT;
                 break;
             case "IronHammer":
-                pF = IronHammerF;
-                pT = IronHammerT;
+                parentF = IronHammerF;
+                parentT = IronHammerT;
                 break;
             case "IronKirk":
-                pF = IronCircF;
-                pT = IronCircT;
+                parentF = IronCircF;
+                parentT = IronCircT;
                 break;
             case "IronAxe":
-                pF = IronAxeF;
-                pT = IronAxeT;
+                parentF = IronAxeF;
+                parentT = IronAxeT;
                 break;
             case "WoodSword":
-                pF = WoodSwordF;
-                pT = WoodSwordT;
+                parentF = WoodSwordF;
+                parentT = WoodSwordT;
                 break;
             case "StoneSword":
-                pF = StoneSwordF;
-                pT = StoneSwordT;
+                parentF = StoneSwordF;
+                parentT = StoneSwordT;
                 break;
             case "СhitinSword":
-                pF = СhitinSwordF;
-                pT = СhitinSwordT;
+                parentF = СhitinSwordF;
+                parentT = СhitinSwordT;
                 break;
             case "BoneSword":
-                pF = BoneSwordF;
-                pT = BoneSwordT;
+                parentF = BoneSwordF;
+                parentT = BoneSwordT;
                 break;
             case "IronSword":
-                pF = IronSwordF;
-                pT = IronSwordT;
+                parentF = IronSwordF;
+                parentT = IronSwordT;
                 break;
         }
-        SetChild(pF, PullObjects.Get(itemName));
-        SetChild(pT, PullObjects.Get(itemName));
+        SetChild(parentF, PullObjects.Get(itemName));
+        SetChild(parentT, PullObjects.Get(itemName));
     }
 
     public void SetBothHand(string itemName = "")
@@ -276,18 +270,18 @@ using System.Collections.Generic;
         DeleteChild(QuiverT);
         if (itemName.CompareTo(string.Empty) == 0) return;
 
-        GameObject pT = null;
+        GameObject parentT = null;
         switch (itemName)
         {
             case "StoneArrow":
             case "BoneArrow":
             case "IronArrow":
-                pT = QuiverT;
+                parentT = QuiverT;
                 break;
         }
         // Any arrow name fetches the same "Quiver" prefab; names not listed give a null anchor, so
         // nothing is attached.
-        SetChild(pT, PullObjects.Get("Quiver"));
+        SetChild(parentT, PullObjects.Get("Quiver"));
     }
 
     public void SetHead(string itemName = "")
@@ -303,27 +297,27 @@ using System.Collections.Generic;
 
         if (itemName.CompareTo(string.Empty) == 0) return;
         
-        GameObject pT = null;
+        GameObject parentT = null;
         switch (itemName)
         {
             case "LeatherHelmet":
-                pT = LeatherHelmetT;
+                parentT = LeatherHelmetT;
                 break;
             case "IronHelmet":
-                pT = IronHelmetT;
+                parentT = IronHelmetT;
                 break;
             case "BoneHelmet":
-                pT = BoneHelmetT;
+                parentT = BoneHelmetT;
                 break;
             case "ClothHelmet":
-                pT = ClothHelmetT;
+                parentT = ClothHelmetT;
                 break;
             case "СhitinHelmet":
-                pT = СhitinHelmetT;
+                parentT = СhitinHelmetT;
                 break;
         }
         
-        SetChild(pT, PullObjects.Get(itemName));
+        SetChild(parentT, PullObjects.Get(itemName));
     }
 
     public void SetHead2(string itemName = "")
@@ -331,25 +325,25 @@ using System.Collections.Generic;
         SetHead(string.Empty);
         if (itemName.CompareTo(string.Empty) == 0) return;
 
-        GameObject pT = null;
+        GameObject parentT = null;
         switch (itemName)
         {
             case "SantaHat":
-                pT = SantaHatT;
+                parentT = SantaHatT;
                 break;
         }
 
-        SetChild(pT, PullObjects.Get(itemName));
+        SetChild(parentT, PullObjects.Get(itemName));
     }
 
     public void SetTorso(string itemName = "")
     {
         // Removing all materials hides every coat mesh; only the chosen one gets a material back.
-        CleatMaterial(BoneCoat);
-        CleatMaterial(IronCoat);
-        CleatMaterial(LeatherCoat);
-        CleatMaterial(ClothCoat);
-        CleatMaterial(СhitinCoat);
+        ClearMaterial(BoneCoat);
+        ClearMaterial(IronCoat);
+        ClearMaterial(LeatherCoat);
+        ClearMaterial(ClothCoat);
+        ClearMaterial(СhitinCoat);
 
         if (itemName.CompareTo(string.Empty) == 0) return;
 
@@ -391,12 +385,12 @@ using System.Collections.Generic;
     {
         // Unlike torso and feet, there is no early return on an empty name; the default branch
         // puts the default pants back, so the legs are never left bare.
-        CleatMaterial(DefaultPants);
-        CleatMaterial(BonePants);
-        CleatMaterial(IronPants);
-        CleatMaterial(LeatherPants);
-        CleatMaterial(ClothPants);
-        CleatMaterial(СhitinPants);
+        ClearMaterial(DefaultPants);
+        ClearMaterial(BonePants);
+        ClearMaterial(IronPants);
+        ClearMaterial(LeatherPants);
+        ClearMaterial(ClothPants);
+        ClearMaterial(СhitinPants);
 
         string material = string.Empty;
         SkinnedMeshRenderer[] skins = null;
@@ -434,11 +428,11 @@ using System.Collections.Generic;
 
     public void SetFoots(string itemName = "")
     {
-        CleatMaterial(BoneShoes);
-        CleatMaterial(IronShoes);
-        CleatMaterial(LeatherShoes);
-        CleatMaterial(ClothShoes);
-        CleatMaterial(СhitinShoes);
+        ClearMaterial(BoneShoes);
+        ClearMaterial(IronShoes);
+        ClearMaterial(LeatherShoes);
+        ClearMaterial(ClothShoes);
+        ClearMaterial(СhitinShoes);
 
         if (itemName.CompareTo(string.Empty) == 0) return;
 
@@ -476,13 +470,13 @@ using System.Collections.Generic;
     
     private void DeleteChild(GameObject parent)
     {
-		var c = parent.transform.childCount;
+		var childCount = parent.transform.childCount;
         // Counts down from the end because every Return takes a child away and moves the ones
         // after it forward.
-        for (int i = c; i > 0; i--)
+        for (int i = childCount; i > 0; i--)
         {
-            var p = parent.transform.GetChild(i - 1).gameObject;
-            PullObjects.Return(p, true);
+            var child = parent.transform.GetChild(i - 1).gameObject;
+            PullObjects.Return(child, true);
         }
     }
     
@@ -498,7 +492,7 @@ using System.Collections.Generic;
         newObj.SetActive(true);
     }
 
-    private void CleatMaterial(SkinnedMeshRenderer[] skins)
+    private void ClearMaterial(SkinnedMeshRenderer[] skins)
     {
         for (var i = 0; i < skins.Length; i++)
         {
