@@ -19,9 +19,9 @@ public class EquipmentManager : MonoBehaviour
         Events.instance.RemoveListener<EventItemEqip>(ActionEqipItem);
 	}
 
-    private void ActionEqipItem(EventItemEqip obj)
+    private void ActionEqipItem(EventItemEqip arg)
     {
-		EqipItem(obj.item);
+		EqipItem(arg.item);
     }
 
 	private void EqipItem(PlayerItemsTemplate item)
