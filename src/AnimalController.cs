@@ -29,7 +29,7 @@ public class AnimalController : MonoBehaviour {
     private Vector3 SpawnPoint;
     private AnimalObject animalObject;
     private NPCTemplate template;
-    private NavMeshAgent navAget;
+    private NavMeshAgent navAgent;
     private AnimalAnimator animator;
     private Transform thisTrans;
     /// <summary>
@@ -55,7 +55,7 @@ public class AnimalController : MonoBehaviour {
     /// Squared threshold, compared against squared distances. Example: stopping 2 and target radius
     /// 1 give 4 + 1 = 5, so contact at about 2.24 units.
     /// </summary>
-    private float stoppingDistanceSqrt {
+    private float stoppingDistanceSqr {
         get { return STOPPING_DISTANCE * STOPPING_DISTANCE + TARGET_RADIUS * TARGET_RADIUS; }
     }
 
@@ -76,7 +76,7 @@ public class AnimalController : MonoBehaviour {
         lastInDanger = false;
         animalObject = GetComponent<AnimalObject>();
         animator = GetComponent<AnimalAnimator>();
-        navAget = GetComponent<NavMeshAgent>();
+        navAgent = GetComponent<NavMeshAgent>();
         thisTrans = transform;
         UpdateSpawnPoint();
         autoTarget.Clear();
@@ -110,7 +110,7 @@ public class AnimalController : MonoBehaviour {
         if (isDie) {
             return;
         }
-        if (!navAget.enabled) {
+        if (!navAgent.enabled) {
             return;
         }
         // Each state set elsewhere stores a timer here; most transitions wait until it drops to
@@ -128,7 +128,7 @@ public class AnimalController : MonoBehaviour {
         dist = (TargetObject.transform.position - transform.position).sqrMagnitude;
 
         // SHY animals never attack, even at contact range; they fall through to fleeing.
-        if (dist <= stoppingDistanceSqrt && template.ai.type != NPCAIEnum.SHY) {
+        if (dist <= stoppingDistanceSqr && template.ai.type != NPCAIEnum.SHY) {
             AttackTarget();
             lastInDanger = true;
             return;
@@ -142,7 +142,7 @@ public class AnimalController : MonoBehaviour {
         }
 
         //Закончили поиск цели
-        if (nextState == AnimalState.WALKING && !navAget.hasPath) {
+        if (nextState == AnimalState.WALKING && !navAgent.hasPath) {
             SetIdle();
             lastInDanger = true;
             return;
@@ -169,14 +169,14 @@ public class AnimalController : MonoBehaviour {
         }
         actionTime = 1;
 
-        navAget.speed = SPEED_RUN;
+        navAgent.speed = SPEED_RUN;
         MoveToPoint(TargetObject.transform.position);
     }
 
     void WalkFromTarget() {
         //вхожу в опасную зону - убегаем
         if (!lastInDanger) {
-            navAget.speed = SPEED_RUN;
+            navAgent.speed = SPEED_RUN;
             MoveToRandomPoint();
             return;
         }
@@ -186,36 +186,36 @@ public class AnimalController : MonoBehaviour {
         }
 
         // Keep the current escape route while it is pending or more than one unit remains.
-        if (nextState == AnimalState.WALK || (nextState == AnimalState.WALKING && navAget.remainingDistance > 1)) {
+        if (nextState == AnimalState.WALK || (nextState == AnimalState.WALKING && navAgent.remainingDistance > 1)) {
             return;
         }
-        navAget.speed = SPEED_RUN;
+        navAgent.speed = SPEED_RUN;
         MoveToRandomPoint();
     }
 
     void AttackTarget() {
         // Attack only when facing within 30 degrees; otherwise turn first.
-        float ang = MyUtils.AngleAroundAxisZ(transform.forward, TargetObject.transform.position - transform.position);
-        ang = Mathf.Abs(ang);
-        if (ang < 30f) {
+        float angle = MyUtils.AngleAroundAxisZ(transform.forward, TargetObject.transform.position - transform.position);
+        angle = Mathf.Abs(angle);
+        if (angle < 30f) {
             if (actionTime < 0) {
                     SetAttack();
             }
             return;
         }
 
-        Vector3 vecPoint = TargetObject.transform.position;
-        vecPoint.y = transform.position.y;
+        Vector3 lookPoint = TargetObject.transform.position;
+        lookPoint.y = transform.position.y;
 
         transform.DOPause();
         // Turn time scales with angle at 30 degrees per second, e.g. 90 degrees takes 3 seconds.
-        transform.DOLookAt(vecPoint, ang / 30f); //30 grad per 1 sec
+        transform.DOLookAt(lookPoint, angle / 30f); //30 grad per 1 sec
     }
 
     void RandomAction() {
         //Если в активе то не повторяем
         if (nextState == AnimalState.WALK ||
-            nextState == AnimalState.WALKING && navAget.remainingDistance - stopDist > 0 ||
+            nextState == AnimalState.WALKING && navAgent.remainingDistance - stopDist > 0 ||
             actionTime > 0) {
             return;
         }
@@ -229,26 +229,26 @@ public class AnimalController : MonoBehaviour {
             case 2: SetEat(); break;
             case 3: SetIdle(); break;
             default:
-                navAget.speed = SPEED_WALK;
+                navAgent.speed = SPEED_WALK;
                 MoveToRandomPoint();
                 break;
         }
     }
 
     void MoveToRandomPoint() {
-        navAget.stoppingDistance = stopDist = 0;
-        NavMeshPath nPath = GetRandomDestination();
-        SetDestination(nPath);
+        navAgent.stoppingDistance = stopDist = 0;
+        NavMeshPath newPath = GetRandomDestination();
+        SetDestination(newPath);
     }
 
     void MoveToPoint(Vector3 targetPos) {
-        navAget.stoppingDistance = stopDist = STOPPING_DISTANCE + TARGET_RADIUS;
-        NavMeshPath nPath = GetDestination(targetPos);
-        SetDestination(nPath);
+        navAgent.stoppingDistance = stopDist = STOPPING_DISTANCE + TARGET_RADIUS;
+        NavMeshPath newPath = GetDestination(targetPos);
+        SetDestination(newPath);
     }
 
     void SetDestination(NavMeshPath newPath) {
-        if (!navAget.isOnNavMesh || newPath == null) {
+        if (!navAgent.isOnNavMesh || newPath == null) {
             SetIdle();
             return;
         }
@@ -352,15 +352,15 @@ public class AnimalController : MonoBehaviour {
     }
 
     void SetPath() {
-        if (navAget.isOnNavMesh == false) {
+        if (navAgent.isOnNavMesh == false) {
             SetIdle();
             return;
         }
-        if (navAget.SetPath(path) == false) {
+        if (navAgent.SetPath(path) == false) {
             SetIdle();
             return;
         }
-        navAget.Resume();
+        navAgent.Resume();
     }
 
     void UpdateInDanger() {
@@ -409,7 +409,7 @@ public class AnimalController : MonoBehaviour {
                 return path;
             }
         }
-        if ( MyUtils.getDistanceXZ ( SpawnPoint, thisTrans.position ) < stoppingDistanceSqrt && TargetObject != null ) {
+        if ( MyUtils.getDistanceXZ ( SpawnPoint, thisTrans.position ) < stoppingDistanceSqr && TargetObject != null ) {
             path = GetDestination( TargetObject.transform.position );
             if (path != null) {
                 return path;
@@ -425,14 +425,14 @@ public class AnimalController : MonoBehaviour {
 
     NavMeshPath GetDestination(Vector3 targetPos) {
         //Destination to close
-        if (MyUtils.getDistanceXZ(targetPos, thisTrans.position) < stoppingDistanceSqrt) {
+        if (MyUtils.getDistanceXZ(targetPos, thisTrans.position) < stoppingDistanceSqr) {
             return null;
         }
         
         NavMeshHit hit;
         NavMeshPath path = new NavMeshPath();
         if (NavMesh.SamplePosition(targetPos, out hit, template.properties.spawn_radius, -1)
-            && navAget.CalculatePath(hit.position, path)) {
+            && navAgent.CalculatePath(hit.position, path)) {
             return path;
         }
         return null;
@@ -460,8 +460,8 @@ public class AnimalController : MonoBehaviour {
     }
 
     void ResetPath() {
-        if (navAget.isOnNavMesh) {
-            navAget.ResetPath();
+        if (navAgent.isOnNavMesh) {
+            navAgent.ResetPath();
         }
     }
 }
