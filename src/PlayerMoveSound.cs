@@ -29,8 +29,8 @@ public class PlayerMoveSound : MonoBehaviour
 	public bool isWalk = true;
 	public MySound sndStep;
 
-	float OnGrounded0;
-	float OnGrounded1;
+	float lastOnGrounded0;
+	float lastOnGrounded1;
 
 
 	public void PlayIsGrounded(bool value)
@@ -66,10 +66,10 @@ public class PlayerMoveSound : MonoBehaviour
 	{
 		if (isMove && UseGrounder())
 		{
-			if ((grounder.solver.legs[0].OnGrounded < OnGrounded0 && 
-			     OnGrounded0 > 0.7) ||
-			    (grounder.solver.legs[1].OnGrounded < OnGrounded1 && 
-			     OnGrounded1 > 0.7))
+			if ((grounder.solver.legs[0].OnGrounded < lastOnGrounded0 && 
+			     lastOnGrounded0 > 0.7) ||
+			    (grounder.solver.legs[1].OnGrounded < lastOnGrounded1 && 
+			     lastOnGrounded1 > 0.7))
 			{
 				// A step that is still playing blocks a new one, so fast steps are dropped rather
 				// than stacked.
@@ -80,8 +80,8 @@ public class PlayerMoveSound : MonoBehaviour
 			
 			// The previous values are stored for the next comparison, and only while moving; after
 			// a stop the first frame compares against stale values.
-			OnGrounded0 = grounder.solver.legs[0].OnGrounded;
-			OnGrounded1 = grounder.solver.legs[1].OnGrounded;
+			lastOnGrounded0 = grounder.solver.legs[0].OnGrounded;
+			lastOnGrounded1 = grounder.solver.legs[1].OnGrounded;
 		}
 	}
 
