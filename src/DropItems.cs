@@ -49,20 +49,20 @@ public class DropItems : MonoBehaviour
 
         obj.transform.position = arg.box.position;
         obj.transform.parent = transform;
-        DropboxController dc = obj.GetComponent<DropboxController>();
-        dc.id = arg.box.id;
+        DropboxController controller = obj.GetComponent<DropboxController>();
+        controller.id = arg.box.id;
         obj.SetActive(true);
-        objects.Add(arg.box.id, dc);
+        objects.Add(arg.box.id, controller);
     }
 
     void ListenerDropItemDestroy(EventDropItemDestroy arg)
     {
-        DropboxController dc;
-        if (!objects.TryGetValue(arg.id, out dc))
+        DropboxController controller;
+        if (!objects.TryGetValue(arg.id, out controller))
             return;
 
         objects.Remove(arg.id);
-        if (dc != null)
-            PullObjects.Return(dc.gameObject, false);
+        if (controller != null)
+            PullObjects.Return(controller.gameObject, false);
     }
 }

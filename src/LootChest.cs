@@ -48,8 +48,8 @@ public class LootChest : UniqueObject
 
 	private void InvokeOpen()
 	{
-		ChestInteract template = MyPlayer.instance.chests.GetChest(typeId, uniqueId);
-		WorldEvents.LootOpenChest(template);
+		ChestInteract chest = MyPlayer.instance.chests.GetChest(typeId, uniqueId);
+		WorldEvents.LootOpenChest(chest);
 	}
 
 	public void Close()
