@@ -10,7 +10,7 @@ using System.Collections;
 public class PanelInteraction : MonoBehaviour, IPointerDownHandler
 {
     /// <summary>
-    /// Not read anywhere below; the polling coroutines use their own literal 0.1 s.
+    /// Seconds between two runs of the polling coroutines.
     /// </summary>
     private const float WAIT_TIME = 0.1f;
 
@@ -116,7 +116,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
     {
         // Only the despawn of the object currently selected clears the selection; other despawns
         // are ignored.
-        if (!(_uniqueObject == null) && _uniqueObject.uniqueId == res.objectUniqueId)
+        if (_uniqueObject != null && _uniqueObject.uniqueId == res.objectUniqueId)
         {
             autoTarget.RemoveResource(selectObject);
             ClearSelectObject();
@@ -125,7 +125,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
 
     private void ActionAnimalDespawn(EventAnimalDespawn res)
     {
-        if (!(_uniqueObject == null) && _uniqueObject.uniqueId == res.objectUniqueId)
+        if (_uniqueObject != null && _uniqueObject.uniqueId == res.objectUniqueId)
         {
             autoTarget.RemoveResource(selectObject);
             ClearSelectObject();
@@ -134,7 +134,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
 
     private void ActionChestDespawn(EventChestDespawn res)
     {
-        if (!(lootChest == null) && lootChest.uniqueId == res.objectUniqueId)
+        if (lootChest != null && lootChest.uniqueId == res.objectUniqueId)
         {
             autoTarget.RemoveResource(selectObject);
             ClearSelectObject();
@@ -143,7 +143,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
 
     private void ActionDropboxDestroy(EventDropItemDestroy res)
     {
-        if (!(dropboxController == null) && dropboxController.id == res.id)
+        if (dropboxController != null && dropboxController.id == res.id)
         {
             autoTarget.RemoveResource(selectObject);
             ClearSelectObject();
@@ -155,7 +155,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
     /// </summary>
     private void ActionNewSkill(EventNewSkill res)
     {
-        if (!(altarController == null))
+        if (altarController != null)
         {
             autoTarget.RemoveResource(selectObject);
             ClearSelectObject();
@@ -183,7 +183,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        RaycastHit hitInfo = default(RaycastHit);
+        RaycastHit hitInfo;
         Ray ray = Camera.main.ScreenPointToRay(eventData.position);
         if (!Physics.Raycast(ray, out hitInfo))
         {
@@ -198,7 +198,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
         else
         {
             // Tapping the already selected object acts on it instead of selecting it again.
-            if (selectObject != null && selectObject.Equals((object)hitInfo.transform))
+            if (selectObject != null && selectObject.Equals(hitInfo.transform))
             {
                 BtnActionClick();
                 return;
@@ -367,7 +367,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
         {
             return;
         }
-        if (_selectResource != null && ((Object)_uniqueObject != null))
+        if (_selectResource != null && _uniqueObject != null)
         {
             switch (_selectResource.Action.id)
             {
@@ -385,7 +385,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
         }
         // Without a resource, a non-null unique object can only come from CheckAnimal, so this is
         // the animal attack.
-        if ((Object)_uniqueObject != (Object)null && ShootController.instance.CanAttack())
+        if (_uniqueObject != null && ShootController.instance.CanAttack())
         {
             PlayerSound.PlayerAttack();
             action = EnumAction.ATTACK_ANIMAL;
@@ -393,28 +393,28 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
             UserControlPerson.instance.AttackButtonClick();
             return;
         }
-        if ((Object)altarController != (Object)null)
+        if (altarController != null)
         {
             altarController.ActivateButton();
             return;
         }
-        if ((Object)dropboxController != (Object)null)
+        if (dropboxController != null)
         {
             DropBox box = MyPlayer.instance.dropBox.Get(dropboxController.id);
             WorldEvents.LootOpenBox(box);
             return;
         }
-        if ((Object)lootChest != (Object)null)
+        if (lootChest != null)
         {
             lootChest.Open();
             return;
         }
-        if ((Object)playerChest != (Object)null)
+        if (playerChest != null)
         {
             playerChest.Open();
             return;
         }
-        if ((Object)savePoint != (Object)null)
+        if (savePoint != null)
         {
             WorldEvents.SaveBedPosition();
             return;
@@ -482,7 +482,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
 
     private void ResourceGather()
     {
-        if ((Object)_uniqueObject == (Object)null || _selectResource == null)
+        if (_uniqueObject == null || _selectResource == null)
         {
             return;
         }
@@ -503,11 +503,11 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
     {
         // The Image lookup is cached on first use; a button without an Image leaves the icon
         // unchanged.
-        if ((Object)imgAction == (Object)null)
+        if (imgAction == null)
         {
             imgAction = btnAction.GetComponent<Image>();
         }
-        if ((Object)imgAction != (Object)null)
+        if (imgAction != null)
         {
             imgAction.sprite = sp;
         }
@@ -542,11 +542,11 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
     {
         while (true)
         {
-            if (!(selectObject == null) && !(player == null) && !InRange(selectObject))
+            if (selectObject != null && player != null && !InRange(selectObject))
             {
                 ClearSelectObject();
             }
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(WAIT_TIME);
         }
     }
 
@@ -559,8 +559,8 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
         {
             return false;
         }
-        float num = Vector3.Distance(((Component)selectTransform).transform.position, player.transform.position);
-        if (num > MyPlayer.instance.stats.GetStatValue(StatEnum.ATTACK_RANGE))
+        float distance = Vector3.Distance(selectTransform.transform.position, player.transform.position);
+        if (distance > MyPlayer.instance.stats.GetStatValue(StatEnum.ATTACK_RANGE))
         {
             return false;
         }
@@ -575,7 +575,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
     {
         while (true)
         {
-            if (MyGameManager.autoTarget && !(selectObject != null))
+            if (MyGameManager.autoTarget && selectObject == null)
             {
                 Transform resource = autoTarget.GetResource();
                 if (InRange(resource))
@@ -584,7 +584,7 @@ public class PanelInteraction : MonoBehaviour, IPointerDownHandler
                     CheckAll();
                 }
             }
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(WAIT_TIME);
         }
     }
 }
