@@ -76,8 +76,7 @@ public class PanelLoot : MonoBehaviour
         chest = null;
         CurrentLootIcons.ForEach(delegate (LootItemIconTemplate child)
         {
-            GameObject gameObject = child.gameObject;
-            Destroy(gameObject);
+            Destroy(child.gameObject);
         });
         CurrentLootIcons = new List<LootItemIconTemplate>();
         CurrentLootItems = new List<SavePlayerItems>();
@@ -137,8 +136,8 @@ public class PanelLoot : MonoBehaviour
         {
             // A closed chest can be opened only while the player holds at least one item of
             // template 1000, which OpenChest removes.
-            int itemCountByTemplateId = MyPlayer.instance.items.GetItemCountByTemplateId(1000);
-            BtnOpenCheset.interactable = itemCountByTemplateId > 0;
+            int keyCount = MyPlayer.instance.items.GetItemCountByTemplateId(1000);
+            BtnOpenCheset.interactable = keyCount > 0;
             PanelTake.SetActive(false);
             PanelOpen.SetActive(true);
             PanelGold.SetActive(false);
@@ -157,44 +156,44 @@ public class PanelLoot : MonoBehaviour
         for (int i = 0; i < items.Count; i++)
         {
             CurrentLootItems.Add(items[i]);
-            GameObject gameObject = Instantiate(template);
-            gameObject.transform.SetParent(Content);
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.SetActive(true);
-            ItemTemplate template2 = ParseObjects.instance.items.GetTemplate(items[i].itemTemplateId);
-            Sprite icon = template2.GetIcon();
-            gameObject.GetComponent<LootItemIconTemplate>().SetItem(icon, items[i].itemDurability, template2.durability, items[i].itemCount, i);
-            CurrentLootIcons.Add(gameObject.GetComponent<LootItemIconTemplate>());
+            GameObject entry = Instantiate(template);
+            entry.transform.SetParent(Content);
+            entry.transform.localScale = Vector3.one;
+            entry.SetActive(true);
+            ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(items[i].itemTemplateId);
+            Sprite icon = itemTemplate.GetIcon();
+            entry.GetComponent<LootItemIconTemplate>().SetItem(icon, items[i].itemDurability, itemTemplate.durability, items[i].itemCount, i);
+            CurrentLootIcons.Add(entry.GetComponent<LootItemIconTemplate>());
         }
     }
 
     /// <summary>
-    /// Toggles one loot entry. num is 1 when taking it is counted as needing a new bag slot, 0 when
-    /// it is counted as stacking; the same num is given back on deselect.
+    /// Toggles one loot entry. slotsNeeded is 1 when taking it is counted as needing a new bag slot,
+    /// 0 when it is counted as stacking; the same slotsNeeded is given back on deselect.
     /// </summary>
     public void CheckSlots(int pos)
     {
         if (!CurrentLootIcons[pos].IsOn)
         {
-            int num;
-            SavePlayerItems savePlayerItems = CurrentLootItems[pos];
-            ItemTemplate template = ParseObjects.instance.items.GetTemplate(savePlayerItems.itemTemplateId);
-            int itemCountByTemplateId = MyPlayer.instance.items.GetItemCountByTemplateId(savePlayerItems.itemTemplateId);
-            if (itemCountByTemplateId - template.max_stack <= 0)
+            int slotsNeeded;
+            SavePlayerItems lootItem = CurrentLootItems[pos];
+            ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(lootItem.itemTemplateId);
+            int ownedCount = MyPlayer.instance.items.GetItemCountByTemplateId(lootItem.itemTemplateId);
+            if (ownedCount - itemTemplate.max_stack <= 0)
             {
-                num = ((itemCountByTemplateId == 0 || template.max_stack - (savePlayerItems.itemCount + itemCountByTemplateId) <= 0) ? 1 : 0);
+                slotsNeeded = ((ownedCount == 0 || itemTemplate.max_stack - (lootItem.itemCount + ownedCount) <= 0) ? 1 : 0);
             }
             else
             {
-                num = ((itemCountByTemplateId % template.max_stack <= 0) ? 1 : 0);
+                slotsNeeded = ((ownedCount % itemTemplate.max_stack <= 0) ? 1 : 0);
             }
             // A selection that would need a slot when none are free is refused and its toggle
             // turned back off.
-            if (freeSlots - num >= 0)
+            if (freeSlots - slotsNeeded >= 0)
             {
-                freeSlots -= num;
+                freeSlots -= slotsNeeded;
                 CurrentLootIcons[pos].SetOn();
-                SelectedLootItems.Add(savePlayerItems);
+                SelectedLootItems.Add(lootItem);
             }
             else
             {
@@ -203,20 +202,20 @@ public class PanelLoot : MonoBehaviour
         }
         else
         {
-            int num;
-            SavePlayerItems savePlayerItems2 = CurrentLootItems[pos];
-            ItemTemplate template2 = ParseObjects.instance.items.GetTemplate(savePlayerItems2.itemTemplateId);
-            int itemCountByTemplateId2 = MyPlayer.instance.items.GetItemCountByTemplateId(savePlayerItems2.itemTemplateId);
-            if (itemCountByTemplateId2 - template2.max_stack <= 0)
+            int slotsNeeded;
+            SavePlayerItems lootItem = CurrentLootItems[pos];
+            ItemTemplate itemTemplate = ParseObjects.instance.items.GetTemplate(lootItem.itemTemplateId);
+            int ownedCount = MyPlayer.instance.items.GetItemCountByTemplateId(lootItem.itemTemplateId);
+            if (ownedCount - itemTemplate.max_stack <= 0)
             {
-                num = ((itemCountByTemplateId2 == 0 || template2.max_stack - (savePlayerItems2.itemCount + itemCountByTemplateId2) <= 0) ? 1 : 0);
+                slotsNeeded = ((ownedCount == 0 || itemTemplate.max_stack - (lootItem.itemCount + ownedCount) <= 0) ? 1 : 0);
             }
             else
             {
-                num = ((itemCountByTemplateId2 % template2.max_stack <= 0) ? 1 : 0);
+                slotsNeeded = ((ownedCount % itemTemplate.max_stack <= 0) ? 1 : 0);
             }
-            freeSlots += num;
-            SelectedLootItems.Remove(savePlayerItems2);
+            freeSlots += slotsNeeded;
+            SelectedLootItems.Remove(lootItem);
             CurrentLootIcons[pos].SetOff();
         }
         TakeAllSelect.interactable = SelectedLootItems.Count > 0;
@@ -256,7 +255,7 @@ public class PanelLoot : MonoBehaviour
     /// </summary>
     public void OpenChest()
     {
-        if (!(chest == null))
+        if (chest != null)
         {
             MyPlayer.instance.DeleteItem(1000, 1);
             chest.isOpen = true;
@@ -270,7 +269,7 @@ public class PanelLoot : MonoBehaviour
     /// </summary>
     public void TakeMoneyChest()
     {
-        if (!(chest == null))
+        if (chest != null)
         {
             Balance.golds += chest.money.count;
             chest.money.count = 0;
