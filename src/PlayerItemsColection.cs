@@ -37,13 +37,13 @@ public class PlayerItemsColection {
     public void LoadItem(List<SavePlayerItems> itemsLoad) {
         Items.Clear();
         foreach (var item in itemsLoad) {
-            var its = new PlayerItemsTemplate(item.itemObjectId, item.itemTemplateId, item.itemCount);
+            var newItem = new PlayerItemsTemplate(item.itemObjectId, item.itemTemplateId, item.itemCount);
             // Count, durability and equipped state come from the save, overriding the template
             // durability set by the constructor.
-            its.UpdateItem(item.itemCount, item.itemDurability, item.isEquipped);
-            Items.Add(its);
+            newItem.UpdateItem(item.itemCount, item.itemDurability, item.isEquipped);
+            Items.Add(newItem);
             if (item.isEquipped)
-                WorldEvents.ItemEqip(its);
+                WorldEvents.ItemEqip(newItem);
         }
     }
 
@@ -51,8 +51,8 @@ public class PlayerItemsColection {
     /// An unknown object id gives null, which the overload below ignores.
     /// </summary>
     public void UpdateItem(int itemObjectId, int itemCount, int itemDurability, bool isEquipped) {
-        var find = Items.Find(r => r.itemObjectId == itemObjectId);
-        UpdateItem(find, itemCount, itemDurability, isEquipped);
+        var item = Items.Find(r => r.itemObjectId == itemObjectId);
+        UpdateItem(item, itemCount, itemDurability, isEquipped);
     }
 
     /// <summary>
@@ -73,10 +73,10 @@ public class PlayerItemsColection {
         // The event carries the signed change, not the new total: going from 3 to 5 reports +2,
         // from 5 to 0 reports -5.
         if (item.itemCount != itemCount) {
-            var x = itemCount - item.itemCount;
+            var change = itemCount - item.itemCount;
 
             item.UpdateItemCount(itemCount);
-            WorldEvents.ItemUpdateCount(item, x);
+            WorldEvents.ItemUpdateCount(item, change);
         }
     }
 
@@ -127,20 +127,20 @@ public class PlayerItemsColection {
 
     public void PrintItem() {
         foreach (var item in Items) {
-            var t = string.Empty;
-            t += " itemObjectId " + item.itemObjectId;
-            t += " itemCount " + item.itemCount;
-            t += " itemName " + item.itemInfo.itemName;
-            Debug.Log(t);
+            var text = string.Empty;
+            text += " itemObjectId " + item.itemObjectId;
+            text += " itemCount " + item.itemCount;
+            text += " itemName " + item.itemInfo.itemName;
+            Debug.Log(text);
         }
     }
 
     public int GetItemCountByTemplateId(int templateId) {
         // Sums counts across every stack sharing the template; items with no template are skipped.
         // No match gives 0.
-        var rus = Items.FindAll(r => r.itemInfo != null && r.itemInfo.itemId == templateId);
+        var stacks = Items.FindAll(r => r.itemInfo != null && r.itemInfo.itemId == templateId);
         var count = 0;
-        foreach (var item in rus) {
+        foreach (var item in stacks) {
             count += item.itemCount;
         }
 
@@ -167,13 +167,12 @@ public class PlayerItemsColection {
     }
 
     public List<SavePlayerItems> GetListForSave() {
-        var res = new List<SavePlayerItems>();
+        var list = new List<SavePlayerItems>();
         foreach (var item in Items) {
-            var t = ItemFoSave(item);
-            res.Add(t);
+            list.Add(ItemFoSave(item));
         }
 
-        return res;
+        return list;
     }
 
     /// <summary>
@@ -181,19 +180,19 @@ public class PlayerItemsColection {
     /// them.
     /// </summary>
     public static List<SavePlayerItems> ItemFoSave(List<PlayerItemsTemplate> items) {
-        var res = new List<SavePlayerItems>();
+        var list = new List<SavePlayerItems>();
         foreach (var item in items) {
-            var t = new SavePlayerItems();
+            var save = new SavePlayerItems();
 
-            t.itemTemplateId = item.itemInfo.itemId;
-            t.itemObjectId = item.itemObjectId;
-            t.itemCount = item.itemCount;
-            t.itemDurability = item.itemDurability;
-            t.isEquipped = false;
-            res.Add(t);
+            save.itemTemplateId = item.itemInfo.itemId;
+            save.itemObjectId = item.itemObjectId;
+            save.itemCount = item.itemCount;
+            save.itemDurability = item.itemDurability;
+            save.isEquipped = false;
+            list.Add(save);
         }
 
-        return res;
+        return list;
     }
 
     public static SavePlayerItems ItemFoSave(PlayerItemsTemplate item) {
@@ -205,34 +204,34 @@ public class PlayerItemsColection {
     /// every drop id has a template.
     /// </summary>
     public static List<SavePlayerItems> ItemFoSave(List<ResourceAddItem> items) {
-        var res = new List<SavePlayerItems>();
+        var list = new List<SavePlayerItems>();
         foreach (var item in items) {
-            var it = ParseObjects.instance.items.GetTemplate(item.id);
-            var t = new SavePlayerItems();
+            var template = ParseObjects.instance.items.GetTemplate(item.id);
+            var save = new SavePlayerItems();
 
-            t.itemTemplateId = it.itemId;
-            t.itemObjectId = 0;
-            t.itemCount = item.count;
-            t.itemDurability = it.durability;
-            t.isEquipped = false;
-            res.Add(t);
+            save.itemTemplateId = template.itemId;
+            save.itemObjectId = 0;
+            save.itemCount = item.count;
+            save.itemDurability = template.durability;
+            save.isEquipped = false;
+            list.Add(save);
         }
 
-        return res;
+        return list;
     }
 
     public static List<SavePlayerItems> ItemFoSave(int itemId,int itemCount) {
-        var res = new List<SavePlayerItems>();
-        var it = ParseObjects.instance.items.GetTemplate(itemId);
-        var t = new SavePlayerItems();
-        t.itemTemplateId = it.itemId;
-        t.itemObjectId = 0;
-        t.itemCount = itemCount;
-        t.itemDurability = it.durability;
-        t.isEquipped = false;
-        res.Add(t);
+        var list = new List<SavePlayerItems>();
+        var template = ParseObjects.instance.items.GetTemplate(itemId);
+        var save = new SavePlayerItems();
+        save.itemTemplateId = template.itemId;
+        save.itemObjectId = 0;
+        save.itemCount = itemCount;
+        save.itemDurability = template.durability;
+        save.isEquipped = false;
+        list.Add(save);
 
-        return res;
+        return list;
     }
 
     /// <summary>
@@ -280,13 +279,12 @@ public class PlayerItemsColection {
     /// Only equipped items are searched, so an unequipped item for the slot gives null.
     /// </summary>
     public PlayerItemsTemplate GetItemInSlot(string slot) {
-        var per = GetItemsEqip();
-        return per.Find(r => r.itemInfo != null && r.itemInfo.slot.CompareTo(slot) == 0);
+        var equipped = GetItemsEqip();
+        return equipped.Find(r => r.itemInfo != null && r.itemInfo.slot.CompareTo(slot) == 0);
     }
 
     public bool GetItemInSlotEqiped(string slot) {
-        var res = GetItemInSlot(slot);
-        return res != null;
+        return GetItemInSlot(slot) != null;
     }
 
     public List<PlayerItemsTemplate> GetItemsEqip() {
