@@ -246,10 +246,10 @@ public class MyPlayer
         AddItem(PlayerItemsColection.ItemFoSave(listItems), ignoreProgress);
     }
 
-    public void AddItem(SavePlayerItems listItems, bool ignoreProgress = false)
+    public void AddItem(SavePlayerItems item, bool ignoreProgress = false)
     {
         List<SavePlayerItems> save = new List<SavePlayerItems>();
-        save.Add(listItems);
+        save.Add(item);
         AddItem(save, ignoreProgress);
     }
 
@@ -520,20 +520,20 @@ public class MyPlayer
         chests.CheckDestroy(chest);
     }
 
-    public void EquipItem(PlayerItemsTemplate item, bool idEqip)
+    public void EquipItem(PlayerItemsTemplate item, bool isEquip)
     {
         // The item's own slot is always cleared first, including the item itself, so calling with
-        // idEqip false simply unequips it.
+        // isEquip false simply unequips it.
         UnEquipItem(item.itemInfo.slot, false);
 
         // A two-handed item takes both hands: it clears the right and left slots.
-        if (idEqip && item.itemInfo.slot.CompareTo("BothArm") == 0)
+        if (isEquip && item.itemInfo.slot.CompareTo("BothArm") == 0)
         {
             UnEquipItem("RightArm", false);
             UnEquipItem("LeftArm", false);
         }
 
-        if (idEqip)
+        if (isEquip)
         {
             // Equipping either hand removes a two-handed item, so both can never be equipped at
             // once.
@@ -545,7 +545,7 @@ public class MyPlayer
             }
         }
 
-        items.UpdateItemEquipped(item, idEqip);
+        items.UpdateItemEquipped(item, isEquip);
         // Stats are rebuilt from defaults on every change. Skipping this would leave old bonuses
         // in place.
         UpdateStats();
@@ -607,12 +607,12 @@ public class MyPlayer
         foreach (PlayerItemsTemplate item in itemsEqip)
         {
             if (item.itemInfo.properties.is_for_attack) continue;
-            int count = item.itemDurability;
-            count += (int)damage;
-            items.UpdateItemDurability(item, count);
+            int durability = item.itemDurability;
+            durability += (int)damage;
+            items.UpdateItemDurability(item, durability);
             // A broken item is unequipped and deleted. Another stack of the same template, if the
             // bag has one, is equipped in its place.
-            if (count <= 0)
+            if (durability <= 0)
             {
                 int itemId = item.itemInfo.itemId;
                 EquipItem(item, false);
@@ -631,10 +631,10 @@ public class MyPlayer
         {
             if (item.itemInfo.slot.CompareTo("RightArm") == 0)
             {
-                int count = item.itemDurability;
-                count += (int)damage;
-                items.UpdateItemDurability(item, count);
-                if (count <= 0)
+                int durability = item.itemDurability;
+                durability += (int)damage;
+                items.UpdateItemDurability(item, durability);
+                if (durability <= 0)
                 {
                     int itemId = item.itemInfo.itemId;
                     EquipItem(item, false);
@@ -654,10 +654,10 @@ public class MyPlayer
         {
             if (item.itemInfo.slot.CompareTo("LeftArm") == 0)
             {
-                int count = item.itemDurability;
-                count += (int)damage;
-                items.UpdateItemDurability(item, count);
-                if (count <= 0)
+                int durability = item.itemDurability;
+                durability += (int)damage;
+                items.UpdateItemDurability(item, durability);
+                if (durability <= 0)
                 {
                     int itemId = item.itemInfo.itemId;
                     EquipItem(item, false);
@@ -791,9 +791,9 @@ public class MyPlayer
             Kills++;
             quests.AddProgress(QuestsType.NPC, attackAnimal.template.npc_id, 1);
             animals.Remove(uniqueObject.uniqueId);
-            List<ResourceAddItem> resources = animals.AddItem(attackAnimal.template);
-            resources.AddRange(animals.AddItem(attackAnimal));
-            AddItem(resources);
+            List<ResourceAddItem> drops = animals.AddItem(attackAnimal.template);
+            drops.AddRange(animals.AddItem(attackAnimal));
+            AddItem(drops);
         }
 
         UpdateDurabilityWeapon(-1);
@@ -919,8 +919,8 @@ public class MyPlayer
 
         save.DaysCount = daysCount;
 
-        save.diePosition = (SerializableVector3)diePosition;
-        save.bedPosition = (SerializableVector3)bedPosition;
+        save.diePosition = diePosition;
+        save.bedPosition = bedPosition;
 
         save.SetPlayer(savePosition, saveRotation);
 
