@@ -30,9 +30,9 @@ public class ResourceManager {
         }
 
         if (isNotDespawned(objectUniqueId)) {
-            var res = ParseObjects.instance.resources.GetResourceAction(tag);
-            resourceActions.Add(objectUniqueId, res);
-            return res;
+            var action = ParseObjects.instance.resources.GetResourceAction(tag);
+            resourceActions.Add(objectUniqueId, action);
+            return action;
         }
 
         return null;
@@ -70,7 +70,7 @@ public class ResourceManager {
 
     public List<ResourceAddItem> AddItem(ResourcesAction action, byte weapon) {
         var chance = 0;
-        var res = new List<ResourceAddItem>();
+        var drops = new List<ResourceAddItem>();
 
         // In drop-all mode each item rolls on its own, using its base chance with no weapon or
         // repeat adjustment.
@@ -80,16 +80,16 @@ public class ResourceManager {
                 if (item.chance < chance)
                     continue;
 
-                res.Add(new ResourceAddItem(item.item_id, item.amount));
+                drops.Add(new ResourceAddItem(item.item_id, item.amount));
             }
 
-            return res;
+            return drops;
         }
 
         var index = Random.Range(0, action.add_item.Length);
-        var ite = action.add_item[index];
+        var drop = action.add_item[index];
 
-        var chanceItem = ChanceWeapon(ite, weapon);
+        var chanceItem = ChanceWeapon(drop, weapon);
 
         // Uses the hit number after DoAction incremented it; the first hit uses index 0, the fifth
         // wraps back to 0.
@@ -102,9 +102,9 @@ public class ResourceManager {
         if (chanceItem < chance)
             return null;
 
-        res.Add(new ResourceAddItem(ite.item_id, ite.amount));
+        drops.Add(new ResourceAddItem(drop.item_id, drop.amount));
 
-        return res;
+        return drops;
     }
 
     private float ChanceWeapon(ResourcesActionAddItem item, byte weapon) {
@@ -140,8 +140,8 @@ public class ResourceManager {
         // strictly more than 300 seconds have passed.
         for (int d = despawnResource.Count - 1; d >= 0; d--) {
 
-            var timerS = (time - despawnResource[d].time);
-            if (timerS > DESPAWN_TIMEOUT) {
+            var elapsed = time - despawnResource[d].time;
+            if (elapsed > DESPAWN_TIMEOUT) {
                 EventResourceSpawn(despawnResource[d].id);
                 despawnResource.RemoveAt(d);
             }

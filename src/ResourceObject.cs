@@ -70,16 +70,16 @@ public class ResourceObject : UniqueObject
 		SetMaterials (staticMat, dissolvingMat);
 	}
 
-	private void SetMaterials (Material[] arrayMats1, Material[] arrayMats2)
+	private void SetMaterials (Material[] fromMats, Material[] toMats)
 	{
 		FindRenderers ();
 		foreach (var r in rendsList) {
 			var mats = r.sharedMaterials;
 
 			for (int i = 0; i < mats.Length; i++) {
-				var index = MaterialInArray (mats [i], arrayMats1);
+				var index = MaterialInArray (mats [i], fromMats);
 				if (index >= 0) {
-					mats [i] = arrayMats2 [index];
+					mats [i] = toMats [index];
 				}
 			}
 
@@ -103,11 +103,9 @@ public class ResourceObject : UniqueObject
 		rendsList = new List<Renderer> ();
 
 		if (this.transform.childCount == 0) {
-			var rends1 = this.GetComponents<Renderer> ();
-			rendsList.AddRange (rends1);
+			rendsList.AddRange (this.GetComponents<Renderer> ());
 		} else {
-			var rends2 = this.GetComponentsInChildren<Renderer> ();
-			rendsList.AddRange (rends2);
+			rendsList.AddRange (this.GetComponentsInChildren<Renderer> ());
 		}
 	}
 
@@ -116,10 +114,10 @@ public class ResourceObject : UniqueObject
 		rendsList = null;
 	}
 
-	private int MaterialInArray (Material mat, Material[] array)
+	private int MaterialInArray (Material mat, Material[] materials)
 	{
-		for (int i = 0; i < array.Length; i++) {
-			var item = array [i];
+		for (int i = 0; i < materials.Length; i++) {
+			var item = materials [i];
 			if (item.Equals (mat)) {
 				return i;
 			}
