@@ -67,27 +67,27 @@ public class SaveLoad
 	}
 
 	#region SetObjects
-	public void SetPlayer(Vector3 pos, Quaternion rotat) 
+	public void SetPlayer(Vector3 pos, Quaternion rotation) 
 	{
 		playerPosition = pos;
-		playerRotation = rotat;
+		playerRotation = rotation;
 	}
 	public void SetPlayerItems(List<PlayerItemsTemplate> Items)
 	{
 		this.PlayerItems = new List<SavePlayerItems> ();
 		foreach (var item in Items) {
-			SavePlayerItems spi = new SavePlayerItems ();
-			spi.itemTemplateId = item.itemInfo.itemId;
-			spi.itemObjectId = item.itemObjectId;
-			spi.itemCount = item.itemCount;
-			spi.itemDurability = item.itemDurability;
-			spi.isEquipped = item.isEquipped;
-			PlayerItems.Add (spi);
+			SavePlayerItems saveItem = new SavePlayerItems ();
+			saveItem.itemTemplateId = item.itemInfo.itemId;
+			saveItem.itemObjectId = item.itemObjectId;
+			saveItem.itemCount = item.itemCount;
+			saveItem.itemDurability = item.itemDurability;
+			saveItem.isEquipped = item.isEquipped;
+			PlayerItems.Add (saveItem);
 		}
 	}
-	public void SetFastItem(int[] array)
+	public void SetFastItem(int[] fastItems)
 	{
-		this.fastItems = array;
+		this.fastItems = fastItems;
 	}
 
 	public void SetPlayerSkill(PlayerSkill[] skills) 
@@ -105,9 +105,9 @@ public class SaveLoad
 		this.BagSize = size;
 	}
 
-	public void SetTime(long t) 
+	public void SetTime(long time) 
 	{
-		this.time = t;
+		this.time = time;
 	}
 
 	public void SetCycle (DateTime cycle) 
@@ -216,8 +216,7 @@ public class SaveLoad
 		Texture2D texture = new Texture2D(Screen.width, Screen.height);
 		texture.LoadImage(byteTexture);
 
-		Sprite img_sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
-		return img_sprite;
+		return Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 	}
 		
 	public static void SaveMapFog (Texture2D tex)
@@ -239,10 +238,10 @@ public class SaveLoad
 
 		byte[] byteTexture = File.ReadAllBytes(path);
 
-		Texture2D texture1 = new Texture2D(128, 128);
-		texture1.LoadImage (byteTexture);
+		Texture2D savedTexture = new Texture2D(128, 128);
+		savedTexture.LoadImage (byteTexture);
 
-		return texture1;
+		return savedTexture;
 	}
 	public static void DeleteMapFog()
 	{

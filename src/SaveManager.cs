@@ -94,17 +94,16 @@ public class SaveManager : MonoBehaviour {
         autoSave.Load();
         map.Load();
 
-        var alts = FindObjectsOfType<AltarController>();
-        foreach (var al in alts) {
-            al.Load();
+        var altars = FindObjectsOfType<AltarController>();
+        foreach (var altar in altars) {
+            altar.Load();
         }
 
         cellLoader.UpdateCells();
     }
 
     public void BtnResurrectClick() {
-        var resur = MyAppodeal.showRewardedVideo("Resurrect");
-        if (resur) {
+        if (MyAppodeal.showRewardedVideo("Resurrect")) {
             MyPlayer.instance.Resurrect();
             skillsController.Load();
             panelDie.Hide();
@@ -182,9 +181,9 @@ public class SaveManager : MonoBehaviour {
         SaveLoad.DeleteMapFog();
         map.Load();
 
-        var alts = FindObjectsOfType<AltarController>();
-        foreach (var al in alts) {
-            al.Load();
+        var altars = FindObjectsOfType<AltarController>();
+        foreach (var altar in altars) {
+            altar.Load();
         }
         
         tutorialController.ResetStep();
@@ -217,27 +216,27 @@ public class SaveManager : MonoBehaviour {
         isSaveScreanShot = true;
 
         yield return new WaitForEndOfFrame();
-        Texture2D tex1 = new Texture2D(Screen.width, Screen.height);
-        tex1.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
-        tex1.Apply();
+        Texture2D fullTex = new Texture2D(Screen.width, Screen.height);
+        fullTex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
+        fullTex.Apply();
 
         // With resize 1, the full-size texture goes to the callback, which then owns it.
         if (resize == 1) {
             isSaveScreanShot = false;
-            callback(tex1);
+            callback(fullTex);
             yield break;
         }
 
         // Each side is divided by resize squared, matching the mip level GetPixels reads: on a
         // 1920x1080 screen with resize 2, the result is 480x270.
-        int adjustedHeight = tex1.height / (resize * resize);
-        int adjustedWidth = tex1.width / (resize * resize);
+        int adjustedHeight = fullTex.height / (resize * resize);
+        int adjustedWidth = fullTex.width / (resize * resize);
 
         Texture2D tex = new Texture2D(adjustedWidth, adjustedHeight, TextureFormat.RGB24, false);
-        tex.SetPixels(tex1.GetPixels(resize));
+        tex.SetPixels(fullTex.GetPixels(resize));
         tex.Apply();
 
-        Destroy(tex1);
+        Destroy(fullTex);
 
         isSaveScreanShot = false;
         callback(tex);
