@@ -50,10 +50,10 @@ public class ShootController : MonoBehaviour
             return;
         }
 
-        GameObject obj = PullObjects.Get(arrow.itemInfo.GetName());
-        if (obj != null)
+        GameObject arrowObject = PullObjects.Get(arrow.itemInfo.GetName());
+        if (arrowObject != null)
         {
-            obj.GetComponent<Bullet>().StartMove(shootPoint, arrow.itemInfo.itemId);
+            arrowObject.GetComponent<Bullet>().StartMove(shootPoint, arrow.itemInfo.itemId);
         }
 
         if (arrow.itemCount > 1)

@@ -1,19 +1,19 @@
 using UnityEngine;
 
 public class Skeleton : MonoBehaviour {
-    private AnimalAnimator aa;
+    private AnimalAnimator animalAnimator;
     public GameObject bones;
 
     void Start() {
-        aa = GetComponent<AnimalAnimator>();
+        animalAnimator = GetComponent<AnimalAnimator>();
     }
 
     /// <summary>
     /// Dropping bones on disable ties them to the despawn that follows the DIE animation.
     /// </summary>
     void OnDisable() {
-        if (aa != null && aa.animState == AnimalAnimator.AnimState.DIE) {
-            GameObject go = (GameObject) Instantiate(bones, transform.position, transform.rotation);
+        if (animalAnimator != null && animalAnimator.animState == AnimalAnimator.AnimState.DIE) {
+            GameObject go = Instantiate(bones, transform.position, transform.rotation);
             go.SetActive(true);
             if (transform.name == "SkeletonTwo") {
                 go.transform.Find("Sword2").gameObject.SetActive(true);

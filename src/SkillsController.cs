@@ -25,7 +25,7 @@ public class SkillsController : MonoBehaviour
     private Transform[] imgSkillActive;
     private bool speedUp;
     public GameObject FirebollObject;
-    private Fireboll fb;
+    private Fireboll fireboll;
     private bool castFB;
     /// <summary>
     /// Shared material that is tinted toward red while a fireball charges and set back to white on
@@ -39,7 +39,7 @@ public class SkillsController : MonoBehaviour
     {
         // Reset at start so that a tint left from an earlier charge does not carry over.
         handsF.color = Color.white;
-        fb = FirebollObject.GetComponent<Fireboll>();
+        fireboll = FirebollObject.GetComponent<Fireboll>();
         SetImgSkill();
 
         Events.instance.AddListener<EventNewSkill>(ActionNewSkill);
@@ -72,9 +72,9 @@ public class SkillsController : MonoBehaviour
         // into the overlay array.
         if (res.skill == SkillsEnum.OpenMap)
             return;
-        var num = (int)res.skill;
+        var index = (int)res.skill;
         bool active = MyPlayer.instance.skills.GetSkillActive(res.skill);
-        imgSkillActive[num].gameObject.SetActive(!active);
+        imgSkillActive[index].gameObject.SetActive(!active);
     }
     /// <summary>
     /// Restores the buttons from saved skill state. Active skills get an empty fill and a hidden
@@ -179,7 +179,7 @@ public class SkillsController : MonoBehaviour
                     FirebollObject.transform.rotation = Camera.main.transform.rotation;
                     FirebollObject.SetActive(true);
                     MyPlayer.instance.AddEnergy(-MyPlayer.instance.skills.GetSkillEnergy(SkillsEnum.Fireboll));
-                    fb.power = MyPlayer.instance.skills.GetSkillPower(SkillsEnum.Fireboll) * 2;
+                    fireboll.power = MyPlayer.instance.skills.GetSkillPower(SkillsEnum.Fireboll) * 2;
 
                     UserControlPerson.instance.SetCraft(false);
                     handsF.color = Color.white;
@@ -197,13 +197,13 @@ public class SkillsController : MonoBehaviour
     }
 
     /// <summary>
-    /// num is the button's own index: 0 is the fireball, 1 heal and 2 speed. Energy is only
+    /// buttonIndex is the button's own index: 0 is the fireball, 1 heal and 2 speed. Energy is only
     /// compared with the cost here; Heal and Speed deduct it at once, Fireboll at launch.
     /// </summary>
-    public void SkillButtonClick (int num)
+    public void SkillButtonClick (int buttonIndex)
     {
         float energy = MyPlayer.instance.stats.GetStatValue(StatEnum.ENERGY);
-        switch (num)
+        switch (buttonIndex)
         {
             case 0:
                 if (MyPlayer.instance.skills.GetSkillEnabled(SkillsEnum.Fireboll) && energy >= MyPlayer.instance.skills.GetSkillEnergy(SkillsEnum.Fireboll))
@@ -277,8 +277,7 @@ public class SkillsController : MonoBehaviour
 
     private Image GetImgSkill(SkillsEnum skill)
     {
-        var num = (int)skill;
-        return imgSkill[num];
+        return imgSkill[(int)skill];
     }
 }
 

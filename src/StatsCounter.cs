@@ -21,8 +21,8 @@ public class StatsCounter : MonoBehaviour
         else
             MyPlayer.instance.AddHP(HungryPerSec * Time.deltaTime);
         MyPlayer.instance.AddEnergy(EnergyPerSec * Time.fixedDeltaTime);
-        float isSpeed = UserControlPerson.instance.isRunning ? 1.5f : 1f;
-        isSpeed = UserControlPerson.instance.isMovig ? isSpeed : 1f;
-        MyPlayer.instance.AddFood((FoodPerSec * Time.fixedDeltaTime) * isSpeed);
+        float foodFactor = UserControlPerson.instance.isRunning ? 1.5f : 1f;
+        foodFactor = UserControlPerson.instance.isMovig ? foodFactor : 1f;
+        MyPlayer.instance.AddFood((FoodPerSec * Time.fixedDeltaTime) * foodFactor);
     }
 }
