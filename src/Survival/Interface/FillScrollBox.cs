@@ -18,21 +18,21 @@ namespace Survival.Interface
 
         public List<GameObject> childObject;
 
-        UnityEngine.UI.GridLayoutGroup _GridGroup;
+        UnityEngine.UI.GridLayoutGroup gridGroup;
 
         public void FillItems(int otherElement = 0)
         {
-            if (_GridGroup == null)
+            if (gridGroup == null)
             {
-                _GridGroup = panelContentRectTransform.GetComponent<UnityEngine.UI.GridLayoutGroup>();
+                gridGroup = panelContentRectTransform.GetComponent<UnityEngine.UI.GridLayoutGroup>();
             }
 
-            int colCount = _GridGroup.constraintCount;
+            int colCount = gridGroup.constraintCount;
             // Example: 20 slots plus 1 extra in 5 columns gives 4 rows by integer division, and
             // the height makes room for rows + 1 cells and spacings.
             int rowCount = (itemCountAll + otherElement) / colCount;
-            float panelContentRectTransformWidth = _GridGroup.cellSize.x * colCount + _GridGroup.spacing.x * (colCount + 1);
-            float panelContentRectTransformHeight = _GridGroup.cellSize.y * (rowCount + 1) + _GridGroup.spacing.y * (rowCount + 1);
+            float panelContentRectTransformWidth = gridGroup.cellSize.x * colCount + gridGroup.spacing.x * (colCount + 1);
+            float panelContentRectTransformHeight = gridGroup.cellSize.y * (rowCount + 1) + gridGroup.spacing.y * (rowCount + 1);
             panelContentRectTransform.sizeDelta = new Vector2(panelContentRectTransformWidth, panelContentRectTransformHeight);
 
             ActivateChild();
@@ -71,12 +71,12 @@ namespace Survival.Interface
             {
                 for (int i = itemCountLoad; i < itemCountAll; i++)
                 {
-                    int rowCount = i / _GridGroup.constraintCount;
-                    int colCount = i % _GridGroup.constraintCount;
-                    GameObject go = Instantiate(panelTemplateRectTransform.gameObject) as GameObject;
+                    int row = i / gridGroup.constraintCount;
+                    int col = i % gridGroup.constraintCount;
+                    GameObject go = Instantiate(panelTemplateRectTransform.gameObject);
                     RectTransform rectTransform = go.GetComponent<RectTransform>();
                     go.SetActive(true);
-                    go.name = "Item_" + rowCount + "_" + colCount;
+                    go.name = "Item_" + row + "_" + col;
                     rectTransform.SetParent(panelContentRectTransform);
                     go.transform.localScale = Vector3.one;
                     childObject.Add(go);

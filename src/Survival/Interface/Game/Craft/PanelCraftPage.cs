@@ -85,9 +85,9 @@ namespace Survival.Interface.Game.Craft
 
         public bool FindOnPage(int recipeId)
         {
-            RecipeTemplate rt = selectItems.Find(r => r.recipe_id == recipeId);
+            RecipeTemplate recipe = selectItems.Find(r => r.recipe_id == recipeId);
 
-            return rt != null;
+            return recipe != null;
         }
 
         public void SelectOnPage(int recipeId)

@@ -21,7 +21,7 @@ namespace Survival.Interface.Game.Craft
         byte page;
         string key;
 
-        Dictionary<string, PanelCraftPage> dict = new Dictionary<string, PanelCraftPage>();
+        Dictionary<string, PanelCraftPage> pages = new Dictionary<string, PanelCraftPage>();
 
         public void ShowItems(string selectType, byte page)
         {
@@ -32,7 +32,7 @@ namespace Survival.Interface.Game.Craft
             // collide, e.g. "a1" page 2 and "a" page 12 both give "a12".
             key = this.selectType + this.page;
 
-            if (!dict.ContainsKey(key))
+            if (!pages.ContainsKey(key))
             {
                 CreateNewPage(this.selectType, this.page, key);
             }
@@ -45,14 +45,14 @@ namespace Survival.Interface.Game.Craft
         /// </summary>
         void ShowPage()
         {
-            foreach (string objectKey in dict.Keys)
+            foreach (string objectKey in pages.Keys)
             {
-                bool isShow = objectKey.CompareTo(key) == 0 ? true : false;
-                dict[objectKey].SetActive(isShow);
+                bool isShow = objectKey.CompareTo(key) == 0;
+                pages[objectKey].SetActive(isShow);
             }
 
-            isFirst = dict[key].isFirst;
-            isLast = dict[key].isLast;
+            isFirst = pages[key].isFirst;
+            isLast = pages[key].isLast;
         }
 
         /// <summary>
@@ -63,22 +63,22 @@ namespace Survival.Interface.Game.Craft
         {
             string key = selectType + page;
 
-            if (!dict.ContainsKey(key))
+            if (!pages.ContainsKey(key))
             {
                 CreateNewPage(selectType, page, key);
             }
 
-            return dict[key].FindOnPage(recipeId);
+            return pages[key].FindOnPage(recipeId);
         }
 
         public void SelectOnPage(int recipeId)
         {
-            dict[key].SelectOnPage(recipeId);
+            pages[key].SelectOnPage(recipeId);
         }
 
         void CreateNewPage(string selectType, byte page, string key)
         {
-            List<RecipeTemplate> list = new List<RecipeTemplate>();
+            List<RecipeTemplate> pageRecipes = new List<RecipeTemplate>();
 
             List<RecipeTemplate> listItems = ParseObjects.instance.recipes.GetRecipeTemplate(selectType);
 
@@ -89,10 +89,10 @@ namespace Survival.Interface.Game.Craft
             endIndex -= startIndex;
             for (int i = 0; i < endIndex; i++)
             {
-                list.Add(listItems[startIndex + i]);
+                pageRecipes.Add(listItems[startIndex + i]);
             }
 
-            GameObject go = Instantiate(panelCraftPageTemplate.gameObject) as GameObject;
+            GameObject go = Instantiate(panelCraftPageTemplate.gameObject);
             go.name = key;
             RectTransform rectTransform = go.GetComponent<RectTransform>();
             rectTransform.SetParent(panelCraftPageTemplate.transform.parent);
@@ -100,15 +100,15 @@ namespace Survival.Interface.Game.Craft
             rectTransform.sizeDelta = panelCraftPageTemplate.sizeDelta;
             rectTransform.anchoredPosition = panelCraftPageTemplate.anchoredPosition;
 
-            PanelCraftPage pcp = go.GetComponent<PanelCraftPage>();
+            PanelCraftPage craftPage = go.GetComponent<PanelCraftPage>();
 
             // last is true when no recipe lies past this page, e.g. 40 recipes on page 1 (indices
             // 20 to 39).
             bool first = page == 0;
             bool last = listItems.Count <= startIndex + ITEM_ON_PAGE;
-            pcp.SetSelectItem(list, first, last);
+            craftPage.SetSelectItem(pageRecipes, first, last);
 
-            dict.Add(key, pcp);
+            pages.Add(key, craftPage);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Survival.Interface.Game.Craft
         /// </summary>
         public void UpdatePage()
         {
-            dict[key].UpdateItem();
+            pages[key].UpdateItem();
         }
     }
 }

@@ -11,15 +11,15 @@ namespace Survival.Interface.Game.Craft
         public PanelCraft panelcraft;
         public RecipeTemplate myItem;
 
-        public void SetTemplate(RecipeTemplate val)
+        public void SetTemplate(RecipeTemplate recipe)
         {
-            if (val == null)
+            if (recipe == null)
             {
                 HideIcon();
                 return;
             }
 
-            myItem = val;
+            myItem = recipe;
 
             SetToogleInteractable(true);
             SetSprite(myItem.GetIcon());
