@@ -74,7 +74,7 @@ namespace Survival.Interface.Game.Inventory
 
             // The extra element reserves grid room for the itemAddNew cell, which is moved last so
             // it follows the item cells.
-            FillItems((byte)1);
+            FillItems(1);
 
             itemAddNew.transform.SetAsLastSibling();
 

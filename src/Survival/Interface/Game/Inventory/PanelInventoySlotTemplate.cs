@@ -12,19 +12,19 @@ namespace Survival.Interface.Game.Inventory
 
         PlayerItemsTemplate myItem;
 
-        public void SetTemplate(PlayerItemsTemplate val)
+        public void SetTemplate(PlayerItemsTemplate item)
         {
             // An item with no template shows as an empty cell.
             if (
-                val == null 
-                || val.itemInfo == null
+                item == null 
+                || item.itemInfo == null
                 )
             {
                 HideIcon();
                 return;
             }
 
-            myItem = val;
+            myItem = item;
 
             SetToogleInteractable(true);
             SetSprite(myItem.itemInfo.GetIcon());

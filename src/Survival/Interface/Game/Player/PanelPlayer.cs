@@ -32,24 +32,24 @@ namespace Survival.Interface.Game.Player {
         }
 
         /// <summary>
-        /// UpdateIsOn false keeps the current toggle states, so selection survives refreshing after
+        /// updateIsOn false keeps the current toggle states, so selection survives refreshing after
         /// an equip change.
         /// </summary>
-        private void UpdateSlotValue (bool UpdateIsOn = true) {
-            foreach (var item in EquipSlot) {
-                if (UpdateIsOn) {
-                    item._thisToogle.isOn = false;
+        private void UpdateSlotValue (bool updateIsOn = true) {
+            foreach (var slot in EquipSlot) {
+                if (updateIsOn) {
+                    slot._thisToogle.isOn = false;
                 }
 
-                PlayerItemsTemplate val = MyPlayer.instance.items.GetItemInSlot (item.slotName);
-                if (val == null) {
+                PlayerItemsTemplate item = MyPlayer.instance.items.GetItemInSlot (slot.slotName);
+                if (item == null) {
                     // Arm slots fall back to a two-handed item, so it shows in both arm slots.
-                    if (item.slotName.CompareTo ("RightArm") == 0 || item.slotName.CompareTo ("LeftArm") == 0) {
-                        val = MyPlayer.instance.items.GetItemInSlot ("BothArm");
+                    if (slot.slotName.CompareTo ("RightArm") == 0 || slot.slotName.CompareTo ("LeftArm") == 0) {
+                        item = MyPlayer.instance.items.GetItemInSlot ("BothArm");
                     }
                 }
 
-                item.SetTemplate (val);
+                slot.SetTemplate (item);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Survival.Interface.Game.Player {
         private void SetValueInItems () {
             // isFilling stops slot toggles set during filling from being treated as player clicks.
             isFilling = true;
-            bool isFirst = true;
+            bool noneEquipped = true;
             for (int i = 0; i < itemCountAll; i++) {
                 PanelPlayerSlotTemplate slot = GetChildObject (i);
 
@@ -96,15 +96,15 @@ namespace Survival.Interface.Game.Player {
                     }
                     // Detects whether any listed item is equipped; if none, the empty slot is
                     // switched on so the "nothing" choice appears selected.
-                    if (isFirst) {
+                    if (noneEquipped) {
                         if (itemsSelect [i].isEquipped) {
-                            isFirst = false;
+                            noneEquipped = false;
                         }
                     }
                 }
             }
-            if (isFirst) {
-                emptySlot._thisToogle.isOn = isFirst;
+            if (noneEquipped) {
+                emptySlot._thisToogle.isOn = noneEquipped;
             }
             isFilling = false;
         }

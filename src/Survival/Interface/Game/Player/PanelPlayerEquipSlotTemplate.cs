@@ -12,13 +12,13 @@ namespace Survival.Interface.Game.Player {
 		public bool showCount;
 		private PlayerItemsTemplate myItem;
 
-		public void SetTemplate (PlayerItemsTemplate val) {
+		public void SetTemplate (PlayerItemsTemplate item) {
 			// An item with no template shows as an empty slot.
-			if (val == null || val.itemInfo == null) {
+			if (item == null || item.itemInfo == null) {
 			  HideIcon ();
 			  return;
 			}
-			myItem = val;
+			myItem = item;
             backImage.SetActive(true);
 			SetSprite(myItem.itemInfo.GetIcon());
 

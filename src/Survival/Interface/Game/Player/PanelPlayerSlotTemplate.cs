@@ -9,12 +9,12 @@ namespace Survival.Interface.Game.Player {
 		public PanelPlayer panelPlayer;
 		private PlayerItemsTemplate myItem;
 
-		public void SetTemplate (PlayerItemsTemplate val) {
-			if (val == null || val.itemInfo == null) {
+		public void SetTemplate (PlayerItemsTemplate item) {
+			if (item == null || item.itemInfo == null) {
 			  HideIcon ();
 			  return;
 			}
-			myItem = val;
+			myItem = item;
 			SetToogleInteractable (true);
 			// Setting isOn here can raise toggle events; the panel's isFilling flag keeps them
 			// from equipping anything.

@@ -11,13 +11,13 @@ namespace Survival.Interface.Game.PlayerChest {
 		public PanelPlayerChest panelPlayerChest;
 		private PlayerItemsTemplate myItem;
 
-		public void SetTemplate (PlayerItemsTemplate val) {
-			if (val == null || val.itemInfo == null) {
+		public void SetTemplate (PlayerItemsTemplate item) {
+			if (item == null || item.itemInfo == null) {
 				HideIcon ();
 				return;
 			}
 
-			myItem = val;
+			myItem = item;
 			SetBtnInteractable (true);
 			SetSprite(myItem.itemInfo.GetIcon());
 

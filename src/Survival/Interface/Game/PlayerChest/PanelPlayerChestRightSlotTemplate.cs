@@ -10,12 +10,12 @@ namespace Survival.Interface.Game.PlayerChest {
 		public PanelPlayerChest panelPlayerChest;
 		private SavePlayerItems myItem;
 
-		public void SetTemplate (SavePlayerItems val) {
-			if (val == null) {
+		public void SetTemplate (SavePlayerItems item) {
+			if (item == null) {
 				HideIcon ();
 				return;
 			}
-			myItem = val;
+			myItem = item;
 			SetBtnInteractable (true);
 
 			ItemTemplate itemInfo = ParseObjects.instance.items.GetTemplate (myItem.itemTemplateId);
