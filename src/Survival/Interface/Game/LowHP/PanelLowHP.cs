@@ -29,7 +29,7 @@ namespace Survival.Interface.Game.LowHP
             range = 1f - MyPlayer.instance.stats.GetStatValue(StatEnum.HP) / MyPlayer.instance.stats.GetStatValue(StatEnum.MAX_HP);
             time += Time.deltaTime;
             // Every second the fade direction flips, so one full pulse takes 2 s.
-            if (time > 1f)
+            if (time > TIME)
             {
                 time = 0f;
                 show = !show;
@@ -37,11 +37,11 @@ namespace Survival.Interface.Game.LowHP
             if (show)
             {
                 // Multiplying scales all channels, alpha included, so the peak alpha equals range.
-                img.color = Color.Lerp(SHOW_COLOR * range, HIDE_COLOR * range, time / 1f);
+                img.color = Color.Lerp(SHOW_COLOR * range, HIDE_COLOR * range, time / TIME);
             }
             else
             {
-                img.color = Color.Lerp(HIDE_COLOR * range, SHOW_COLOR * range, time / 1f);
+                img.color = Color.Lerp(HIDE_COLOR * range, SHOW_COLOR * range, time / TIME);
             }
         }
     }

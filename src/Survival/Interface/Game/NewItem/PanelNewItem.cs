@@ -87,13 +87,13 @@ namespace Survival.Interface.Game.NewItem
                 }
             }
 
-			GameObject temp = Instantiate(template.gameObject);
+			GameObject clone = Instantiate(template.gameObject);
             // Clones sit under the template's parent with its scale, so layout treats them like
             // the template.
-            temp.transform.SetParent(template.transform.parent);
-            temp.transform.localScale = template.transform.localScale;
+            clone.transform.SetParent(template.transform.parent);
+            clone.transform.localScale = template.transform.localScale;
 			
-			PanelNewItemSlotTemplate newSlot = temp.GetComponent<PanelNewItemSlotTemplate>();
+			PanelNewItemSlotTemplate newSlot = clone.GetComponent<PanelNewItemSlotTemplate>();
             pullList.Add(newSlot);
 
             return newSlot;

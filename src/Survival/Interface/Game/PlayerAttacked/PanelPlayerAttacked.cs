@@ -26,10 +26,10 @@ namespace Survival.Interface.Game.PlayerAttacked {
         }
 
         private void PlayerAttacked () {
-            PanelPlayerAttackedImage template =  GetTemplate ();
+            PanelPlayerAttackedImage image =  GetTemplate ();
             // Offset is up to 100 units either way from the anchor on each axis.
-            template.rect.anchoredPosition = new Vector2(Random.Range(-100, 100), Random.Range(-100, 100));
-            template.Show ();
+            image.rect.anchoredPosition = new Vector2(Random.Range(-100, 100), Random.Range(-100, 100));
+            image.Show ();
         }
 
         /// <summary>
@@ -47,9 +47,9 @@ namespace Survival.Interface.Game.PlayerAttacked {
             child.transform.position = template.transform.position;
             child.transform.SetParent (template.transform.parent);
             child.transform.localScale = template.transform.localScale;
-            PanelPlayerAttackedImage mscript = child.GetComponent<PanelPlayerAttackedImage> ();
-            listTemplate.Add (mscript);
-            return mscript;
+            PanelPlayerAttackedImage image = child.GetComponent<PanelPlayerAttackedImage> ();
+            listTemplate.Add (image);
+            return image;
         }
     }
 }
